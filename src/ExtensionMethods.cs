@@ -1,0 +1,16 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class ExtensionMethods
+{
+    /// <summary>
+    /// Returns the element at the index after removing it from the list.
+    /// </summary>
+    public static object removeAndReturn(this IList list, int at)
+    {
+        var returned = list[at];
+        list.RemoveAt(at);
+        return returned;
+    }
+}

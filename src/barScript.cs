@@ -1,0 +1,488 @@
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Stylist bar: lists priced face parts per category from shop data, dresses the pet preview and
+/// can randomise the whole face.
+/// </summary>
+public class barScript : MonoBehaviour
+{
+    private string current;
+    private List<GameObject> spawnedStuff;
+    private List<string> Heads;
+    private List<string> Ears;
+    private List<string> Eyes;
+    private List<string> Noses;
+    private List<string> Mouths;
+    private List<string> Eyebrows;
+    private List<string> Facials;
+    /// <summary>
+    /// Keyed by plural category ("heads", "ears", ...) then item name; open() builds the key by
+    /// appending "s" to the singular name.
+    /// </summary>
+    private Dictionary<string, Dictionary<string, SimpleJSON.JSONNode>> prices;
+    public GameObject container;
+    public StylistHandler stylist;
+    public bool clothesRemoved;
+    public GameObject pet;
+    private GameObject olditem;
+    private bool inited;
+
+    public barScript()
+    {
+        current = "none";
+        spawnedStuff = new List<GameObject>();
+        // These hard-coded lists are placeholders only: parseShopData clears each one and refills
+        // it from shop data, so their order and contents never reach the UI once parsing runs.
+        Heads = new List<string> {
+            "head01",
+            "head02",
+            "head03",
+            "head04",
+            "head05",
+            "head06",
+            "head07",
+            "head08",
+            "head09",
+            "head10",
+            "head11",
+            "head12",
+            "head13",
+            "head14",
+            "head15",
+            "head16",
+            "head17",
+            "head18"
+        };
+        Ears = new List<string> {
+            "ear00",
+            "ear01",
+            "ear02",
+            "ear03",
+            "ear04",
+            "ear05",
+            "ear06",
+            "ear07",
+            "ear08",
+            "ear09",
+            "ear10",
+            "ear11",
+            "ear12",
+            "ear13",
+            "ear14",
+            "ear15",
+            "ear16",
+            "ear17",
+            "ear18",
+            "ear19"
+        };
+        Eyes = new List<string> {
+            "eye35",
+            "eye36",
+            "eye32",
+            "eye33",
+            "eye34",
+            "eye17",
+            "eye18",
+            "eye19",
+            "eye20",
+            "eye21",
+            "eye22",
+            "eye23",
+            "eye24",
+            "eye25",
+            "eye26",
+            "eye27",
+            "eye28",
+            "eye29",
+            "eye30",
+            "eye31",
+            "eye01",
+            "eyeball",
+            "eye02",
+            "eye03",
+            "eye04",
+            "eye05",
+            "eye06",
+            "eye07",
+            "eye08",
+            "eye09",
+            "eye10",
+            "eye11",
+            "eye12",
+            "eye13",
+            "eye14",
+            "eye15",
+            "eye16"
+        };
+        Noses = new List<string> {
+            "nose30",
+            "nose02",
+            "nose03",
+            "nose04",
+            "nose05",
+            "nose06",
+            "nose07",
+            "nose08",
+            "nose09",
+            "nose10",
+            "nose11",
+            "nose12",
+            "nose13",
+            "nose14",
+            "nose15",
+            "nose16",
+            "nose17",
+            "nose18",
+            "nose19"
+        };
+        Mouths = new List<string> {
+            "mouth30",
+            "mouth02",
+            "mouth03",
+            "mouth04",
+            "mouth05",
+            "mouth06",
+            "mouth07",
+            "mouth08",
+            "mouth09",
+            "mouth10",
+            "mouth11",
+            "mouth12",
+            "mouth13",
+            "mouth14",
+            "mouth15",
+            "mouth16",
+            "mouth17",
+            "mouth18",
+            "mouth19",
+            "mouth20",
+            "mouth21"
+        };
+        Eyebrows = new List<string> {
+            "eyebrow00",
+            "eyebrow01",
+            "eyebrow02",
+            "eyebrow03",
+            "eyebrow04",
+            "eyebrow05",
+            "eyebrow06",
+            "eyebrow07",
+            "eyebrow08",
+            "eyebrow09",
+            "eyebrow10",
+            "eyebrow11",
+            "eyebrow12",
+            "eyebrow13",
+            "eyebrow14",
+            "eyebrow15",
+            "eyebrow16",
+            "eyebrow17",
+            "eyebrow18",
+            "eyebrow19",
+            "eyebrow20",
+            "eyebrow21"
+        };
+        Facials = new List<string> {
+            "none",
+            "cute01"
+        };
+        prices = new Dictionary<string, Dictionary<string, SimpleJSON.JSONNode>>();
+    }
+
+    /// <summary>
+    /// Parsing in Awake so the lists and prices are filled before any Start or button click calls
+    /// open().
+    /// </summary>
+    private void Awake()
+    {
+        parseShopData();
+    }
+
+    private void Start()
+    {
+    }
+
+    /// <summary>
+    /// Rebuilds every category list and its price map from
+    /// ServerManager.ShopsData["stylist"]["itemsList"]. A category missing from the data leaves its
+    /// list empty, and open() then spawns nothing for it.
+    /// </summary>
+    private void parseShopData()
+    {
+        Debug.Log("parsing shop data");
+        SimpleJSON.JSONNode jSONNode = ServerManager.ShopsData["stylist"]["itemsList"];
+        Dictionary<string, List<string>> dictionary = new Dictionary<string, List<string>>();
+        dictionary.Add("heads", Heads);
+        dictionary.Add("ears", Ears);
+        dictionary.Add("eyes", Eyes);
+        dictionary.Add("noses", Noses);
+        dictionary.Add("mouths", Mouths);
+        dictionary.Add("eyebrows", Eyebrows);
+        dictionary.Add("facials", Facials);
+        Dictionary<string, List<string>> dictionary2 = dictionary;
+        foreach (string key in dictionary2.Keys)
+        {
+            prices[key] = new Dictionary<string, SimpleJSON.JSONNode>();
+            // Clearing in place keeps the same List instances that open() and RandomSet() read, so
+            // the refill is visible to them.
+            dictionary2[key].Clear();
+            foreach (KeyValuePair<string, SimpleJSON.JSONNode> item in jSONNode[key])
+            {
+                Debug.Log(item.Key);
+                dictionary2[key].Add(item.Key);
+                prices[key][item.Key] = item.Value;
+            }
+        }
+        // Only after this is set will open() do anything.
+        inited = true;
+    }
+
+    /// <summary>
+    /// Shows the items of one singular category ("head", "ear", ...). Reopening the current
+    /// category is a no-op, so the spawned items and their selection survive.
+    /// </summary>
+    public void open(string name)
+    {
+        if (!inited)
+        {
+            return;
+        }
+        if (name != current)
+        {
+            // Old items are destroyed before current changes, so spawnedStuff only ever holds the
+            // shown category.
+            destroyAll();
+            current = name;
+            string text = name;
+            switch (text)
+            {
+                case "head":
+                    foreach (string head in Heads)
+                    {
+                        GameObject gameObject = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        gameObject.GetComponent<itemScript>().bar = base.gameObject;
+                        // The third argument is true only for heads and ears; every other category
+                        // passes false.
+                        gameObject.GetComponent<itemScript>().initItem("head", head, true);
+                        gameObject.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        // Throws KeyNotFoundException if a listed item has no price entry; lists
+                        // and prices are filled together in parseShopData, so they stay in step.
+                        gameObject.GetComponent<itemScript>().setPrice(prices[name + "s"][head]);
+                        spawnedStuff.Add(gameObject);
+                    }
+                    break;
+                case "ear":
+                    foreach (string ear in Ears)
+                    {
+                        GameObject gameObject2 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        gameObject2.GetComponent<itemScript>().bar = base.gameObject;
+                        gameObject2.GetComponent<itemScript>().initItem("ear", ear, true);
+                        gameObject2.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        gameObject2.GetComponent<itemScript>().setPrice(prices[name + "s"][ear]);
+                        spawnedStuff.Add(gameObject2);
+                    }
+                    break;
+                case "eye":
+                    foreach (string eye in Eyes)
+                    {
+                        GameObject gameObject3 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        gameObject3.GetComponent<itemScript>().bar = base.gameObject;
+                        gameObject3.GetComponent<itemScript>().initItem("eye", eye, false);
+                        gameObject3.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        gameObject3.GetComponent<itemScript>().setPrice(prices[name + "s"][eye]);
+                        spawnedStuff.Add(gameObject3);
+                    }
+                    break;
+                case "nose":
+                    foreach (string nose in Noses)
+                    {
+                        GameObject gameObject4 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        gameObject4.GetComponent<itemScript>().bar = base.gameObject;
+                        gameObject4.GetComponent<itemScript>().initItem("nose", nose, false);
+                        gameObject4.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        gameObject4.GetComponent<itemScript>().setPrice(prices[name + "s"][nose]);
+                        spawnedStuff.Add(gameObject4);
+                    }
+                    break;
+                case "mouth":
+                    foreach (string mouth in Mouths)
+                    {
+                        GameObject gameObject5 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        gameObject5.GetComponent<itemScript>().bar = base.gameObject;
+                        gameObject5.GetComponent<itemScript>().initItem("mouth", mouth, false);
+                        gameObject5.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        gameObject5.GetComponent<itemScript>().setPrice(prices[name + "s"][mouth]);
+                        spawnedStuff.Add(gameObject5);
+                    }
+                    break;
+                case "eyebrow":
+                    foreach (string eyebrow in Eyebrows)
+                    {
+                        GameObject gameObject6 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        gameObject6.GetComponent<itemScript>().bar = base.gameObject;
+                        gameObject6.GetComponent<itemScript>().initItem("eyebrow", eyebrow, false);
+                        gameObject6.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        gameObject6.GetComponent<itemScript>().setPrice(prices[name + "s"][eyebrow]);
+                        spawnedStuff.Add(gameObject6);
+                    }
+                    break;
+                case "facial":
+                    foreach (string facial in Facials)
+                    {
+                        GameObject gameObject7 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        gameObject7.GetComponent<itemScript>().bar = base.gameObject;
+                        gameObject7.GetComponent<itemScript>().initItem("facial", facial, false);
+                        gameObject7.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        gameObject7.GetComponent<itemScript>().setPrice(prices[name + "s"][facial]);
+                        spawnedStuff.Add(gameObject7);
+                    }
+                    break;
+            }
+            // Slides the container back to x = 0 so a new list starts at its first item.
+            container.transform.DOLocalMoveX(0f, 0.5f);
+        }
+    }
+
+    /// <summary>
+    /// Toggles between showing the pet with only the stylist's new face parts plus colour, and with
+    /// the saved clothes from NodeIOClient.clothes underneath them.
+    /// </summary>
+    public void RemoveClothes()
+    {
+        if (!clothesRemoved)
+        {
+            SimpleJSON.JSONObject jSONObject = new SimpleJSON.JSONObject();
+            foreach (string key in stylist.newOutfit.Keys)
+            {
+                jSONObject[key] = stylist.newOutfit[key];
+            }
+            jSONObject["color"] = pet.GetComponent<PetSetUp>().color;
+            stylist.Player.GetComponent<PetSetUp>().setOutfit(jSONObject);
+        }
+        else
+        {
+            SimpleJSON.JSONObject jSONObject2 = new SimpleJSON.JSONObject();
+            // Saved clothes are copied first, so keys in newOutfit override matching saved keys.
+            MainFunctions.copyNode(jSONObject2, NodeIOClient.clothes);
+            foreach (string key2 in stylist.newOutfit.Keys)
+            {
+                jSONObject2[key2] = stylist.newOutfit[key2];
+            }
+            jSONObject2["color"] = pet.GetComponent<PetSetUp>().color;
+            stylist.Player.GetComponent<PetSetUp>().setOutfit(jSONObject2);
+        }
+        // Flipped after applying, so the flag tells what the pet currently shows.
+        clothesRemoved = !clothesRemoved;
+    }
+
+    /// <summary>
+    /// Picks a random colour and a random item for every category except the open one, then clicks
+    /// a random item from the open list so that category is also randomised and highlighted.
+    /// </summary>
+    public void RandomSet()
+    {
+        if (olditem != null)
+        {
+            olditem.GetComponent<itemScript>().unselected();
+        }
+        Dictionary<string, List<string>> dictionary = new Dictionary<string, List<string>>();
+        dictionary.Add("head", Heads);
+        dictionary.Add("ear", Ears);
+        dictionary.Add("eye", Eyes);
+        dictionary.Add("nose", Noses);
+        dictionary.Add("mouth", Mouths);
+        dictionary.Add("eyebrow", Eyebrows);
+        dictionary.Add("facial", Facials);
+        Dictionary<string, List<string>> dictionary2 = dictionary;
+        SimpleJSON.JSONObject jSONObject = new SimpleJSON.JSONObject();
+        if (!clothesRemoved)
+        {
+            MainFunctions.copyNode(jSONObject, NodeIOClient.clothes);
+        }
+        // Random.Range with ints excludes the upper bound, so the colour is 0..0xFFFFFE; 0xFFFFFF
+        // itself is never drawn.
+        jSONObject["color"] = Random.Range(0, 16777215);
+        pet.GetComponent<PlayerCustom>().setColor(jSONObject["color"]);
+        MainFunctions.spawnEffect("MagicPoof", pet.transform.position);
+        foreach (string key in stylist.newOutfit.Keys)
+        {
+            jSONObject[key] = stylist.newOutfit[key];
+        }
+        foreach (string key2 in dictionary2.Keys)
+        {
+            // The open category is left out here because it is set through the itemClicked call at
+            // the end.
+            if (key2 != current)
+            {
+                // Throws if a category list is empty, since Random.Range(0, 0) returns 0 and index
+                // 0 is out of range.
+                string text = dictionary2[key2][Random.Range(0, dictionary2[key2].Count)];
+                // Only categories already in newOutfit are changed; others keep what was copied
+                // in.
+                if (stylist.newOutfit.ContainsKey(key2))
+                {
+                    stylist.newOutfit[key2] = text;
+                    jSONObject[key2] = text;
+                }
+            }
+        }
+        stylist.Player.GetComponent<PetSetUp>().setOutfit(jSONObject);
+        // Needs at least one child in the container; with none, GetChild throws.
+        itemScript component = container.transform.GetChild(Random.Range(0, container.transform.childCount)).GetComponent<itemScript>();
+        itemClicked(component.gameObject, component.type, component.item);
+    }
+
+    /// <summary>
+    /// Moves the highlight to obj and applies the part to both the stylist outfit and the preview
+    /// pet.
+    /// </summary>
+    public void itemClicked(GameObject obj, string type, string item)
+    {
+        if (olditem != null)
+        {
+            olditem.GetComponent<itemScript>().unselected();
+        }
+        olditem = obj;
+        olditem.GetComponent<itemScript>().selected();
+        stylist.changeOutfit(type, item);
+        pet.GetComponent<PlayerCustom>().changeOutfit(type, item);
+    }
+
+    /// <summary>
+    /// Records obj as the selection without highlighting it or changing the outfit.
+    /// </summary>
+    public void itemDefault(GameObject obj)
+    {
+        if (olditem != null)
+        {
+            olditem.GetComponent<itemScript>().unselected();
+        }
+        olditem = obj;
+    }
+
+    /// <summary>
+    /// Recolours every shown item, e.g. after the pet colour changes.
+    /// </summary>
+    public void updateColors(int c)
+    {
+        foreach (GameObject item in spawnedStuff)
+        {
+            item.GetComponent<itemScript>().initcolor(c);
+        }
+    }
+
+    public void destroyAll()
+    {
+        foreach (GameObject item in spawnedStuff)
+        {
+            Object.Destroy(item);
+        }
+        spawnedStuff.Clear();
+    }
+
+    private void Update()
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+using MyMenu;
+using StatsHolderSpace;
+using RedBlueGames.Tools.TextTyper;
+using UnityEngine.SceneManagement;
+public class setNoDestroy : MonoBehaviour {
+
+	public GameObject obj;
+
+	void Start () {
+		// Keeps obj, not this object, alive across scene loads.
+		DontDestroyOnLoad (obj);
+	}
+	// Update is called once per frame
+	void Update () {
+	}
+}

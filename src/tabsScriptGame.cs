@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps one selected tabsButtonGame; only scales buttons and opens no panel.
+/// </summary>
+public class tabsScriptGame : MonoBehaviour
+{
+    private GameObject old;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+    public void open(GameObject btn)
+    {
+        // Null only before the first open.
+        if (old != null)
+        {
+            old.GetComponent<tabsButtonGame>().unselected();
+        }
+        old = btn;
+        old.GetComponent<tabsButtonGame>().selected();
+    }
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
