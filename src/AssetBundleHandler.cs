@@ -15,6 +15,7 @@ public class AssetBundleHandler : MonoBehaviour {
 	public static List<AssetBundle> gameBundles = new List<AssetBundle>();
 	public static Dictionary<string, KeyValuePair<int, string>> gameAssets = new Dictionary<string, KeyValuePair<int, string>>();
 	public string extra = "";
+	public string cdnUrl = "https://cdn.example/gtfo/petpals/";
 	private string version = "newborn", newVersion = "";
 
 	public Text textAlert, textLoading;
@@ -47,7 +48,7 @@ public class AssetBundleHandler : MonoBehaviour {
 		Debug.Log("extra = "+extra);
 		// The current time is appended as a query value so the version file isn't served from a
 		// cache.
-		StartCoroutine(GetText("https://cdn.example/gtfo/petpals/v"+Application.version+"/"+extra+"/version.txt?v="+System.DateTime.Now.ToString()));
+		StartCoroutine(GetText(cdnUrl+"v"+Application.version+"/"+extra+"/version.txt?v="+System.DateTime.Now.ToString()));
 	}
 
 	IEnumerator GetText(string uri) {
@@ -134,7 +135,7 @@ public class AssetBundleHandler : MonoBehaviour {
 
     void downloadBundle(string v){
     	Alert("downloading : "+v);
-        UnityWebRequest uwr = UnityWebRequestAssetBundle.GetAssetBundle("https://cdn.example/gtfo/petpals/v"+Application.version+"/"+extra+"/"+v, Hash128.Parse(v.Split('_')[1]), 0);
+        UnityWebRequest uwr = UnityWebRequestAssetBundle.GetAssetBundle(cdnUrl+"v"+Application.version+"/"+extra+"/"+v, Hash128.Parse(v.Split('_')[1]), 0);
         loader = uwr.SendWebRequest();
 
         loader.completed += delegate(AsyncOperation aop){

@@ -7,7 +7,7 @@ public static class ExtensionMethods
     /// <summary>
     /// Returns the element at the index after removing it from the list.
     /// </summary>
-    public static object removeAndReturn(this IList list, int at)
+    public static T removeAndReturn<T>(this List<T> list, int at)
     {
         var returned = list[at];
         list.RemoveAt(at);

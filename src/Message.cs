@@ -115,13 +115,10 @@ public class Message
         return this;
     }
 
-    /// <summary>
-    /// Unlike SetInt, shorts are written little-endian, while GetShort reads big-endian.
-    /// </summary>
     public Message SetShort(int val)
     {
         byte[] b = BitConverter.GetBytes((short)val);
-        if (!BitConverter.IsLittleEndian) Array.Reverse(b);
+        if (BitConverter.IsLittleEndian) Array.Reverse(b);
         Array.Copy(b, 0, bytes, index, 2);
         index += 2;
         return this;
@@ -130,7 +127,7 @@ public class Message
     public Message SetUShort(int val)
     {
         byte[] b = BitConverter.GetBytes((UInt16)val);
-        if (!BitConverter.IsLittleEndian) Array.Reverse(b);
+        if (BitConverter.IsLittleEndian) Array.Reverse(b);
         Array.Copy(b, 0, bytes, index, 2);
         index += 2;
         return this;

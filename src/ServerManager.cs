@@ -3,13 +3,8 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using SimpleJSON;
-using StatsHolderSpace;
-using RedBlueGames.Tools.TextTyper;
 using UnityEngine.Networking;
-using MyMenu;
 using System;
-using UnityStandardAssets.ImageEffects;
-using musicPlayer;
 
 public class ServerManager : MonoBehaviour {
 	NodeIOClient client;

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using MyMenu;
-using StatsHolderSpace;
-using RedBlueGames.Tools.TextTyper;
 using UnityEngine.SceneManagement;
 using SimpleJSON;
 

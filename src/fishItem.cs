@@ -3,6 +3,7 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
+using SimpleJSON;
 
 /// <summary>
 /// One inventory tile. Clicking it chooses that item as bait; dragging it above the limit turns it

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
+using SimpleJSON;
 
 /// <summary>
 /// Item behaviour for a fish. While dragged, it remembers the aquarium holder it is over; when

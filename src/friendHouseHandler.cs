@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using brotalnia;
 using System;
 using SimpleJSON;
-using src.UserInput;
-using FancyScrollView;
 using DG.Tweening;
-using src.Alerts;
 
 /// <summary>
 /// Screen shown when visiting a friend's house. Currencies and the player's own outfit come from

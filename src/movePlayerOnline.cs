@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UIElements;
-using Button = UnityEngine.UIElements.Button;
 
 /// <summary>
 /// Moves the pet while held and sends the last pointer x to the room at most every 0.5 s, and only

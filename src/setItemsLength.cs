@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using MyMenu;
-using StatsHolderSpace;
-using RedBlueGames.Tools.TextTyper;
 using UnityEngine.SceneManagement;
 public class setItemsLength : MonoBehaviour, IPointerDownHandler {
 

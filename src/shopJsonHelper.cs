@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MyMenu;
-using StatsHolderSpace;
-using RedBlueGames.Tools.TextTyper;
 using UnityEngine.SceneManagement;
 using SimpleJSON;
 public class shopJsonHelper : MonoBehaviour {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using StatsHolderSpace;
 
 /// <summary>
 /// Moves a soap item between the inventory bars and the house room.

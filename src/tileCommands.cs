@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using SimpleJSON;
-using TMPro;
 public class tileCommands : MonoBehaviour, itemCommands 
 {
     private void Start()

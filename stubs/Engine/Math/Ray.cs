@@ -1,0 +1,16 @@
+// Stand-in for Unity's UnityEngine.Ray: an origin and a normalized direction.
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        Vector3 o;
+        Vector3 d;
+
+        public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
+
+        public Vector3 origin { get { return o; } set { o = value; } }
+        public Vector3 direction { get { return d; } set { d = value.normalized; } }
+
+        public override string ToString() { return "Origin: " + o + ", Dir: " + d; }
+    }
+}
