@@ -5,8 +5,9 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    /// <summary>The CDN stand-in's address on this machine.</summary>
-    public static string cdnUrl = "http://127.0.0.1:6661/cdn/";
+    /// <summary>The server stand-in's address on this machine, and its CDN.</summary>
+    public static string serverHost = "127.0.0.1";
+    public static string cdnUrl { get { return "http://" + serverHost + ":6661/cdn/"; } }
 
     /// <summary>Starts the game as its first scene does: the content download screen.</summary>
     public static AssetBundleHandler Boot()
@@ -29,6 +30,8 @@ public static class Scenes
         var server = Inactive("ServerManager");
         server.AddComponent<ServerManager>().pingField = Child<Text>(server, "ping");
         server.SetActive(true);
+        ServerManager.localServer = serverHost;
+        ServerManager.root.setServer(serverHost);
         var dev = new GameObject("DevToggle");
         dev.AddComponent<Toggle>().isOn = true;
         dev.AddComponent<DevToggleScript>();

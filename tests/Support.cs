@@ -15,7 +15,9 @@ public sealed class ServerFixture : IDisposable
     public ServerFixture()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
-        server = Server.GameServer.Start();
+        // GAME_TEST_HOST picks another loopback address, so two test runs can share the machine.
+        Scenes.serverHost = Environment.GetEnvironmentVariable("GAME_TEST_HOST") ?? "127.0.0.1";
+        server = Server.GameServer.Start(Scenes.serverHost);
     }
 
     public void Dispose() { server.Stop(); }
@@ -35,7 +37,7 @@ public static class Play
     /// <summary>Creates an account on the server stand-in, as the register form does.</summary>
     public static void Register(string user, string password)
     {
-        var answer = http.GetStringAsync("http://127.0.0.1:6661/?cmd=login&type=su&vers=1.0&username=" + user + "&password=" + password).Result;
+        var answer = http.GetStringAsync("http://" + Scenes.serverHost + ":6661/?cmd=login&type=su&vers=1.0&username=" + user + "&password=" + password).Result;
         Assert.Contains("|", answer);
     }
 
