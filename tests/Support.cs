@@ -10,7 +10,7 @@ using Xunit;
 /// <summary>One server stand-in on the game's own ports, shared by every test.</summary>
 public sealed class ServerFixture : IDisposable
 {
-    readonly Server.GameServer server;
+    public static Server.GameServer server;
 
     public ServerFixture()
     {
@@ -31,6 +31,8 @@ public static class Play
 {
     static readonly HttpClient http = new HttpClient();
     static int users;
+
+    public static string User;
 
     public static string NewUser() { return "user" + Environment.ProcessId + "x" + users++; }
 
@@ -60,7 +62,7 @@ public static class Play
     /// <summary>Boots, logs a new player in and runs until the data is loaded and the next scene is up.</summary>
     public static void ToOpening()
     {
-        var user = NewUser();
+        var user = User = NewUser();
         Register(user, "secret");
         Boot();
         LogIn(user, "secret");
