@@ -220,7 +220,6 @@ namespace Server
                 return;
             }
             if (header != Writer.SessionHeader) return;
-            var db = s.Acc.Db;
             switch (type)
             {
                 case "ping": s.Send(Writer.Session("pong").Int(r.GetInt())); break;
