@@ -160,6 +160,7 @@ public class AssetBundleHandler : MonoBehaviour {
     			Caching.ClearAllCachedVersions(bundle);
     		}
     	}
+    	PlayerPrefs.SetString("currentBundles", this.newVersion);
     }
 
     void runGame(){

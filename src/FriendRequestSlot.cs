@@ -10,7 +10,7 @@ public class FriendRequestSlot : MonoBehaviour
 {
         string cid = "null";
         /// <summary>
-        /// Latches to false after the first send so repeated clicks send only one accept per slot.
+        /// Latches to false after the first send so repeated clicks send only one accept per request.
         /// </summary>
         bool canAccept = true;
 	// Use this for initialization
@@ -25,6 +25,7 @@ public class FriendRequestSlot : MonoBehaviour
         public void setData(string id, string name, string outfit, int coins, int treats, byte flag){
                 Transform fl = transform;
                 cid = id;
+                canAccept = true;
                 fl.Find("NameField").GetComponent<Text>().text = id; //sets the username text
                 // The outfit string is parsed as JSON before being handed to the pet setup
                 // component.

@@ -22,9 +22,9 @@ public class FriendRequestsPopup : MonoBehaviour
                 Debug.Log("starting lol");
                 main = this;
                 setUpFriends(null);
-                // Page count is ceil(friends / 4) plus one, so 5 friends gives 3 pages; it is
+                // Page count is ceil(requests / 4) plus one, so 5 requests gives 3 pages; it is
                 // never zero here.
-                npages = (int)Mathf.Ceil(NodeIOClient.db["friends"].Count/4f)+1;
+                npages = (int)Mathf.Ceil(NodeIOClient.db["invitesReceived"].Count/4f)+1;
                 if(npages == 0)
                     npages = 1;
                 transform.Find("navigateright").GetComponent<Button>().onClick.AddListener(onClickRight);
@@ -32,8 +32,6 @@ public class FriendRequestsPopup : MonoBehaviour
                 DisplayFriends();
 	}
         void onClickRight(){
-                // pageLoaded is never set true in this class, so these arrows return before
-                // changing the page.
                 if(!pageLoaded) return; //dont go to other page if its not loaded
                 page++;
                 // Keeps page within 0 to npages-1.
@@ -89,6 +87,7 @@ public class FriendRequestsPopup : MonoBehaviour
                 for(int i=count;i<4;i++){ //set the rest of the slots
                         FriendsList[i].SetActive(false);
                 }
+                pageLoaded = true;//now the page is considered loaded
         }
         /*
          * accepting citizen response
@@ -121,6 +120,9 @@ public class FriendRequestsPopup : MonoBehaviour
                 GetComponent<RectTransform>().DOAnchorPosY(-40,0.5f);
                 Invoke("destroyParent",0.5f);
 
+        }
+        public void destroyParent(){
+                Destroy(gameObject);
         }
 	// Update is called once per frame
 	void Update ()

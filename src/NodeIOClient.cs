@@ -267,10 +267,10 @@ public class NodeIOClient
 
                 Debug.Log("details : " + room.id + " & " + room.type + " & " + room.name);
 
-                if (joinRoomHandlers.ContainsKey(room.type + "_" + room.id))
+                if (joinRoomHandlers.ContainsKey(room.type + "_" + room.name))
                 {
-                    joinRoomHandlers[room.type + "_" + room.id](room);
-                    joinRoomHandlers.Remove(room.type + "_" + room.id);
+                    joinRoomHandlers[room.type + "_" + room.name](room);
+                    joinRoomHandlers.Remove(room.type + "_" + room.name);
                 }
                 else if (joinRoomHandlers.ContainsKey(room.type))
                 {
@@ -281,6 +281,7 @@ public class NodeIOClient
                 {
                     Debug.Log("wtf : " + room.type);
                 }
+                if (joinedRoomHandler != null) joinedRoomHandler(room);
 
                 break;
 
@@ -290,6 +291,7 @@ public class NodeIOClient
                 // Throws if the room id is not known.
                 var rm = rooms[msg.GetShort()];
                 if (leftRoomHandler != null) leftRoomHandler(rm);
+                rm.left();
                 rooms.Remove(rm.id);
                 break;
         }

@@ -338,6 +338,7 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 			}
 			else
 			{
+				destination = pos;
 				doAction(ActionObject, Action, ActionType);
 			}
 		}
@@ -483,7 +484,11 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 			Message message = new Message(new byte[10 + Action.Length + 8]);
 			message.bytes[0] = Message.HEADER_SESSION;
 			message.SetString("op").SetString(action);
-			NodeIOClient.Socket.Send(message.GetBuffer());
+			// Only the player's own pet asks the server; other players' pets replay the action here.
+			if (isMe)
+			{
+				NodeIOClient.Socket.Send(message.GetBuffer());
+			}
 			break;
 		}
 		case "pickup":
@@ -510,7 +515,11 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 			Message message = new Message(new byte[10 + Action.Length + 8]);
 			message.bytes[0] = Message.HEADER_SESSION;
 			message.SetString("gen").SetString(action);
-			NodeIOClient.Socket.Send(message.GetBuffer());
+			// Only the player's own pet asks the server; other players' pets replay the action here.
+			if (isMe)
+			{
+				NodeIOClient.Socket.Send(message.GetBuffer());
+			}
 			break;
 		}
 		}

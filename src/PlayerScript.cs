@@ -82,8 +82,6 @@ public class PlayerScript : MonoBehaviour
 		});
 		playerBody.GetComponent<Animator>().CrossFade("FallAnim", 0.1f);
 		playerBody.GetComponent<Animator>().Play("facePain");
-		GetComponent<PetSetUp>().eyeChildSet = "eyepain";
-		GetComponent<PetSetUp>().mouthChildSet = "mouthpain";
 		GetComponent<PetSetUp>().updateOutfit("eye", "eyepain", playerBody);
 		GetComponent<PetSetUp>().updateOutfit("mouth", "mouthpain", playerBody);
 		animState = "FallAnim";

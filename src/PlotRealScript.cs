@@ -90,9 +90,10 @@ public class PlotRealScript : MonoBehaviour, plot, itemData<JSONNode>
 				Debug.Log("apple num is " + num3);
 				currentPlant.GetComponent<TreesScript>().setFruit(data["fruit"], num3);
 			}
-			// Seconds until the next third-of-pday boundary. With pday 86400 and an age of 30000
-			// s, that is 28800 - 1600 = 27200 s.
-			int num4 = num2 / 3 - (int)num % (num2 / 3);
+			// Seconds until the next stage boundary: halves of pday while growing, thirds (fruit)
+			// once a tree. With pday 86400 and an age of 30000 s, that is 43200 - 30000 = 13200 s.
+			int num5 = (num < (double)num2) ? (num2 / 2) : (num2 / 3);
+			int num4 = num5 - (int)num % num5;
 			Debug.Log("checking next state in " + num4 + " s");
 			nextChange = DateTime.UtcNow.AddSeconds(num4);
 			Invoke("checkState", num4);

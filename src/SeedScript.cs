@@ -72,15 +72,15 @@ public class SeedScript : MonoBehaviour, gardenSeed, itemCommands {
     {
       clothesBar.main.removeMe(itemid, true);
     }
-    GetComponentInChildren<itemInfo>().id = itemid;
-    GetComponentInChildren<itemInfo>().room = houseSetUp.main.currentRoom;
-    if (GetComponentInChildren<itemInfo>().shouldSort == true)
+    info.id = itemid;
+    info.room = houseSetUp.main.currentRoom;
+    if (info.shouldSort == true)
     {
       ItemsSorter.instance.bringUp(this.gameObject);
     }
     Debug.Log(transform.parent);
     // A destroyed item is never registered in the room.
-    if (GetComponentInChildren<itemInfo>().destroyed != true)
+    if (info.destroyed != true)
     {
       houseSetUp.main.addItem("current", itemid, this.gameObject, false);
     }

@@ -139,6 +139,7 @@ public class ServerManager : MonoBehaviour {
 		}
 	}
 	void Update () {
+		if (isConnected && !connectedHandled) { connectedHandled = true; InvokeRepeating ("sendPing", 1f, 5f); }
 
 		// Messages stay queued while thing is null. Room messages are drained regardless.
 		while (client.messages.Count > 0 && thing != null) {
@@ -148,6 +149,8 @@ public class ServerManager : MonoBehaviour {
 			var msg = client.roomMessages.removeAndReturn(0);
 			if (msg.Value.MsgHandler != null) {
 				msg.Value.MsgHandler (msg.Key);
+			} else {
+				roomMessage (msg.Value, msg.Key);
 			}
 		}
 	}
@@ -168,7 +171,6 @@ public class ServerManager : MonoBehaviour {
 			pingField.text = ((int)Mathf.Floor (Time.time * 1000.0f) - msg.GetInt ()) + "ms";
 			break;
 			
-		case "ldb":
 		case "vr":
 			{
 				// Skips a string field that is not used here. Only status 1 carries the database
@@ -188,6 +190,9 @@ public class ServerManager : MonoBehaviour {
 					},"transitionScene");
 					Debug.Log ("db = " + dbug);
 
+				} else {
+					// A refused visit: nothing loads, so the loading screen comes down.
+					MainFunctions.removeLoading ();
 				}
 			}
 			break;

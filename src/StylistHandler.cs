@@ -40,6 +40,7 @@ public class StylistHandler : MonoBehaviour, msgHandler<Message>
         setupCurrencies();
         GameObject.Find("ServerManager").GetComponent<ServerManager>().thing = this.gameObject;
         Player.GetComponent<PetSetUp>().setOutfit(NodeIOClient.clothes);
+        playercustom.colorSet = Player.GetComponent<PetSetUp>().color;
         playercustom.bar.GetComponent<barScript>().updateColors(Player.GetComponent<PetSetUp>().color);
         setJoinOutfit();
         updatePrice(getPrice());
@@ -69,9 +70,8 @@ public class StylistHandler : MonoBehaviour, msgHandler<Message>
     }
     public void savePet()
     {
-        // Strictly less: a price equal to the coin balance is refused and shakes the coin text
-        // instead.
-        if (currenctPrice < NodeIOClient.db["coins"])
+        // A price above the coin balance is refused and shakes the coin text instead.
+        if (currenctPrice <= NodeIOClient.db["coins"])
         {
             // clothes
             JSONObject outfit = new JSONObject();

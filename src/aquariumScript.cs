@@ -93,8 +93,9 @@ public class aquariumScript : MonoBehaviour, itemPData<JSONNode>, itemCommands {
 	}
 
     /// <summary>
-    /// Loads the saved fish. Keys look like "db_" plus an inventory id; the first three characters
-    /// are stripped to find the id.
+    /// Loads the saved fish from the items of the house shown (the player's own, or a friend's).
+    /// Keys look like "db_" plus an inventory id; the first three characters are stripped to find
+    /// the id.
     /// </summary>
     public void processData(JSONNode data){
         itemInfo item = this.GetComponent<itemInfo>();
@@ -105,7 +106,7 @@ public class aquariumScript : MonoBehaviour, itemPData<JSONNode>, itemCommands {
             // Iterates the copy so that fish whose inventory entry is gone or whose "r" is not
             // "aq_" plus this tank's id can be removed from data without disturbing the loop.
             foreach(KeyValuePair<string, JSONNode> fish in fishes){
-                if(NodeIOClient.db["inv"][fish.Key.Remove(0, 3)] == null || NodeIOClient.db["inv"][fish.Key.Remove(0, 3)]["r"] != "aq_"+item.id){
+                if(houseSetUp.main.currentDB[fish.Key.Remove(0, 3)] == null || houseSetUp.main.currentDB[fish.Key.Remove(0, 3)]["r"] != "aq_"+item.id){
                     data["fishes"].Remove(fish.Key);
                 }else{
                     addFish(fish.Key, true);
@@ -144,7 +145,7 @@ public class aquariumScript : MonoBehaviour, itemPData<JSONNode>, itemCommands {
             // A "db_" id names an inventory entry; an "obj_" id carries a JSON object after the
             // first underscore whose "n" is the item name.
             if(id.Split('_')[0] == "db"){
-                itemName = NodeIOClient.db["inv"][id.Remove(0,3)]["n"];
+                itemName = houseSetUp.main.currentDB[id.Remove(0,3)]["n"];
             }else if(id.Split('_')[0] == "obj"){
                 itemName = (string)SimpleJSON.JSON.Parse(id.Split('_')[1])["n"];
             }
@@ -157,10 +158,10 @@ public class aquariumScript : MonoBehaviour, itemPData<JSONNode>, itemCommands {
             if(id.Split('_')[0] == "db"){
                 MainFunctions.decideLight(fish.GetComponent<itemInfo>());
                 fish.GetComponent<itemInfo>().id = id.Remove(0,3);
-                fish.GetComponent<itemInfo>().data = NodeIOClient.db["inv"][id.Remove(0,3)]["data"];
+                fish.GetComponent<itemInfo>().data = houseSetUp.main.currentDB[id.Remove(0,3)]["data"];
 
                 fish.GetComponent<itemInfo>().pdata = new JSONObject();
-                MainFunctions.copyNode(fish.GetComponent<itemInfo>().pdata, NodeIOClient.db["inv"][id.Remove(0,3)]["pdata"]);
+                MainFunctions.copyNode(fish.GetComponent<itemInfo>().pdata, houseSetUp.main.currentDB[id.Remove(0,3)]["pdata"]);
                 fish.GetComponent<itemInfo>().InitItem();
             }
         }

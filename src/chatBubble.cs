@@ -64,8 +64,8 @@ public class chatBubble : MonoBehaviour
     /// </summary>
     public string oneWord(string line,int leng=10)
     {
-        // The step is leng+2 because each break inserts a hyphen and a newline.
-        for(int i = leng; i < line.Length; i+=leng+2)
+        // i ends on the inserted newline (past the hyphen), so the next piece starts at i+1.
+        for(int i = leng; i < line.Length; i+=leng+1)
         {
             if (line[i] != ' ')
             {

@@ -62,7 +62,8 @@ public class dragAndDrop : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // Either active items or, in MainMenu, items in bar 2 (or clothes in bar 3) can be lifted.
         if (((SceneManager.GetActiveScene().name == "MainMenu" && (mainBar.barnum == 2 || (mainBar.barnum == 3 && iteminfo.generalType == "clothes"))) || active))
         {
-            if (iteminfo.fruit)
+            // Only a fruit still on its tree (id "-1") is harvested; Held gives it its item id.
+            if (iteminfo.fruit && iteminfo.id == "-1")
             {
                 FruitsScript fscript = this.GetComponent<FruitsScript>();
                 if (fscript != null)

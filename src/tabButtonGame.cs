@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// This button calls the parent tabsScriptGame, which looks up tabsButtonGame on the button, so
-/// this component alone gets no selected call.
+/// This button calls the parent tabsScriptGame, which selects it.
 /// </summary>
 public class tabButtonGame : MonoBehaviour, IPointerClickHandler
 {

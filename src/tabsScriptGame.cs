@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps one selected tabsButtonGame; only scales buttons and opens no panel.
+/// Keeps one selected tab button (tabsButtonGame or tabButtonGame); only scales buttons and opens
+/// no panel.
 /// </summary>
 public class tabsScriptGame : MonoBehaviour
 {
@@ -16,10 +17,10 @@ public class tabsScriptGame : MonoBehaviour
         // Null only before the first open.
         if (old != null)
         {
-            old.GetComponent<tabsButtonGame>().unselected();
+            old.SendMessage("unselected");
         }
         old = btn;
-        old.GetComponent<tabsButtonGame>().selected();
+        old.SendMessage("selected");
     }
     // Update is called once per frame
     void Update()

@@ -80,8 +80,6 @@ public class tileCommands : MonoBehaviour, itemCommands
 
         }
         houseSetUp.main.updateTile(this.GetComponent<itemInfo>().id);
-        // The tile is kept only by id with a null object, since this GameObject is destroyed next.
-        houseSetUp.main.addItem(this.gameObject.GetComponent<itemInfo>().room, this.gameObject.GetComponent<itemInfo>().id, null);
 
         this.GetComponent<itemInfo>().destroyed = true;
 

@@ -100,10 +100,9 @@ public class wallpaperCommands : MonoBehaviour, itemCommands
         }
 
         
-        // Wallpaper is kept as room state: it is added with a null object, and this scene object
-        // is then destroyed.
+        // Wallpaper is kept as room state (added to the room above), and this scene object is then
+        // destroyed.
         houseSetUp.main.updateWallpaper(GetComponent<itemInfo>().id);
-        houseSetUp.main.addItem(gameObject.GetComponent<itemInfo>().room, gameObject.GetComponent<itemInfo>().id, null);
         GetComponent<itemInfo>().destroyed = true;
 
         Destroy(this.gameObject);

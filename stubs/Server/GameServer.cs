@@ -72,6 +72,8 @@ namespace Server
         string shopsText;
         JsonObject data;
         string bundleText, bundleHash;
+        /// <summary>The bundle list version.txt names ("name_hash" joined by ';'); null names the one content bundle.</summary>
+        public string BundleList;
 
         public static GameServer Start(string host = "127.0.0.1", int httpPort = 6661, int wsPort = 6660, int seed = 1)
         {
@@ -120,6 +122,15 @@ namespace Server
             }
         }
 
+        /// <summary>Drops the player's websocket from the server side, as a lost connection does.</summary>
+        public void Drop(string username)
+        {
+            lock (gate)
+            {
+                if (accounts.TryGetValue(username, out var a) && a.Online != null) { a.Online.Closing = true; a.Online.Socket.Abort(); }
+            }
+        }
+
         static string FindDataFile(string name)
         {
             foreach (var dir in new[] { AppContext.BaseDirectory, Path.GetDirectoryName(typeof(GameServer).Assembly.Location), Directory.GetCurrentDirectory() })
@@ -148,7 +159,7 @@ namespace Server
                 // path segment "v<version>", so its version check passes.
                 string[] parts = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
                 string version = parts.Take(parts.Length - 1).LastOrDefault(p => p.StartsWith("v"));
-                await Text(ctx, (version == null ? "" : version.Substring(1)) + "&;&;&;" + BundleName + "_" + bundleHash);
+                await Text(ctx, (version == null ? "" : version.Substring(1)) + "&;&;&;" + (BundleList ?? BundleName + "_" + bundleHash));
             }
             else if (last == BundleName + "_" + bundleHash || last.StartsWith(BundleName + "_"))
             {

@@ -311,7 +311,7 @@ namespace UnityEngine
     {
         internal static readonly bool Enabled = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
 
-        public static void Log(object message) { if (Enabled) Console.Error.WriteLine(message); }
+        public static void Log(object message) { if (Enabled) Console.Error.WriteLine(message); Application.Logged(message); }
 
         public static void Log(object message, Object context) { Log(message); }
 

@@ -113,13 +113,13 @@ namespace UnityEngine
             var map = new Dictionary<object, object>();
             var copy = CopyTree(source, map);
             copy.name = source.name + "(Clone)";
-            if (parent != null) copy.transform.SetParent(parent, false);
-            if (position.HasValue) copy.transform.position = position.Value;
-            if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             foreach (var pair in map)
             {
                 if (pair.Key is Component c) CopyFields(c, pair.Value, c.GetType(), map);
             }
+            if (parent != null) copy.transform.SetParent(parent, false);
+            if (position.HasValue) copy.transform.position = position.Value;
+            if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             if (copy.activeInHierarchy) copy.Activate();
             return original is GameObject ? (Object)copy : (Object)map[original];
         }
@@ -158,11 +158,19 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.Name == "gameObjectField" || f.Name == "started" || f.Name == "awoken") continue;
-                    if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!engine && (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || !Serialized(f.FieldType))) continue;
                     if (f.IsNotSerialized) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map, engine));
                 }
             }
+        }
+
+        /// <summary>Whether Unity would copy a script's field of this type (dictionaries, delegates and plain classes stay as the copy's constructor made them).</summary>
+        static bool Serialized(Type t)
+        {
+            if (t.IsArray) return Serialized(t.GetElementType());
+            if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serialized(t.GetGenericArguments()[0]);
+            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || (t.IsClass && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t));
         }
 
         static object Remap(object value, Dictionary<object, object> map, bool engine)

@@ -7,7 +7,8 @@ namespace UnityEngine
 {
     public class Transform : Component, IEnumerable
     {
-        internal Transform parentField;
+        // Not copied by Instantiate: a clone gets the parent it is given, or none.
+        [System.NonSerialized] internal Transform parentField;
         internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;

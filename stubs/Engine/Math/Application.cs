@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Application and RuntimePlatform: a desktop player, data under GAME_DATA_DIR or the user's local app data.
+// Stand-in for Unity's UnityEngine.Application, RuntimePlatform and LogType: a desktop player, Debug lines raised to logMessageReceived, data under GAME_DATA_DIR or the user's local app data.
 using System;
 using System.IO;
 
@@ -13,8 +13,17 @@ namespace UnityEngine
         WebGLPlayer = 17
     }
 
+    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+
     public static class Application
     {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>Raised with each line that Debug.Log writes.</summary>
+        public static event LogCallback logMessageReceived;
+
+        internal static void Logged(object message) { var h = logMessageReceived; if (h != null) h(message == null ? "Null" : message.ToString(), "", LogType.Log); }
+
         public static RuntimePlatform platform { get; set; } =
             OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer
             : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's AssetBundle, Caching and Hash128: a bundle is a list of asset names; assets are what a host puts in, else blank placeholders.
+// Stand-in for Unity's AssetBundle, Caching and Hash128: a bundle is a list of asset names; assets are what a host puts in, else blank placeholders; the cache keeps the names and hashes of downloaded bundles.
 using System;
 using System.Collections.Generic;
 
@@ -50,11 +50,29 @@ namespace UnityEngine
 
     public static class Caching
     {
+        // Each downloaded bundle's name (the last part of its address) with the hashes it was fetched
+        // with; kept over Host.Reset, as Unity's cache on disk outlives a start.
+        static readonly Dictionary<string, List<Hash128>> cached = new Dictionary<string, List<Hash128>>();
+
         public static bool ready { get { return true; } }
 
-        public static void GetCachedVersions(string assetBundleName, List<Hash128> outCachedVersions) { outCachedVersions.Clear(); }
+        public static void GetCachedVersions(string assetBundleName, List<Hash128> outCachedVersions)
+        {
+            outCachedVersions.Clear();
+            lock (cached) { List<Hash128> versions; if (cached.TryGetValue(assetBundleName, out versions)) outCachedVersions.AddRange(versions); }
+        }
 
-        public static bool ClearAllCachedVersions(string assetBundleName) { return true; }
+        public static bool ClearAllCachedVersions(string assetBundleName) { lock (cached) cached.Remove(assetBundleName); return true; }
+
+        internal static void Add(string assetBundleName, Hash128 hash)
+        {
+            lock (cached)
+            {
+                List<Hash128> versions;
+                if (!cached.TryGetValue(assetBundleName, out versions)) cached[assetBundleName] = versions = new List<Hash128>();
+                if (!versions.Contains(hash)) versions.Add(hash);
+            }
+        }
     }
 
     public struct Hash128 : IEquatable<Hash128>

@@ -58,6 +58,7 @@ namespace UnityEngine.Networking
                     isHttpError = failure == null && code >= 400;
                     error = failure ?? (isHttpError ? status : null);
                     isDone = true;
+                    if (!isNetworkError && !isHttpError && downloadHandler is DownloadHandlerAssetBundle b && b.cacheName != null) Caching.Add(b.cacheName, b.hash);
                     op.Finish();
                 });
             });
@@ -86,6 +87,8 @@ namespace UnityEngine.Networking
     public class DownloadHandlerAssetBundle : DownloadHandler
     {
         AssetBundle bundle;
+        internal string cacheName;
+        internal Hash128 hash;
 
         /// <summary>Reads the downloaded bundle file: "#bundle name" then one asset path a line.</summary>
         public static AssetBundle GetContent(UnityWebRequest www)
@@ -102,7 +105,7 @@ namespace UnityEngine.Networking
         public static UnityWebRequest GetAssetBundle(string uri, Hash128 hash, uint crc)
         {
             var request = new UnityWebRequest(uri);
-            request.downloadHandler = new DownloadHandlerAssetBundle();
+            request.downloadHandler = new DownloadHandlerAssetBundle { cacheName = uri.Split('?')[0].Substring(uri.Split('?')[0].LastIndexOf('/') + 1), hash = hash };
             return request;
         }
     }

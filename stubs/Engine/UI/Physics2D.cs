@@ -57,8 +57,17 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        // Nothing is simulated, so a ray hits nothing.
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity) { return default(RaycastHit2D); }
+        // Nothing is simulated: a ray hits the first active collider whose bounds (as a host set them) hold its origin; the direction is not followed.
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)
+        {
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+            {
+                Bounds b = c.bounds;
+                if (b.size.x > 0 && b.size.y > 0 && origin.x >= b.min.x && origin.x <= b.max.x && origin.y >= b.min.y && origin.y <= b.max.y)
+                    return new RaycastHit2D { collider = c };
+            }
+            return default(RaycastHit2D);
+        }
 
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore = true) { }
     }

@@ -67,12 +67,14 @@ namespace UnityEngine.UI
         public bool isFocused;
         public int caretPosition;
         public TouchScreenKeyboardType keyboardType;
+        // The Text that shows the field's text, as Unity's InputField keeps it.
+        public Text textComponent;
 
-        // Setting a different text raises onValueChanged.
+        // Setting a different text shows it in textComponent and raises onValueChanged.
         public string text
         {
             get { return m_Text; }
-            set { value = value ?? ""; if (m_Text == value) return; m_Text = value; onValueChanged.Invoke(value); }
+            set { value = value ?? ""; if (m_Text == value) return; m_Text = value; if (textComponent != null) textComponent.text = value; onValueChanged.Invoke(value); }
         }
     }
 

@@ -1,0 +1,478 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Net.WebSockets;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Rendering;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The street, the shops' shared rooms and the words game screen (J18, J19, J24), and the room joins they rest on.</summary>
+[Collection("game")]
+public class RoomsTests : IDisposable
+{
+    static readonly List<string> addedAssets = new List<string>();
+
+    public void Dispose()
+    {
+        foreach (var name in addedAssets) AssetBundleHandler.gameAssets.Remove(name);
+        addedAssets.Clear();
+    }
+
+    [Fact]
+    public void StreetBuildingsOpenTheirPopupsAndEnterTheShops()
+    {
+        Start();
+        new GameObject("nav").AddComponent<gotoScene>().goTo("Street");
+        Assert.True(Host.RunUntil(() => Play.Scene == "Street" && ServerManager.root.thing != null, 10));
+        var building = GameObject.Find("food building").GetComponent<buildingButton>();
+        Assert.Same(ServerManager.root.thing, Object.FindObjectOfType<StreetHandler>().gameObject);
+        building.OnPointerClick(new PointerEventData());
+        Host.Run(1);
+        Assert.True(building.popupsc.gameObject.activeSelf);
+        Assert.Equal(1f, building.popupsc.inner.GetComponent<CanvasGroup>().alpha);
+        Assert.Same(building.GetComponent<SpriteRenderer>().sprite, building.popupsc.shopwindow.GetComponent<Image>().sprite);
+        building.popupsc.Enter();
+        Assert.True(Host.RunUntil(() => ShopHandler.main != null && ShopHandler.main.house.roomItems.Count == 3, 10));
+        Assert.Equal("shop_food", ServerManager.currentPlace);
+        Assert.Null(ShopHandler.main.cRoom);
+
+        // The online street: its buildings open the enter popup, and entering leaves the street's room.
+        ShopHandler.main.gameObject.AddComponent<goToStreet>().Open();
+        Transition();
+        Assert.True(Host.RunUntil(() => ShopHandler.main != null && ShopHandler.main.cRoom != null, 10));
+        var street = ShopHandler.main.cRoom;
+        Assert.Equal("street", street.type);
+        var shop = WithIcon(new GameObject("furniture shop")).AddComponent<OpenShop>();
+        shop.shop = "furniture";
+        shop.scenething = "Shop";
+        shop.transform.position = new Vector3(-25, 0, 0);
+        shop.OnPointerDown(new PointerEventData());
+        shop.OnPointerUp(new PointerEventData());
+        var popup = Object.FindObjectOfType<EnterPopup>();
+        Assert.Same(shop.transform.Find("icon").GetComponent<SpriteRenderer>().sprite, popup.shopwindow.GetComponent<Image>().sprite);
+        Assert.True(ShopHandler.main.Player.GetComponent<PetHome>().moving);
+        popup.Enter();
+        Transition();
+        Assert.True(Host.RunUntil(() => ShopHandler.main != null && ShopHandler.main.cRoom != null && ShopHandler.main.cRoom.type == "furniture" && !NodeIOClient.rooms.ContainsKey(street.id), 10));
+        Assert.Equal(5, ShopHandler.main.house.roomItems.Count);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void OnlineShopShowsOtherPlayersTheirMovesActionsAndChatThenLeaves()
+    {
+        Start();
+        var other = new RawPlayer();
+        other.Send(Message.Session(100).SetString("es").SetString("furniture").SetInt(500));
+        var jedr = other.Next("jedr");
+        jedr.GetString(); jedr.GetString();
+        short no = jedr.GetShort();
+        var shop = EnterShop("furniture");
+        Assert.True(Host.RunUntil(() => shop.players.Count == 2, 10));
+        Assert.Equal(shop.myId, other.Next("ap").GetUInt());
+        var pet = shop.players.First(p => p.Key != shop.myId).Value;
+        Assert.Equal(5f, pet.transform.position.x);
+        Assert.Equal(other.Name, pet.GetComponent<PetSetUp>().DisplayName.text);
+
+        // My pet walks where I hold the floor, and the room hears it.
+        var floor = new GameObject("floor").AddComponent<movePlayerOnline>();
+        Host.Frame();
+        Input.mousePosition = new Vector3(1280, 360, 0);
+        floor.OnPointerDown(new PointerEventData());
+        Host.Frame();
+        floor.OnPointerUp(new PointerEventData());
+        var moved = other.Next("pm");
+        Assert.Equal(shop.myId, moved.GetUInt());
+        Assert.Equal((int)Mathf.Floor(floor.lastMouseX * 100), moved.GetInt());
+        Assert.True(Host.RunUntil(() => !shop.Player.GetComponent<PetHome>().moving, 10));
+        Assert.InRange(shop.Player.transform.position.x, floor.lastMouseX - 0.5f, floor.lastMouseX + 0.5f);
+
+        // The other player walks, sits on the bed and talks.
+        other.Send(RoomMsg(no, "pm").SetInt(300));
+        Assert.True(Host.RunUntil(() => pet.transform.position.x <= 3f, 10));
+        other.Send(RoomMsg(no, "a").SetString("1").SetString("sit").SetInt(300).SetString("anim"));
+        Assert.True(Host.RunUntil(() => pet.GetComponent<PetHome>().playerbody.GetComponent<Animator>().lastState == "sit", 10));
+        Assert.Equal("sit", shop.house.roomItems["1"].GetComponent<Animator>().lastState);
+        other.Send(RoomMsg(no, "c").SetString("hello"));
+        Assert.True(Host.RunUntil(() => pet.GetComponentInChildren<chatBubble>() != null && pet.GetComponentInChildren<chatBubble>().txtfield.text == "hello", 10));
+
+        // It leaves and comes back.
+        other.Send(Message.Session(20).SetString("lr").SetShort(no));
+        Assert.True(Host.RunUntil(() => pet == null && shop.players.Count == 1, 10));
+        other.Send(Message.Session(100).SetString("es").SetString("furniture").SetInt(700));
+        Assert.True(Host.RunUntil(() => shop.players.Count == 2, 10));
+
+        // I leave for the street.
+        var room = shop.cRoom;
+        new GameObject("leave").AddComponent<LeaveShopScript>().LeaveRoom();
+        Assert.Equal(shop.myId, other.Next("rp").GetUInt());
+        Transition();
+        Assert.True(Host.RunUntil(() => ShopHandler.main != null && ShopHandler.main.cRoom != null && ShopHandler.main.cRoom.type == "street" && !NodeIOClient.rooms.ContainsKey(room.id), 10));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void WordsGameShowsBalancesAlertsAndChatsInItsRoom()
+    {
+        Start();
+        ServerManager.currentShop = "words";
+        new GameObject("nav").AddComponent<gotoScene>().goTo("WordsGame");
+        Assert.True(Host.RunUntil(() => WordsGameHandler.main != null && WordsGameHandler.main.coins.Text.text != "", 10));
+        var game = WordsGameHandler.main;
+        Assert.Equal("1,000", game.coins.Text.text);
+        Assert.Equal("10", game.treats.Text.text);
+        Assert.Equal("0", game.level.TextLVL.text);
+
+        Message.Session(100).SetString("buy").SetString("furniture").SetString("bed01").SetInt(1).Send();
+        Message.Session(20).SetString("spinc").Send();
+        Message.Session(100).SetString("buy").SetString("furniture").SetString("aquarium01").SetInt(50).Send();
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<alertScript>() != null, 10));
+        Host.Run(2);
+        Assert.Equal("700", game.coins.Text.text);
+        Assert.Equal("8", game.treats.Text.text);
+        Assert.Equal("2", game.level.Text.text);
+        Assert.Equal("You don't have enough treats!", Object.FindObjectOfType<alertScript>().description.text);
+
+        // Chat once the game's room is joined.
+        var other = new RawPlayer();
+        other.Send(Message.Session(100).SetString("jr").SetString("words").SetString("table1"));
+        NodeIOClient.server.JoinRoom("table1", "words", r => { });
+        Assert.True(Host.RunUntil(() => game.cRoom != null, 10));
+        game.sendChatMsg("hi all");
+        var chat = other.Next("c");
+        chat.GetUInt();
+        Assert.Equal("hi all", chat.GetString());
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void JoiningAndLeavingARoomReachTheirHandlersAndTheScreen()
+    {
+        Start();
+        var screen = new GameObject("screen").AddComponent<ScreenProbe>();
+        ServerManager.root.thing = screen.gameObject;
+        NodeRoom joined = null;
+        NodeIOClient.server.JoinRoom(Play.User, "Home", r => joined = r);
+        Assert.True(Host.RunUntil(() => joined != null, 10));
+        Assert.Same(joined, ServerManager.root.cHouse);
+        Assert.Contains("joined Home", screen.seen);
+
+        bool left = false;
+        joined.leaveHandler = () => left = true;
+        joined.leave();
+        Assert.True(Host.RunUntil(() => left, 10));
+        Assert.Contains("left Home", screen.seen);
+        Assert.False(NodeIOClient.rooms.ContainsKey(joined.id));
+    }
+
+    [Fact]
+    public void RoomMessagesReachTheScreenWhenTheRoomHasNoHandlerOfItsOwn()
+    {
+        Start();
+        var screen = new GameObject("screen").AddComponent<ScreenProbe>();
+        ServerManager.root.thing = screen.gameObject;
+        NodeIOClient.server.CreateJoinRoom(Play.User, "Home", r => { });
+        Assert.True(Host.RunUntil(() => screen.seen.Contains("Home aps"), 10));
+        var other = new RawPlayer();
+        other.Send(Message.Session(100).SetString("jr").SetString("Home").SetString(Play.User));
+        Assert.True(Host.RunUntil(() => screen.seen.Contains("Home ap"), 10));
+    }
+
+    [Fact]
+    public void GameTabButtonsAreSelectedThroughTheirTabs()
+    {
+        Host.Reset();
+        var tabs = new GameObject("tabs").AddComponent<tabsScriptGame>();
+        var first = Tab(tabs, true);
+        var second = Tab(tabs, false);
+        Host.Run(1);
+        Assert.Equal(1.2f, first.transform.localScale.x, 3);
+        second.OnPointerClick(new PointerEventData());
+        Host.Run(1);
+        Assert.Equal(1f, first.transform.localScale.x, 3);
+        Assert.Equal(1.2f, second.icon.transform.localScale.x, 3);
+        Assert.Empty(Host.Errors);
+    }
+
+    // ---- the scenes' objects, as Unity's scenes and prefabs hold them ----
+
+    /// <summary>Logs a new player in, then fills the street, shop and words game scenes when they load.</summary>
+    static void Start()
+    {
+        Play.ToOpening();
+        mainBar.barnum = 1;
+        var fill = Host.SceneLoading;
+        Host.SceneLoading = scene =>
+        {
+            fill(scene);
+            if (scene == "Street") Street();
+            else if (scene == "Shop") Shop();
+            else if (scene == "WordsGame") WordsGame();
+        };
+        var prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        Object.DontDestroyOnLoad(prefabs);
+        Prefab("basics/PlayerShop", Pet(prefabs, false));
+        var item = Child(prefabs, "item");
+        item.AddComponent<itemInfo>();
+        item.AddComponent<Animator>();
+        Prefab("items/null", item);
+        var display = Child(prefabs, "display");
+        display.AddComponent<itemInfo>();
+        display.AddComponent<tileAndWallpaperSize>();
+        display.AddComponent<SpriteRenderer>();
+        Prefab("items/wallpaper01Display", display);
+        Prefab("items/tile01Display", display);
+        var trans = Child(prefabs, "transitionScene");
+        Child(trans, "anim").AddComponent<transitionData>();
+        Prefab("transitionScene", trans);
+        var bubble = Child(prefabs, "cBubble");
+        bubble.AddComponent<CanvasGroup>();
+        bubble.AddComponent<chatBubble>().txtfield = Child(bubble, "text").AddComponent<Text>();
+        Prefab("popups/cBubble", bubble);
+        var enter = Popup(Child(prefabs, "EnterPopup"));
+        var e = enter.AddComponent<EnterPopup>();
+        e.bg = enter.transform.Find("bg").gameObject; e.inner = enter.transform.Find("inner").gameObject; e.shopwindow = enter.transform.Find("inner/window").gameObject;
+        Prefab("popups/EnterPopup", enter);
+        var alert = Child(prefabs, "Alert");
+        var a = alert.AddComponent<alertScript>();
+        a.inner = Child(alert, "inner");
+        a.inner.AddComponent<CanvasGroup>();
+        a.iconparent = Child(alert, "icon").transform;
+        a.titletxt = Child(alert, "title").AddComponent<Text>();
+        a.description = Child(alert, "description").AddComponent<Text>();
+        Prefab("popups/Alert", alert);
+    }
+
+    /// <summary>Puts a prefab into the content bundle under its asset name.</summary>
+    static void Prefab(string name, GameObject go)
+    {
+        name = name.ToLowerInvariant();
+        if (!AssetBundleHandler.gameAssets.ContainsKey(name))
+        {
+            AssetBundleHandler.gameAssets[name] = new KeyValuePair<int, string>(0, "assets/game/" + name + ".prefab");
+            addedAssets.Add(name);
+        }
+        AssetBundle.Put(AssetBundleHandler.gameAssets[name].Value, go);
+    }
+
+    static void Street()
+    {
+        new GameObject("Canvas");
+        var popup = Popup(new GameObject("popup"));
+        var p = popup.AddComponent<popupScript>();
+        p.bg = popup.transform.Find("bg").gameObject; p.inner = popup.transform.Find("inner").gameObject; p.shopwindow = popup.transform.Find("inner/window").gameObject;
+        popup.SetActive(false);
+        var building = new GameObject("food building");
+        building.AddComponent<SpriteRenderer>().sprite = new Sprite();
+        var b = building.AddComponent<buildingButton>();
+        b.Scene = "Shop"; b.shopName = "food"; b.popupsc = p;
+        var handler = new GameObject("street");
+        handler.SetActive(false);
+        handler.AddComponent<StreetHandler>().Player = Pet(null, true);
+        handler.SetActive(true);
+    }
+
+    static void Shop()
+    {
+        new GameObject("Canvas");
+        new GameObject("Main Camera").AddComponent<Camera>();
+        var players = new GameObject("players");
+        var pet = Pet(players, true);
+        var houseGo = new GameObject("house", typeof(ItemsSorter));
+        var house = houseGo.AddComponent<ShopSetUp>();
+        house.itemsParent = Child(houseGo, "items");
+        house.wallpaperParent = Child(houseGo, "wallpaper");
+        house.tileParent = Child(houseGo, "tile");
+        house.playersParent = players;
+        house.wallscrpt = Child(houseGo, "walls").AddComponent<wallsScript>();
+        foreach (var f in typeof(wallsScript).GetFields()) f.SetValue(house.wallscrpt, new GameObject(f.Name, typeof(BoxCollider2D)));
+        var menu = new GameObject("mainMenuMain").AddComponent<mainMenuMain>();
+        menu.player = pet;
+        menu.house = houseGo;
+        var go = new GameObject("ShopHandler");
+        go.SetActive(false);
+        var shop = go.AddComponent<ShopHandler>();
+        shop.Player = pet; shop.house = house; shop.playersParent = players;
+        shop.coins = Counter("coins"); shop.treats = Counter("treats"); shop.level = Level();
+        go.SetActive(true);
+    }
+
+    static void WordsGame()
+    {
+        new GameObject("Canvas");
+        var go = new GameObject("WordsGameHandler");
+        go.SetActive(false);
+        var game = go.AddComponent<WordsGameHandler>();
+        game.Player = Pet(null, true);
+        game.coins = Counter("coins"); game.treats = Counter("treats"); game.level = Level();
+        go.SetActive(true);
+    }
+
+    /// <summary>A pet as the player prefabs hold it: PetSetUp with a child for each part, PetHome, a name tag.</summary>
+    static GameObject Pet(GameObject parent, bool me)
+    {
+        var pet = new GameObject("pet");
+        pet.SetActive(false);
+        if (parent != null) pet.transform.SetParent(parent.transform);
+        var setup = pet.AddComponent<PetSetUp>();
+        foreach (var f in typeof(PetSetUp).GetFields())
+            if (f.FieldType == typeof(GameObject)) f.SetValue(setup, Child(pet, f.Name));
+        setup.PlayerBody.AddComponent<Animator>();
+        setup.DisplayName = setup.playerCanvas.AddComponent<Text>();
+        var home = pet.AddComponent<PetHome>();
+        home.isMe = me;
+        home.playerbody = setup.PlayerBody;
+        home.sortingGroup = pet.AddComponent<SortingGroup>();
+        home.hand2 = Child(pet, "hand").transform;
+        home.clickPlayer = Child(pet, "click");
+        pet.SetActive(true);
+        return pet;
+    }
+
+    static GameObject Popup(GameObject popup)
+    {
+        Child(popup, "bg").AddComponent<Image>();
+        var inner = Child(popup, "inner");
+        inner.AddComponent<CanvasGroup>();
+        Child(inner, "window").AddComponent<Image>();
+        return popup;
+    }
+
+    static CurrencyFunctions Counter(string name)
+    {
+        var go = Child(GameObject.Find("/Canvas"), name);
+        go.AddComponent<CanvasGroup>();
+        var c = go.AddComponent<CurrencyFunctions>();
+        c.Text = go.AddComponent<Text>(); c.Shadow = go.AddComponent<Shadow>(); c.Outline = go.AddComponent<Outline>();
+        return c;
+    }
+
+    static LevelFunctions Level()
+    {
+        var go = Child(GameObject.Find("/Canvas"), "level");
+        var level = go.AddComponent<LevelFunctions>();
+        var xp = Child(go, "xp");
+        xp.AddComponent<CanvasGroup>();
+        var green = xp.AddComponent<greenEffect>();
+        level.Text = green.Text = xp.AddComponent<Text>(); green.Shadow = xp.AddComponent<Shadow>(); green.Outline = xp.AddComponent<Outline>();
+        level.TextLVL = Child(go, "lvl").AddComponent<Text>();
+        level.expbar = Child(go, "bar").AddComponent<Image>();
+        return level;
+    }
+
+    static tabButtonGame Tab(tabsScriptGame tabs, bool isDefault)
+    {
+        var go = Child(tabs.gameObject, "tab");
+        go.SetActive(false);
+        var tab = go.AddComponent<tabButtonGame>();
+        tab.isDefault = isDefault;
+        tab.icon = Child(go, "icon");
+        go.SetActive(true);
+        return tab;
+    }
+
+    static GameObject WithIcon(GameObject parent)
+    {
+        Child(parent, "icon").AddComponent<SpriteRenderer>().sprite = new Sprite();
+        return parent;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+
+    static ShopHandler EnterShop(string name)
+    {
+        ServerManager.currentShop = name;
+        new GameObject("nav").AddComponent<gotoScene>().goTo("Shop");
+        Assert.True(Host.RunUntil(() => ShopHandler.main != null && ShopHandler.main.cRoom != null, 10));
+        return ShopHandler.main;
+    }
+
+    /// <summary>The transition's animation reaches its end and calls back, as its animation event does.</summary>
+    static void Transition()
+    {
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<transitionData>() != null, 5));
+        Object.FindObjectOfType<transitionData>().doAction();
+    }
+
+    static Message RoomMsg(short room, string type)
+    {
+        var m = new Message(200u);
+        m.index = 0;
+        return m.setByte(Message.HEADER_ROOM).SetShort(room).SetString(type);
+    }
+
+    /// <summary>A screen that notes what ServerManager hands it.</summary>
+    class ScreenProbe : MonoBehaviour, msgHandler<Message>
+    {
+        public List<string> seen = new List<string>();
+        public void handleMessage(Message msg) { }
+        public void handleJoinedRoom(NodeRoom room) { seen.Add("joined " + room.type); }
+        public void handleLeftRoom(NodeRoom room) { seen.Add("left " + room.type); }
+        public void handleRoomMessage(NodeRoom room, Message msg) { seen.Add(room.type + " " + msg.GetString()); }
+    }
+
+    /// <summary>A second player on its own websocket, speaking the game's binary messages.</summary>
+    sealed class RawPlayer
+    {
+        static readonly HttpClient http = new HttpClient();
+        readonly ClientWebSocket ws = new ClientWebSocket();
+        readonly ConcurrentQueue<Message> inbox = new ConcurrentQueue<Message>();
+        public readonly string Name = Play.NewUser();
+
+        public RawPlayer()
+        {
+            string token = http.GetStringAsync("http://" + Scenes.serverHost + ":6661/?cmd=login&type=su&username=" + Name + "&password=secret").Result;
+            ws.ConnectAsync(new Uri("ws://" + Scenes.serverHost + ":6660"), default).Wait();
+            Task.Run(Read);
+            var hello = new Message(200u);
+            hello.bytes[0] = Message.HEADER_HANDSHAKE;
+            Send(hello.SetString(token).SetString("NewComer"));
+            Next("ldb");
+        }
+
+        async Task Read()
+        {
+            var buf = new byte[1 << 16];
+            var got = new List<byte>();
+            while (ws.State == WebSocketState.Open)
+            {
+                var r = await ws.ReceiveAsync(new ArraySegment<byte>(buf), default);
+                got.AddRange(new ArraySegment<byte>(buf, 0, r.Count));
+                if (!r.EndOfMessage) continue;
+                inbox.Enqueue(new Message(got.ToArray()));
+                got.Clear();
+            }
+        }
+
+        public void Send(Message m) { ws.SendAsync(m.GetBuffer(), WebSocketMessageType.Binary, true, default).Wait(); }
+
+        /// <summary>Runs the game's frames until a message of this type comes, read up to its fields.</summary>
+        public Message Next(string type)
+        {
+            Message found = null;
+            Assert.True(Host.RunUntil(() =>
+            {
+                while (found == null && inbox.TryDequeue(out var m))
+                {
+                    m.index = 0;
+                    if (m.GetByte() == Message.HEADER_ROOM) m.GetShort();
+                    if (m.GetString() == type) found = m;
+                }
+                return found != null;
+            }, 10), "no " + type);
+            return found;
+        }
+    }
+}
