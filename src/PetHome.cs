@@ -491,6 +491,12 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 			}
 			break;
 		}
+		case "anim_anim":
+			if (houseSetUp.main.roomItems.ContainsKey(action))
+			{
+				houseSetUp.main.roomItems[action].GetComponent<OpenCheckOnClick>().OnSwitch();
+			}
+			break;
 		case "pickup":
 			setPickUp(actionGo);
 			playerbody.GetComponent<Animator>().CrossFade("AnimPickup", 0.1f);

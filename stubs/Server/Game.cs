@@ -158,17 +158,8 @@ namespace Server
             return Writer.Session("RemItems").Str(Json(arr));
         }
 
-        /// <summary>
-        /// The db as "ldb" carries it. ServerManager.handleMessage also reads "ldb" as (string, byte):
-        /// the third length byte must not be 1 or it reads a visit, so such a text is padded.
-        /// </summary>
-        static string DbText(JsonObject db)
-        {
-            string text = Json(db);
-            int len = Encoding.UTF8.GetByteCount(text);
-            if (((len >> 8) & 0xFF) == 1) text = text.Substring(0, text.Length - 1) + new string(' ', 512 - len) + "}";
-            return text;
-        }
+        /// <summary>The db as "ldb" carries it.</summary>
+        static string DbText(JsonObject db) { return Json(db); }
 
         /// <summary>The outfit as other players' PetSetUp reads it: worn items "db_id" become "obj_{n}".</summary>
         JsonObject PublicOutfit(Account a)
