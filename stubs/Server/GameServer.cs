@@ -100,6 +100,9 @@ namespace Server
             return server;
         }
 
+        /// <summary>Blocks until Ctrl+C or SIGTERM stops the server.</summary>
+        public void WaitForShutdown() { app.WaitForShutdown(); }
+
         public void Stop()
         {
             if (app == null) return;

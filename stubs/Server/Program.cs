@@ -1,7 +1,6 @@
 // Stand-in for the game server and CDN: `dotnet run --project stubs/Server` starts it on 127.0.0.1
 // (HTTP 6661, websocket 6660) and keeps it running until Ctrl+C.
 using System;
-using System.Threading;
 
 namespace Server
 {
@@ -11,11 +10,7 @@ namespace Server
         {
             var server = GameServer.Start();
             Console.WriteLine("Server stand-in: http://127.0.0.1:6661 (log-in, shops, CDN), ws://127.0.0.1:6660 (game). Ctrl+C stops.");
-            var done = new ManualResetEventSlim();
-            Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => done.Set();
-            done.Wait();
-            server.Stop();
+            server.WaitForShutdown();
         }
     }
 }
