@@ -1,0 +1,794 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Net.WebSockets;
+using System.Reflection;
+using System.Threading.Tasks;
+using SimpleJSON;
+using UnityEngine;
+using UnityEngine.Rendering;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The pet at home, dressing, the garden and the aquarium (J8 to J11), and the faults on their paths.</summary>
+[Collection("game")]
+public class PetGardenTests : IDisposable
+{
+    static readonly List<string> addedAssets = new List<string>();
+    static GameObject prefabs;
+
+    public void Dispose()
+    {
+        foreach (var name in addedAssets) AssetBundleHandler.gameAssets.Remove(name);
+        addedAssets.Clear();
+    }
+
+    [Fact]
+    public void PetWalksPicksUpEatsOpensGeneratesSwitchesTheLightAndIsWashed()
+    {
+        string apple = null, gift = null, worm = null, lamp = null, machine = null;
+        Start(() =>
+        {
+            apple = Ids("apple")[0];
+            gift = Ids("gift01")[0];
+            worm = Buy("food", "worm");
+            lamp = Buy("furniture", "lamp01");
+            machine = Buy("furniture", "coinmachine01");
+            Buy("clothes", "soap01");
+            foreach (var (id, x) in new[] { (worm, 5f), (apple, 2f), (gift, -2f), (machine, -4f), (lamp, 4f) })
+                Save(id, item => { item["r"] = "1"; item["x"] = x; item["y"] = -2.5f; });
+        });
+        GoHome();
+        var pet = mainMenuMain.main.player;
+        var home = pet.GetComponent<PetHome>();
+        var body = home.playerbody.GetComponent<Animator>();
+
+        // A tap on the floor walks the pet there.
+        var floor = Object.FindObjectOfType<movePlayerOnClick>();
+        Mouse(3, 0);
+        floor.OnPointerDown(null);
+        Host.Frame();
+        floor.OnPointerUp(null);
+        Assert.True(Host.RunUntil(() => !home.moving, 10));
+        Assert.InRange(pet.transform.position.x, 3f, 3.1f);
+        Assert.Equal("Idle", body.lastState);
+
+        // Pick up: the pet walks to the toy; the pick-up animation's event puts it in the hand; a tap on the pet drops it.
+        var toy = Room(worm);
+        Tap(toy.GetComponent<pickUp>());
+        Assert.True(Host.RunUntil(() => body.lastState == "AnimPickup", 10));
+        home.playerbody.GetComponent<goIdle>().pickUp();
+        Assert.Same(home.hand2, toy.transform.parent);
+        Assert.Equal("walkAnimPickup", home.walkAnim);
+        home.OnPointerClick(null);
+        Assert.Same(houseSetUp.main.itemsParent.transform, toy.transform.parent);
+
+        // Eat: the eat animation's event tells the server, which takes the apple and gives xp.
+        int xp = (int)NodeIOClient.db["xp"];
+        Tap(Room(apple).GetComponent<EatIt>());
+        Assert.True(Host.RunUntil(() => body.lastState == "eatanim", 10));
+        home.playerbody.GetComponent<goIdle>().eatIt();
+        Assert.True(Host.RunUntil(() => Room(apple) == null && (int)NodeIOClient.db["xp"] == xp + 3, 10));
+        Assert.True(ServerItems()[apple] == null);
+
+        // Open a package: it goes, its apple and cake come into the bag and its coins are added.
+        int coins = (int)NodeIOClient.db["coins"];
+        Tap(Room(gift).GetComponent<openPackage>());
+        Assert.True(Host.RunUntil(() => Room(gift) == null && (int)NodeIOClient.db["coins"] == coins + 100, 10));
+        Assert.Contains("cake01", inventoryBar.main.Inventory.Values);
+        Assert.True(ServerItems()[gift] == null);
+
+        // The coin machine gives coins.
+        Tap(Room(machine).GetComponent<playerActionOnClick>());
+        Assert.True(Host.RunUntil(() => (int)NodeIOClient.db["coins"] == coins + 150, 10));
+        Host.Run(1);
+        Assert.Equal((coins + 150).ToString("n0"), MainMenuHandler.main.coins.Text.text);
+        Assert.Equal(coins + 150, (int)JSON.Parse(ServerFixture.server.DbJson(Play.User))["coins"]);
+
+        // The light switch darkens the room and turns the lamp on.
+        Tap(Room(lamp).GetComponent<lightSwitch>());
+        Assert.True(Host.RunUntil(() => houseSetUp.main.IsDark(), 10));
+        Assert.True((bool)Room(lamp).GetComponent<itemInfo>().pdata["on"]);
+
+        // Wash: the soap from the bag rubbed on the pet gives the bath, letting go ends it.
+        inventoryBar.main.open("all");
+        var setup = pet.GetComponent<PetSetUp>();
+        DragOut(Slot(inventoryBar.main, "soap01"), pet.transform.position.x, -2, soap =>
+        {
+            Trigger(soap, "OnTriggerEnter2D", pet.transform.Find("hitbox").GetComponent<Collider2D>());
+            Host.Run(0.5f);
+            Assert.Equal("bath", body.lastState);
+            Assert.Equal("mouth18", setup.mouthChildSet);
+            Assert.False(home.moving);
+        });
+        Host.Frame();
+        Assert.Equal("Idle", body.lastState);
+        Assert.Equal("mouth01", setup.mouthChildSet);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AnOpenCheckItemIsSwitchedWhenThePetReachesIt()
+    {
+        string sofa = null;
+        Start(() =>
+        {
+            sofa = Buy("furniture", "sofa01");
+            Save(sofa, item => { item["r"] = "1"; item["x"] = 3; item["y"] = -2.5f; });
+        });
+        GoHome();
+        var item = Room(sofa);
+        Tap(item.GetComponent<OpenCheckOnClick>());
+        Assert.True(Host.RunUntil(() => item.GetComponent<itemInfo>().pdata["on"] != null, 10));
+        Assert.True((bool)item.GetComponent<itemInfo>().pdata["on"]);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void PetIsDressedFromTheClothesBarAndUndressedBackIntoIt()
+    {
+        string hat = null;
+        Start(() => hat = Buy("clothes", "hat01"));
+        GoHome();
+        var pet = mainMenuMain.main.player;
+        var setup = pet.GetComponent<PetSetUp>();
+        Object.FindObjectOfType<mainBar>().setBarNum(3);
+        clothesBar.main.open("all");
+
+        // The hat dragged out of the bar and let go over the pet is worn.
+        DragOut(Slot(clothesBar.main, "hat01"), pet.transform.position.x, -1.5f,
+            item => Trigger(item, "OnTriggerEnter2D", pet.transform.Find("hitbox").GetComponent<Collider2D>()));
+        Host.Frame();
+        Assert.Equal("db_" + hat, setup.outfit["hat"]);
+        var worn = setup.hatChild.GetComponentInChildren<clothesUnequip>();
+        Assert.Equal(hat, worn.GetComponent<itemInfo>().id);
+        Assert.DoesNotContain(hat, clothesBar.main.Inventory.Keys);
+        Assert.DoesNotContain(hat, houseSetUp.main.Rooms["1"]);
+
+        // Pressed in dressing mode, carried down to the bar and let go, it is taken off and back in the bar.
+        Mouse(pet.transform.position.x, -1.5f);
+        worn.OnPointerDown(null);
+        Mouse(pet.transform.position.x, -4.5f);
+        Host.Run(0.5f);
+        worn.OnPointerUp(null);
+        Host.Frame();
+        Assert.Equal("none", setup.outfit["hat"]);
+        Assert.Null(setup.hatChild.GetComponentInChildren<clothesUnequip>());
+        Assert.Contains(hat, clothesBar.main.Inventory.Keys);
+        Assert.DoesNotContain(hat, houseSetUp.main.Rooms["1"]);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void SeedIsPlantedAndGrowsAndATreesFruitIsHarvestedOnce()
+    {
+        string plot = null, seed = null, grown = null;
+        Start(() =>
+        {
+            plot = Ids("plot01")[0];
+            seed = Ids("appleseed")[0];
+            grown = Buy("garden", "plot01");
+            // An apple tree planted two days and a bit ago: three fruits are ripe.
+            long planted = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 190000;
+            Save(grown, item =>
+            {
+                item["r"] = "1"; item["x"] = 3; item["y"] = -2.8f;
+                item["data"] = JSON.Parse("{\"pdate\":" + planted + ",\"pday\":86400,\"seed\":\"apple\",\"fruit\":\"apple\"}");
+            });
+        });
+        GoHome();
+
+        // The seed taken out of the bag onto the empty plot is planted: a seedling shows, and the countdown
+        // runs to its next stage at half the day.
+        var soil = Room(plot);
+        inventoryBar.main.open("all");
+        DragOut(Slot(inventoryBar.main, "appleseed"), -5, -2,
+            s => Trigger(soil.transform.Find("soil").gameObject, "OnTriggerEnter2D", s.transform.Find("seed").GetComponent<Collider2D>()));
+        var growing = soil.GetComponent<PlotRealScript>();
+        Assert.True(Host.RunUntil(() => growing.currentPlant != null, 10));
+        Assert.Equal("seedling(Clone)", growing.currentPlant.name);
+        Assert.False(growing.canPlant());
+        Host.Run(1.1f);
+        Assert.StartsWith("11:59:5", soil.GetComponent<countdownPlot>().textToUpdate.text);
+        Assert.True(Host.RunUntil(() => ServerItems()[seed] == null && houseSetUp.main.Rooms["1"].All(id => id != seed), 10));
+        Assert.True(ServerItems()[plot]["data"]["pdate"] != null);
+
+        // A fruit taken off the grown tree and dropped in the room is harvested into the player's items.
+        var tree = Room(grown).GetComponent<PlotRealScript>().currentPlant.GetComponent<TreeScript>();
+        Assert.Equal(3, tree.current);
+        int apples = ServerItems().Count(i => (string)i.Value["n"] == "apple");
+        var fruit = tree.Fruits[0].transform.GetChild(0).gameObject;
+        var drag = fruit.GetComponent<dragAndDrop>();
+        Mouse(fruit.transform.position.x, fruit.transform.position.y);
+        drag.OnPointerDown(null);
+        Mouse(1, -1);
+        Host.Run(0.5f);
+        drag.OnPointerUp(null);
+        string picked = fruit.GetComponent<itemInfo>().id;
+        Assert.True(Host.RunUntil(() => ServerItems()[picked] != null, 10));
+        Assert.Same(fruit, houseSetUp.main.roomItems[picked]);
+        Assert.Equal(2, tree.current);
+
+        // Tapping the next fruit twice harvests it once.
+        var tapped = tree.Fruits[1].transform.GetChild(0).GetComponent<dragAndDrop>();
+        for (int i = 0; i < 2; i++)
+        {
+            tapped.OnPointerDown(null);
+            tapped.OnPointerUp(null);
+            Host.Frame();
+        }
+        Sync();
+        Assert.Equal(apples + 2, ServerItems().Count(i => (string)i.Value["n"] == "apple"));
+        Assert.Equal(1, tree.current);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void FishSwimInTheirTankAtHomeAndAtAFriendsHouse()
+    {
+        string tank = null, fish = null;
+        Start(() =>
+        {
+            tank = Buy("furniture", "aquarium01");
+            string bait = Buy("food", "worm");
+            var known = Ids(null);
+            Fishing("tr", bait);
+            Fishing("gf");
+            Assert.True(Host.RunUntil(() => (fish = Ids(null).Except(known).FirstOrDefault()) != null, 10));
+            Save(tank, item =>
+            {
+                item["r"] = "1"; item["x"] = 2; item["y"] = -2;
+                item["pdata"] = JSON.Parse("{\"fishes\":{\"db_" + fish + "\":1}}");
+            });
+            Save(fish, item => item["r"] = "aq_" + tank);
+        });
+        string owner = Play.User;
+        GoHome();
+        Assert.Equal(fish, FishIn(Room(tank)));
+        Assert.DoesNotContain(fish, inventoryBar.main.Inventory.Keys);
+
+        // A friend visiting sees the same fish in the tank.
+        Play.ToOpening();
+        Scenes();
+        GoHome();
+        Message.Session(30).SetString("vr").SetString(owner).Send();
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<transitionData>() != null, 10));
+        Object.FindObjectOfType<transitionData>().doAction();
+        Assert.True(Host.RunUntil(() => friendHouseHandler.main != null && houseSetUp.main != null && houseSetUp.main.roomItems.ContainsKey(tank), 10));
+        Assert.Equal("Visiting", Play.Scene);
+        Assert.Equal(fish, FishIn(Room(tank)));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void InASharedRoomOthersAreToldWhereThePetActsAndTheirActionsAreNotRepeated()
+    {
+        Start();
+        GoHome();
+        ServerManager.currentShop = "furniture";
+        SceneManager.LoadScene("Shop");
+        Assert.True(Host.RunUntil(() => ShopHandler.main != null && ShopHandler.main.cRoom != null, 10));
+        using var other = new RawPlayer();
+        other.Send(Message.Session(40).SetString("es").SetString("furniture").SetInt(1150));
+        var joined = other.Next("jedr");
+        joined.GetString();
+        joined.GetString();
+        short room = joined.GetShort();
+        uint pid = other.Next("aps").GetUInt();
+        Assert.True(Host.RunUntil(() => ShopHandler.main.players.ContainsKey(pid), 10));
+        var me = ShopHandler.main.Player.GetComponent<PetHome>();
+        var them = ShopHandler.main.players[pid];
+
+        // Acting on the bed right beside the pet tells the room the bed's place.
+        me.goTo(-12.3f);
+        Assert.True(Host.RunUntil(() => !me.moving, 10));
+        Tap(ShopSetUp.main.roomItems["1"].GetComponent<playerActionOnClick>());
+        var act = other.Next("a");
+        act.GetUInt();
+        Assert.Equal("1", act.GetString());
+        Assert.Equal("bedsit", act.GetString());
+        Assert.Equal(-1200, act.GetInt());
+
+        // The other player's coin machine use plays on their pet here but gives this player nothing.
+        int coins = (int)JSON.Parse(ServerFixture.server.DbJson(Play.User))["coins"];
+        other.Send(RoomMsg(room, "a").SetString("5").SetString("coinmachine01").SetInt(1200).SetString("gen"));
+        other.Send(RoomMsg(room, "a").SetString("5").SetString("wave").SetInt(1150).SetString("anim"));
+        Assert.True(Host.RunUntil(() => them.GetComponent<PetHome>().playerbody.GetComponent<Animator>().lastState == "wave", 10));
+        Sync();
+        Assert.Equal(coins, (int)JSON.Parse(ServerFixture.server.DbJson(Play.User))["coins"]);
+        Assert.Empty(Host.Errors);
+    }
+
+    // ---- the player's saved house, set up through the game's own messages ----
+
+    /// <summary>Logs a new player in; with a house set-up, runs it and logs in again so the data loads as saved.</summary>
+    static void Start(Action house = null)
+    {
+        Play.ToOpening();
+        if (house != null)
+        {
+            house();
+            Play.Boot();
+            Play.LogIn(Play.User, "secret");
+            Assert.True(Host.RunUntil(() => Play.Scene == "Opening", 30), global::Scenes.Screen());
+        }
+        Scenes();
+    }
+
+    static List<string> Ids(string name)
+    {
+        var ids = new List<string>();
+        foreach (KeyValuePair<string, JSONNode> item in NodeIOClient.db["inv"])
+            if (name == null || (string)item.Value["n"] == name) ids.Add(item.Key);
+        return ids;
+    }
+
+    /// <summary>Buys one item as itemBuy sends it and returns its new id.</summary>
+    static string Buy(string shop, string item)
+    {
+        var known = Ids(item);
+        Message.Session((uint)(40 + shop.Length + item.Length)).SetString("buy").SetString(shop).SetString(item).SetInt(1).Send();
+        string id = null;
+        Assert.True(Host.RunUntil(() => (id = Ids(item).Except(known).FirstOrDefault()) != null, 10), "not bought: " + item);
+        return id;
+    }
+
+    /// <summary>Changes an item and saves it as MainMenuHandler.saveInventory sends it (iu), until the server holds it.</summary>
+    static void Save(string id, Action<JSONNode> change)
+    {
+        var item = NodeIOClient.db["inv"][id];
+        change(item);
+        string text = item.ToString();
+        Message.Session((uint)(20 + id.Length + 4 * text.Length)).SetString("iu").SetInt(1).SetString(id).SetString(text).Send();
+        Assert.True(Host.RunUntil(() => ServerItems()[id]?["r"] != null && (string)ServerItems()[id]["r"] == (string)item["r"], 10));
+    }
+
+    static void Fishing(string step, string bait = null)
+    {
+        var m = new Message(100u);
+        m.bytes[0] = Message.HEADER_SERVICE;
+        m.SetString("fishing").SetString(step);
+        if (bait != null) m.SetString(bait);
+        m.Send();
+    }
+
+    static JSONNode ServerItems() { return JSON.Parse(ServerFixture.server.DbJson(Play.User))["inv"]; }
+
+    /// <summary>A ping answered: every answer to what was sent before it has been handled.</summary>
+    static void Sync()
+    {
+        var field = ServerManager.root.pingField;
+        field.text = "";
+        var m = new Message(20u);
+        m.bytes[0] = Message.HEADER_SESSION;
+        m.SetString("ping").SetInt(0).Send();
+        Assert.True(Host.RunUntil(() => field.text != "", 10));
+    }
+
+    // ---- what the player does ----
+
+    static void GoHome()
+    {
+        SceneManager.LoadScene("MainMenu");
+        Assert.True(Host.RunUntil(() => MainMenuHandler.main != null && houseSetUp.main != null && houseSetUp.main.wallpaperParent.transform.childCount > 0, 10));
+    }
+
+    static GameObject Room(string id)
+    {
+        GameObject go;
+        return houseSetUp.main.roomItems.TryGetValue(id, out go) && go != null ? go : null;
+    }
+
+    /// <summary>Puts the pointer over a world point.</summary>
+    static void Mouse(float x, float y)
+    {
+        var cam = Camera.main;
+        float unit = 2f * cam.orthographicSize / Screen.height;
+        Input.mousePosition = new Vector3(Screen.width / 2f + (x - cam.transform.position.x) / unit, Screen.height / 2f + (y - cam.transform.position.y) / unit, 0);
+    }
+
+    /// <summary>A tap on an item: press and release where it is.</summary>
+    static void Tap(MonoBehaviour handler)
+    {
+        ((UnityEngine.EventSystems.IPointerDownHandler)handler).OnPointerDown(null);
+        ((UnityEngine.EventSystems.IPointerUpHandler)handler).OnPointerUp(null);
+    }
+
+    /// <summary>Calls a trigger message on the scripts of go, as the physics engine does when two colliders meet.</summary>
+    static void Trigger(GameObject go, string message, Collider2D other)
+    {
+        foreach (var script in go.GetComponents<MonoBehaviour>())
+        {
+            var m = script.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(Collider2D) }, null);
+            if (m != null) m.Invoke(script, new object[] { other });
+        }
+    }
+
+    static generalItem Slot(MonoBehaviour bar, string item)
+    {
+        return bar.GetComponentsInChildren<generalItem>().First(s => s.container.GetComponent<Image>().sprite.name == item);
+    }
+
+    /// <summary>Drags an item out of its bar slot to a point in the room, runs what happens there, and lets go.</summary>
+    static void DragOut(generalItem slot, float x, float y, Action<GameObject> there)
+    {
+        Mouse(x, -4.5f);
+        slot.OnPointerDown(null);
+        Host.Frame();
+        Mouse(x, y);
+        Host.Frame();
+        Host.Frame();
+        var items = houseSetUp.main.itemsParent.transform;
+        there(items.GetChild(items.childCount - 1).gameObject);
+        slot.OnPointerUp(null);
+        Host.Frame();
+    }
+
+    static string FishIn(GameObject tank)
+    {
+        var fish = tank.GetComponent<aquariumScript>().fishParent.GetComponentInChildren<fishScript>();
+        return fish == null ? null : fish.GetComponent<itemInfo>().id;
+    }
+
+    static Message RoomMsg(short room, string type)
+    {
+        var m = new Message(200u);
+        m.index = 0;
+        return m.setByte(Message.HEADER_ROOM).SetShort(room).SetString(type);
+    }
+
+    // ---- the scenes' objects and prefabs, as Unity's scenes and the content bundle hold them ----
+
+    static void Scenes()
+    {
+        // A fresh game: at home, out of the shops.
+        ServerManager.currentShop = "";
+        mainBar.barnum = 1;
+        // The prize wheel has popped up once already this session.
+        Roulette.opened = true;
+        var fill = Host.SceneLoading;
+        Host.SceneLoading = scene =>
+        {
+            fill(scene);
+            if (scene == "MainMenu") Home();
+            else if (scene == "Visiting") Visiting();
+            else if (scene == "Shop") Shop();
+        };
+        prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        Object.DontDestroyOnLoad(prefabs);
+
+        Item("null", "");
+        Item("apple", "food", typeof(EatIt), typeof(normalItemCmds), typeof(dragAndDrop), typeof(Rigidbody2D), typeof(BoxCollider2D));
+        Item("gift01", "toy", typeof(openPackage), typeof(normalItemCmds));
+        Item("worm", "toy", typeof(pickUp), typeof(normalItemCmds), typeof(Rigidbody2D), typeof(BoxCollider2D));
+        Item("lamp01", "furniture", typeof(lightSwitch), typeof(normalItemCmds));
+        Item("sofa01", "furniture", typeof(OpenCheckOnClick), typeof(normalItemCmds));
+        var bed = Item("bed01", "furniture", typeof(Animator));
+        var sit = bed.AddComponent<playerActionOnClick>();
+        sit.action = "bedsit";
+        var machine = Item("coinmachine01", "furniture", typeof(normalItemCmds), typeof(Animator));
+        var gen = machine.AddComponent<playerActionOnClick>();
+        gen.action = "coinmachine01";
+        gen.actiontype = "gen";
+        Item("soap01", "tool", typeof(soapCommands), typeof(soapScript));
+        var seed = Item("appleseed", "garden");
+        var sc = seed.AddComponent<SeedScript>();
+        sc.can = true;
+        sc.effect = "GreenPuff";
+        Collider(seed, "seed");
+
+        var plot = Item("plot01", "garden", typeof(normalItemCmds));
+        var real = plot.AddComponent<PlotRealScript>();
+        real.inner = Child(plot, "inner");
+        real.iteminfo = plot.GetComponent<itemInfo>();
+        Collider(plot, "soil").gameObject.AddComponent<plotScript>();
+        var countdown = plot.AddComponent<countdownPlot>();
+        countdown.plot = real;
+        countdown.textToUpdate = Child(plot, "countdown").AddComponent<Text>();
+        foreach (var stage in new[] { "seedling", "youngAdult" }) Prefab("plants/apple/" + stage, Child(prefabs, stage));
+        var tree = Child(prefabs, "tree").AddComponent<TreeScript>();
+        tree.effect = "Sparkle";
+        tree.Fruits = Enumerable.Range(0, 5).Select(i => Child(tree.gameObject, "slot" + i)).ToArray();
+        Prefab("plants/apple/tree", tree.gameObject);
+
+        var hat = Item("hat01", "hat", typeof(ClothesCommands), typeof(dragAndDrop), typeof(BoxCollider2D));
+        hat.GetComponent<itemInfo>().generalType = "clothes";
+        var cloth = hat.AddComponent<clothesScript>();
+        cloth.itemType = "hat";
+        cloth.itemName = "hat01";
+        var worn = Child(prefabs, "hat01");
+        var wornInfo = worn.AddComponent<itemInfo>();
+        wornInfo.type = "hat";
+        wornInfo.itemName = "hat01";
+        worn.AddComponent<clothesUnequip>().tohide = Child(worn, "sprite");
+        Prefab("outfit/hat/hat01", worn);
+
+        var aquarium = Item("aquarium01", "furniture");
+        var tank = aquarium.AddComponent<aquariumScript>();
+        tank.fishParent = Child(aquarium, "fishes").transform;
+        tank.colliderBounds = Collider(aquarium, "water");
+        tank.colliderBounds.bounds = new Bounds(new Vector3(0, 0.5f, 0), new Vector3(1.5f, 1, 0));
+        Collider(aquarium, "fishHolder");
+        foreach (var name in new[] { "fish01", "fish02", "fish03", "goldfish" })
+            Item(name, "fish", typeof(fishScript), typeof(dragAndDrop));
+
+        var display = Child(prefabs, "display");
+        display.AddComponent<itemInfo>();
+        display.AddComponent<tileAndWallpaperSize>();
+        display.AddComponent<SpriteRenderer>();
+        Prefab("items/wallpaper01Display", display);
+        Prefab("items/tile01Display", display);
+        var slot = Child(prefabs, "itemInv");
+        slot.AddComponent<Image>();
+        var si = slot.AddComponent<generalItem>();
+        si.inner = Child(slot, "inner");
+        si.container = Child(si.inner, "container");
+        si.container.AddComponent<Image>();
+        si.amounttxt = Child(slot, "amount").AddComponent<Text>();
+        Prefab("itemInv", slot);
+        var trans = Child(prefabs, "transitionScene");
+        Child(trans, "anim").AddComponent<transitionData>();
+        Prefab("transitionScene", trans);
+        Prefab("basics/PlayerShop", Pet(prefabs, false));
+    }
+
+    /// <summary>Puts a prefab into the content bundle under its asset name.</summary>
+    static void Prefab(string name, GameObject go)
+    {
+        name = name.ToLowerInvariant();
+        if (!AssetBundleHandler.gameAssets.ContainsKey(name))
+        {
+            AssetBundleHandler.gameAssets[name] = new KeyValuePair<int, string>(0, "assets/game/" + name + ".prefab");
+            addedAssets.Add(name);
+        }
+        AssetBundle.Put(AssetBundleHandler.gameAssets[name].Value, go);
+    }
+
+    /// <summary>An item prefab: its itemInfo, a sprite named after it, and the given components.</summary>
+    static GameObject Item(string name, string type, params Type[] parts)
+    {
+        var go = Child(prefabs, name);
+        var info = go.AddComponent<itemInfo>();
+        info.type = type;
+        info.generalType = "item";
+        info.itemName = name;
+        var sprite = Child(go, "color1").AddComponent<SpriteRenderer>();
+        sprite.sprite = new Sprite();
+        sprite.sprite.name = name;
+        foreach (var t in parts) go.AddComponent(t);
+        Prefab("items/" + name, go);
+        return go;
+    }
+
+    static Collider2D Collider(GameObject parent, string name)
+    {
+        var c = Child(parent, name).AddComponent<BoxCollider2D>();
+        c.isTrigger = true;
+        return c;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+
+    /// <summary>A room of a house: camera, canvas with the limit line and both bars, the house with its parts, the player's pet.</summary>
+    static houseSetUp House(out GameObject pet)
+    {
+        new GameObject("Main Camera").AddComponent<Camera>();
+        var canvas = new GameObject("Canvas");
+        Child(canvas, "limit").transform.position = new Vector3(0, -3.5f, 0);
+        var go = new GameObject("house");
+        go.SetActive(false);
+        go.AddComponent<ItemsSorter>();
+        var house = go.AddComponent<houseSetUp>();
+        house.itemsParent = Child(go, "Items");
+        house.playersParent = Child(go, "Players");
+        house.wallpaperParent = Child(go, "wallpaper");
+        house.tileParent = Child(go, "tile");
+        house.wallscrpt = Child(go, "walls").AddComponent<wallsScript>();
+        foreach (var f in typeof(wallsScript).GetFields()) f.SetValue(house.wallscrpt, Child(go, f.Name).AddComponent<BoxCollider2D>().gameObject);
+        Child(go, "floor").AddComponent<movePlayerOnClick>();
+        pet = Pet(house.playersParent, true);
+        pet.transform.position = new Vector3(0, -2.5f, 0);
+        var main = Child(go, "main").AddComponent<mainMenuMain>();
+        main.player = pet;
+        main.house = go;
+        var bars = Child(canvas, "bars");
+        bars.SetActive(false);
+        var mb = bars.AddComponent<mainBar>();
+        mb.InventoryBar = Bar<inventoryBar>(bars, "inventory");
+        mb.ClothesBar = Bar<clothesBar>(bars, "clothes");
+        bars.SetActive(true);
+        go.SetActive(true);
+        return house;
+    }
+
+    /// <summary>A bar whose slots sit seven levels below the canvas, as generalItem lifts their icons there.</summary>
+    static T Bar<T>(GameObject bars, string name) where T : MonoBehaviour
+    {
+        var bar = Child(bars, name);
+        var content = Child(Child(Child(bar, "scroll"), "view"), "content");
+        var b = bar.AddComponent<T>();
+        typeof(T).GetField("container").SetValue(b, content);
+        return b;
+    }
+
+    static void Home()
+    {
+        GameObject pet;
+        var house = House(out pet);
+        var go = new GameObject("MainMenuHandler");
+        go.SetActive(false);
+        var handler = go.AddComponent<MainMenuHandler>();
+        handler.house = house;
+        handler.Player = pet;
+        handler.inventory = inventoryBar.main;
+        handler.clothesInv = clothesBar.main;
+        handler.coins = Counter("coins");
+        handler.treats = Counter("treats");
+        handler.level = Level();
+        go.SetActive(true);
+    }
+
+    static void Visiting()
+    {
+        GameObject pet;
+        var house = House(out pet);
+        var go = new GameObject("friendHouseHandler");
+        go.SetActive(false);
+        var handler = go.AddComponent<friendHouseHandler>();
+        handler.house = house;
+        handler.Player = pet;
+        handler.PlayerVisited = Pet(house.playersParent, false);
+        handler.inventory = inventoryBar.main;
+        handler.clothesInv = clothesBar.main;
+        handler.coins = Counter("coins");
+        handler.treats = Counter("treats");
+        handler.level = Level();
+        go.SetActive(true);
+    }
+
+    static void Shop()
+    {
+        new GameObject("Canvas");
+        new GameObject("Main Camera").AddComponent<Camera>();
+        var players = new GameObject("players");
+        var pet = Pet(players, true);
+        var go = new GameObject("house");
+        go.SetActive(false);
+        go.AddComponent<ItemsSorter>();
+        var house = go.AddComponent<ShopSetUp>();
+        house.itemsParent = Child(go, "items");
+        house.wallpaperParent = Child(go, "wallpaper");
+        house.tileParent = Child(go, "tile");
+        house.playersParent = players;
+        house.wallscrpt = Child(go, "walls").AddComponent<wallsScript>();
+        foreach (var f in typeof(wallsScript).GetFields()) f.SetValue(house.wallscrpt, Child(go, f.Name).AddComponent<BoxCollider2D>().gameObject);
+        var main = Child(go, "main").AddComponent<mainMenuMain>();
+        main.player = pet;
+        main.house = go;
+        go.SetActive(true);
+        var handlerGo = new GameObject("ShopHandler");
+        handlerGo.SetActive(false);
+        var shop = handlerGo.AddComponent<ShopHandler>();
+        shop.Player = pet;
+        shop.house = house;
+        shop.playersParent = players;
+        shop.coins = Counter("coins");
+        shop.treats = Counter("treats");
+        shop.level = Level();
+        handlerGo.SetActive(true);
+    }
+
+    /// <summary>A pet as the player prefabs hold it: PetSetUp with a child for each part, PetHome, the body's animation events, a hitbox.</summary>
+    static GameObject Pet(GameObject parent, bool me)
+    {
+        var pet = new GameObject("pet");
+        pet.SetActive(false);
+        if (parent != null) pet.transform.SetParent(parent.transform);
+        var setup = pet.AddComponent<PetSetUp>();
+        foreach (var f in typeof(PetSetUp).GetFields())
+            if (f.FieldType == typeof(GameObject)) f.SetValue(setup, Child(pet, f.Name));
+        setup.PlayerBody.AddComponent<Animator>();
+        setup.DisplayName = setup.playerCanvas.AddComponent<Text>();
+        var home = pet.AddComponent<PetHome>();
+        home.isMe = me;
+        home.playerbody = setup.PlayerBody;
+        home.sortingGroup = pet.AddComponent<SortingGroup>();
+        home.hand2 = Child(pet, "hand").transform;
+        home.clickPlayer = Child(pet, "click");
+        home.clickPlayer.SetActive(false);
+        setup.PlayerBody.AddComponent<goIdle>().pethome = home;
+        Collider(pet, "hitbox");
+        pet.SetActive(true);
+        return pet;
+    }
+
+    static CurrencyFunctions Counter(string name)
+    {
+        var go = Child(GameObject.Find("/Canvas"), name);
+        go.AddComponent<CanvasGroup>();
+        var c = go.AddComponent<CurrencyFunctions>();
+        c.Text = go.AddComponent<Text>(); c.Shadow = go.AddComponent<Shadow>(); c.Outline = go.AddComponent<Outline>();
+        return c;
+    }
+
+    static LevelFunctions Level()
+    {
+        var go = Child(GameObject.Find("/Canvas"), "level");
+        var level = go.AddComponent<LevelFunctions>();
+        var xp = Child(go, "xp");
+        xp.AddComponent<CanvasGroup>();
+        var green = xp.AddComponent<greenEffect>();
+        level.Text = green.Text = xp.AddComponent<Text>(); green.Shadow = xp.AddComponent<Shadow>(); green.Outline = xp.AddComponent<Outline>();
+        level.TextLVL = Child(go, "lvl").AddComponent<Text>();
+        level.expbar = Child(go, "bar").AddComponent<Image>();
+        return level;
+    }
+
+    /// <summary>A second player on its own websocket, speaking the game's binary messages.</summary>
+    sealed class RawPlayer : IDisposable
+    {
+        static readonly HttpClient http = new HttpClient();
+        readonly ClientWebSocket ws = new ClientWebSocket();
+        readonly ConcurrentQueue<Message> inbox = new ConcurrentQueue<Message>();
+
+        public RawPlayer()
+        {
+            string token = http.GetStringAsync("http://" + global::Scenes.serverHost + ":6661/?cmd=login&type=su&username=" + Play.NewUser() + "&password=secret").Result;
+            ws.ConnectAsync(new Uri("ws://" + global::Scenes.serverHost + ":6660"), default).Wait();
+            Task.Run(Read);
+            var hello = new Message(200u);
+            hello.bytes[0] = Message.HEADER_HANDSHAKE;
+            Send(hello.SetString(token).SetString("NewComer"));
+            Next("ldb");
+        }
+
+        async Task Read()
+        {
+            var buf = new byte[1 << 16];
+            var got = new List<byte>();
+            try
+            {
+                while (ws.State == WebSocketState.Open)
+                {
+                    var r = await ws.ReceiveAsync(new ArraySegment<byte>(buf), default);
+                    got.AddRange(new ArraySegment<byte>(buf, 0, r.Count));
+                    if (!r.EndOfMessage) continue;
+                    inbox.Enqueue(new Message(got.ToArray()));
+                    got.Clear();
+                }
+            }
+            catch (Exception) { }
+        }
+
+        public void Send(Message m) { ws.SendAsync(m.GetBuffer(), WebSocketMessageType.Binary, true, default).Wait(); }
+
+        /// <summary>Runs the game's frames until a message of this type comes, read up to its fields.</summary>
+        public Message Next(string type)
+        {
+            Message found = null;
+            Assert.True(Host.RunUntil(() =>
+            {
+                while (found == null && inbox.TryDequeue(out var m))
+                {
+                    m.index = 0;
+                    if (m.GetByte() == Message.HEADER_ROOM) m.GetShort();
+                    if (m.GetString() == type) found = m;
+                }
+                return found != null;
+            }, 10), "no " + type);
+            return found;
+        }
+
+        public void Dispose() { ws.Abort(); }
+    }
+}
