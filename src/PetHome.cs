@@ -485,10 +485,7 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 			message.bytes[0] = Message.HEADER_SESSION;
 			message.SetString("op").SetString(action);
 			// Only the player's own pet asks the server; other players' pets replay the action here.
-			if (isMe)
-			{
-				NodeIOClient.Socket.Send(message.GetBuffer());
-			}
+			if (isMe) NodeIOClient.Socket.Send(message.GetBuffer());
 			break;
 		}
 		case "anim_anim":
@@ -522,10 +519,7 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 			message.bytes[0] = Message.HEADER_SESSION;
 			message.SetString("gen").SetString(action);
 			// Only the player's own pet asks the server; other players' pets replay the action here.
-			if (isMe)
-			{
-				NodeIOClient.Socket.Send(message.GetBuffer());
-			}
+			if (isMe) NodeIOClient.Socket.Send(message.GetBuffer());
 			break;
 		}
 		}
