@@ -81,14 +81,14 @@ public static class Scenes
         return shown;
     }
 
-    static GameObject Inactive(string name)
+    public static GameObject Inactive(string name)
     {
         var go = new GameObject(name);
         go.SetActive(false);
         return go;
     }
 
-    static T Child<T>(GameObject parent, string name) where T : Component
+    public static T Child<T>(GameObject parent, string name) where T : Component
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform);

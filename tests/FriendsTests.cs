@@ -1,11 +1,6 @@
 using System;
-using System.IO;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Net.WebSockets;
 using System.Reflection;
-using System.Threading;
 using Server;
 using SimpleJSON;
 using UnityEngine;
@@ -16,21 +11,16 @@ using Object = UnityEngine.Object;
 
 /// <summary>Friends, friend requests, search and visits (J14-J16) and chat in a shared room (J17).</summary>
 [Collection("game")]
-public class FriendsTests : IDisposable
+public class FriendsTests
 {
-    /// <summary>Asset names this test added to the game's index of the downloaded content.</summary>
-    readonly List<string> addedAssets = new List<string>();
-
-    public void Dispose() { foreach (var name in addedAssets) AssetBundleHandler.gameAssets.Remove(name); }
-
     [Fact]
     public void FriendsListShowsAFriendAndVisitsTheirHouse()
     {
-        var me = new OtherPlayer();
-        var friend = new OtherPlayer();
-        friend.Send(Writer.Session("af").Str(me.Name));
+        var me = new RawPlayer();
+        var friend = new RawPlayer();
+        friend.Send(Message.Session(100).SetString("af").SetString(me.Name));
         friend.Next("af");
-        me.Send(Writer.Session("acf").Str(friend.Name));
+        me.Send(Message.Session(100).SetString("acf").SetString(friend.Name));
         me.Next("acf");
         me.Dispose();
         friend.Dispose();
@@ -63,13 +53,13 @@ public class FriendsTests : IDisposable
     [Fact]
     public void FriendRequestsArePagedAndAccepted()
     {
-        var me = new OtherPlayer();
+        var me = new RawPlayer();
         me.Dispose();
         var askers = Enumerable.Range(0, 5).Select(i =>
         {
-            using (var o = new OtherPlayer())
+            using (var o = new RawPlayer())
             {
-                o.Send(Writer.Session("af").Str(me.Name));
+                o.Send(Message.Session(100).SetString("af").SetString(me.Name));
                 o.Next("af");
                 return o.Name;
             }
@@ -113,7 +103,7 @@ public class FriendsTests : IDisposable
     [Fact]
     public void SearchAPlayerAddThemAndVisit()
     {
-        using (var other = new OtherPlayer())
+        using (var other = new RawPlayer())
         {
             Play.ToOpening();
             Prefabs();
@@ -137,7 +127,7 @@ public class FriendsTests : IDisposable
             search.onAddClick();
             Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<alertScript>().Any(a => a.description.text == "Friend request sent !"), 10));
             Assert.Equal(Play.User, other.Next("ainv").GetString());
-            Assert.True(JSON.Parse(ServerFixture.server.DbJson(Play.User))["invitesSent"][other.Name] != null);
+            Assert.True(Play.ServerDb()["invitesSent"][other.Name] != null);
 
             string found = null;
             NodeIOClient.RemoteCall("searchPlayer", other.Name).onString(s => found = s);
@@ -180,9 +170,9 @@ public class FriendsTests : IDisposable
     [Fact]
     public void ChatInTheStreetShowsBubblesOverThePets()
     {
-        using (var other = new OtherPlayer())
+        using (var other = new RawPlayer())
         {
-            other.Send(Writer.Session("es").Str("street").Int(500));
+            other.Send(Message.Session(100).SetString("es").SetString("street").SetInt(500));
             var jedr = other.Next("jedr");
             jedr.GetString();
             jedr.GetString();
@@ -205,7 +195,7 @@ public class FriendsTests : IDisposable
             Assert.True(Host.RunUntil(() => Bubble(shop.Player) == "Hi" && KeyboardScript.main == null, 5), Bubble(shop.Player));
 
             // The other player's line, its long word broken every ten characters.
-            other.Send(Writer.Room(room, "c").Str("Look abcdefghijklmnopqrstuvwxy"));
+            other.Send(RawPlayer.Room(room, "c").SetString("Look abcdefghijklmnopqrstuvwxy"));
             Assert.True(Host.RunUntil(() => Bubble(shop.players[otherId]) != null && Bubble(shop.players[otherId]).EndsWith("y"), 5));
             Assert.Equal("Look abcdefghij-\nklmnopqrst-\nuvwxy", Bubble(shop.players[otherId]));
 
@@ -256,7 +246,6 @@ public class FriendsTests : IDisposable
     /// <summary>A screen's handler with its fields set as the scene holds them (its Awake makes it ServerManager's screen).</summary>
     static T Home<T>() where T : MonoBehaviour
     {
-        Roulette.opened = true; // the wheel's own automatic showing is J12's
         new GameObject("Canvas");
         new GameObject("Main Camera").AddComponent<Camera>();
         new GameObject("ItemsSorter").AddComponent<ItemsSorter>();
@@ -270,14 +259,11 @@ public class FriendsTests : IDisposable
     /// <summary>Puts the prefabs these jobs instantiate, built as their scripts use them.</summary>
     void Prefabs()
     {
-        var holder = new GameObject("prefabs");
-        holder.SetActive(false);
-        Object.DontDestroyOnLoad(holder);
+        var holder = Content.Holder();
         Func<string, GameObject> put = name =>
         {
-            var go = Go(Path.GetFileName(name), holder);
+            var go = Content.Prefab(name, holder);
             go.AddComponent<CanvasGroup>();
-            Put(name, go);
             return go;
         };
         foreach (var item in new[] { "apple/food", "gift01/toy", "appleseed/garden", "plot01/garden", "wallpaper01Display/wallpaper", "tile01Display/tile" })
@@ -289,69 +275,56 @@ public class FriendsTests : IDisposable
             if (item.Contains("Display")) go.AddComponent<tileAndWallpaperSize>();
             go.AddComponent<SpriteRenderer>();
         }
-        Fill(put("popups/Alert").AddComponent<alertScript>());
+        AlertPrefab(holder);
         Fill(put("loadingScene").AddComponent<loadingMenu>());
-        Go("fade", put("transitionScene")).AddComponent<transitionData>();
+        TransitionPrefab(holder);
         Fill(put("popups/SearchPopup").AddComponent<SearchPopup>());
-        Put("basics/PlayerShop", Pet(holder, "PlayerShop", true).gameObject);
-        var bubble = put("popups/cBubble");
-        bubble.AddComponent<chatBubble>().txtfield = Add<Text>(bubble, "txt");
+        Content.Put("basics/PlayerShop", Pet(holder, "PlayerShop", true).gameObject);
+        ChatBubblePrefab(holder);
         Keyboard(put("popups/KeyboardChat"));
         Friends(put("popups/friends"));
-    }
-
-    /// <summary>Lists the asset in the content index (as a downloaded bundle naming it would) and puts it in.</summary>
-    void Put(string name, GameObject prefab)
-    {
-        name = name.ToLower();
-        if (!AssetBundleHandler.gameAssets.ContainsKey(name))
-        {
-            AssetBundleHandler.gameAssets[name] = new KeyValuePair<int, string>(AssetBundleHandler.gameAssets["null"].Key, "assets/game/" + name + ".prefab");
-            addedAssets.Add(name);
-        }
-        AssetBundle.Put(AssetBundleHandler.gameAssets[name].Value, prefab);
     }
 
     static void Friends(GameObject root)
     {
         var popup = root.AddComponent<FriendsPopup>();
-        popup.socialfriends = Go("SocialFriends", root);
-        Add<Button>(popup.socialfriends, "navigateright");
-        Add<Button>(popup.socialfriends, "navigateleft");
+        popup.socialfriends = Node(root, "SocialFriends");
+        Child<Button>(popup.socialfriends, "navigateright");
+        Child<Button>(popup.socialfriends, "navigateleft");
         popup.FriendsList = Enumerable.Range(0, 6).Select(i =>
         {
-            var slot = Go("slot" + i, popup.socialfriends);
+            var slot = Node(popup.socialfriends, "slot" + i);
             slot.AddComponent<FriendSlotScript>();
-            var loaded = Go("FriendLoaded", slot);
-            Add<Text>(loaded, "NameField");
+            var loaded = Node(slot, "FriendLoaded");
+            Child<Text>(loaded, "NameField");
             Pet(loaded, "Bot", false);
-            Go("NoFriend", slot);
+            Node(slot, "NoFriend");
             return slot;
         }).ToArray();
-        popup.newIcon = Go("newIcon", root);
+        popup.newIcon = Node(root, "newIcon");
         popup.newIcon.SetActive(false);
         Fill(popup);
 
-        var menu = Go("MiniMenu", root).AddComponent<openMiniMenuAddFrd>();
-        menu.firstMenu = Go("first", menu.gameObject);
-        menu.secondMenu = Go("second", menu.gameObject);
+        var menu = Child<openMiniMenuAddFrd>(root, "MiniMenu");
+        menu.firstMenu = Node(menu.gameObject, "first");
+        menu.secondMenu = Node(menu.gameObject, "second");
         menu.secondMenu.AddComponent<CanvasGroup>();
         menu.secondMenu.SetActive(false);
-        Go("AddFriend", menu.secondMenu).AddComponent<openAddFriend>();
+        Child<openAddFriend>(menu.secondMenu, "AddFriend");
 
-        var requests = Go("FriendRequests", root);
+        var requests = Node(root, "FriendRequests");
         requests.AddComponent<CanvasGroup>();
         var panel = requests.AddComponent<FriendRequestsPopup>();
         panel.fpop = popup;
-        Add<Button>(requests, "navigateright");
-        Add<Button>(requests, "navigateleft");
+        Child<Button>(requests, "navigateright");
+        Child<Button>(requests, "navigateleft");
         panel.FriendsList = Enumerable.Range(0, 4).Select(i =>
         {
-            var row = Go("request" + i, requests);
+            var row = Node(requests, "request" + i);
             row.AddComponent<FriendRequestSlot>();
-            Add<Text>(row, "NameField");
+            Child<Text>(row, "NameField");
             Pet(row, "Bot", false);
-            Add<Button>(row, "AcceptBtn");
+            Child<Button>(row, "AcceptBtn");
             return row;
         }).ToArray();
         Fill(panel);
@@ -364,26 +337,26 @@ public class FriendsTests : IDisposable
         var keyboard = root.AddComponent<KeyboardScript>();
         for (int i = 0; i < 28; i++)
         {
-            var key = Add<Button>(root, "key" + i);
+            var key = Child<Button>(root, "key" + i);
             key.transform.position = new Vector3(i, 0, 0);
             key.gameObject.AddComponent<KeyScript>();
-            Add<Text>(key.gameObject, "Text");
+            Child<Text>(key.gameObject, "Text");
         }
-        Add<Button>(root, "ShiftBtn");
-        Add<Button>(root, "numBtn");
-        var field = Add<InputField>(root, "field");
-        field.textComponent = Add<Text>(field.gameObject, "Text");
+        Child<Button>(root, "ShiftBtn");
+        Child<Button>(root, "numBtn");
+        var field = Child<InputField>(root, "field");
+        field.textComponent = Child<Text>(field.gameObject, "Text");
         keyboard.inp = field.gameObject.AddComponent<KeyboardInputScript>();
-        Add<sendMsgBtn>(root, "send").inp = field.textComponent;
+        Child<sendMsgBtn>(root, "send").inp = field.textComponent;
     }
 
     /// <summary>A pet with every part its PetSetUp fills; a walking one (PetHome) has a body with an Animator.</summary>
     static PetSetUp Pet(GameObject parent, string name, bool walks)
     {
-        var go = Go(name, parent);
+        var go = Node(parent, name);
         var pet = go.AddComponent<PetSetUp>();
         foreach (var f in typeof(PetSetUp).GetFields(BindingFlags.Public | BindingFlags.Instance))
-            if (f.FieldType == typeof(GameObject) && f.Name != "playerCanvas") f.SetValue(pet, Go(f.Name, go));
+            if (f.FieldType == typeof(GameObject) && f.Name != "playerCanvas") f.SetValue(pet, Node(go, f.Name));
         if (walks)
         {
             var home = go.AddComponent<PetHome>();
@@ -402,16 +375,16 @@ public class FriendsTests : IDisposable
             var t = f.FieldType;
             if (t == typeof(GameObject))
             {
-                var go = f.Name == "Player" || f.Name == "PlayerVisited" ? Pet(script.gameObject, f.Name, true).gameObject : Go(f.Name, script.gameObject);
+                var go = f.Name == "Player" || f.Name == "PlayerVisited" ? Pet(script.gameObject, f.Name, true).gameObject : Node(script.gameObject, f.Name);
                 go.AddComponent<CanvasGroup>();
                 if (f.Name.StartsWith("roof")) go.AddComponent<BoxCollider2D>();
                 f.SetValue(script, go);
             }
             else if (t == typeof(PetSetUp)) f.SetValue(script, Pet(script.gameObject, f.Name, false));
-            else if (typeof(Transform).IsAssignableFrom(t)) f.SetValue(script, Go(f.Name, script.gameObject).transform);
+            else if (typeof(Transform).IsAssignableFrom(t)) f.SetValue(script, Node(script.gameObject, f.Name).transform);
             else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
             {
-                var c = Go(f.Name, script.gameObject).AddComponent(t);
+                var c = Node(script.gameObject, f.Name).AddComponent(t);
                 if (t.Assembly == typeof(ServerManager).Assembly) Fill(c);
                 f.SetValue(script, c);
             }
@@ -419,62 +392,12 @@ public class FriendsTests : IDisposable
         return script;
     }
 
-    static GameObject Go(string name, GameObject parent)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    static T Add<T>(GameObject parent, string name) where T : Component { return Go(name, parent).AddComponent<T>(); }
-
-    static string ChatFrom(OtherPlayer other, uint id)
+    static string ChatFrom(RawPlayer other, uint id)
     {
         while (true)
         {
             var chat = other.Next("c");
             if ((uint)chat.GetInt() == id) return chat.GetString();
         }
-    }
-
-    /// <summary>A second player: a raw websocket client speaking the game's binary messages (src/Message.cs).</summary>
-    sealed class OtherPlayer : IDisposable
-    {
-        public readonly string Name = Play.NewUser() + "o";
-        readonly ClientWebSocket socket = new ClientWebSocket();
-
-        /// <summary>Registers (password "secret", as Play does), connects and waits for its data.</summary>
-        public OtherPlayer()
-        {
-            string host = Scenes.serverHost;
-            string token = new HttpClient().GetStringAsync("http://" + host + ":6661/?cmd=login&type=su&username=" + Name + "&password=secret").Result;
-            socket.ConnectAsync(new Uri("ws://" + host + ":6660"), CancellationToken.None).Wait();
-            Send(new Writer(Writer.Handshake).Str(token).Str("NewComer"));
-            Next("ldb");
-        }
-
-        public void Send(Writer message) { socket.SendAsync(message.ToArray(), WebSocketMessageType.Binary, true, CancellationToken.None).Wait(); }
-
-        /// <summary>Skips messages until one of this type (session or room) arrives; reads on after its type.</summary>
-        public Reader Next(string type)
-        {
-            var buffer = new byte[1 << 16];
-            using (var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(10)))
-                while (true)
-                {
-                    var data = new MemoryStream();
-                    WebSocketReceiveResult r;
-                    do
-                    {
-                        r = socket.ReceiveAsync(buffer, timeout.Token).Result;
-                        data.Write(buffer, 0, r.Count);
-                    } while (!r.EndOfMessage);
-                    var message = new Reader(data.ToArray());
-                    if (message.GetByte() == Writer.RoomHeader) message.GetShort();
-                    if (message.GetString() == type) return message;
-                }
-        }
-
-        public void Dispose() { socket.Abort(); socket.Dispose(); }
     }
 }

@@ -48,7 +48,7 @@ public class GamesTests
         Assert.Equal((float)fishing.fishTxt["s"], Hooked(fishing).transform.localScale.x);
         Assert.Equal("IdleAnim", fishing.ThrowPoint.GetComponent<Animator>().lastState);
         Assert.True(Host.RunUntil(() => Inventory().Contains(fish), 10));
-        var server = JSON.Parse(ServerFixture.server.DbJson(Play.User));
+        var server = Play.ServerDb();
         Assert.Contains(fish, Names(server["inv"]));
         Assert.Equal((int)server["xp"], (int)NodeIOClient.db["xp"]);
         Assert.False(fishing.BarProgress.activeSelf);
@@ -73,7 +73,7 @@ public class GamesTests
         Assert.False(fishing.threw);
         Host.Run(1);
         Assert.Single(Worms());
-        Assert.Single(Names(JSON.Parse(ServerFixture.server.DbJson(Play.User))["inv"]), n => n == "worm");
+        Assert.Single(Names(Play.ServerDb()["inv"]), n => n == "worm");
         Assert.DoesNotContain(Inventory(), n => n.StartsWith("fish") || n == "goldfish");
         Assert.Empty(Host.Errors);
     }
@@ -95,76 +95,65 @@ public class GamesTests
 
     static void FishingScene()
     {
-        var worm = Node<itemInfo>("worm");
+        var worm = new GameObject("worm").AddComponent<itemInfo>();
         worm.isBait = true;
         worm.generalType = "item";
-        Prefab("items/worm", worm.gameObject);
+        Content.Put("items/worm", worm.gameObject);
         foreach (var name in new[] { "null", "fish01", "fish02", "fish03", "goldfish" })
-            Prefab("items/" + name, Node<itemInfo>(name).gameObject).GetComponent<itemInfo>().generalType = "item";
-        var tile = Node<fishItem>("itemFish");
-        tile.container = Node<Image>("container", tile.gameObject).gameObject;
-        tile.inner = Node("inner", tile.gameObject);
-        tile.amounttxt = Node<Text>("amount", tile.gameObject);
-        Prefab("itemFish", tile.gameObject);
+            Content.Put("items/" + name, new GameObject(name).AddComponent<itemInfo>().gameObject).GetComponent<itemInfo>().generalType = "item";
+        var tile = new GameObject("itemFish").AddComponent<fishItem>();
+        tile.container = Child<Image>(tile.gameObject, "container").gameObject;
+        tile.inner = Node(tile.gameObject, "inner");
+        tile.amounttxt = Child<Text>(tile.gameObject, "amount");
+        Content.Put("itemFish", tile.gameObject);
 
-        var root = Node("FishingScene");
-        root.SetActive(false);
+        var root = Inactive("FishingScene");
         var handler = root.AddComponent<FishingSceneHandler>();
-        handler.coins = Currency("coins", root);
-        handler.treats = Currency("treats", root);
-        handler.Player = Node("Player", root);
+        handler.coins = Counter(root, "coins");
+        handler.treats = Counter(root, "treats");
+        handler.Player = Node(root, "Player");
         var pet = Pet(handler.Player);
         pet.PlayerBody.AddComponent<Animator>();
 
-        var fishing = handler.fishingscr = Node<fishingScript>("fishing", root);
+        var fishing = handler.fishingscr = Child<fishingScript>(root, "fishing");
         fishing.playerbody = pet.PlayerBody;
-        fishing.Boat = Node<Animator>("Boat", root).gameObject;
-        fishing.ThrowPoint = Node<Animator>("ThrowPoint", root).gameObject;
+        fishing.Boat = Child<Animator>(root, "Boat").gameObject;
+        fishing.ThrowPoint = Child<Animator>(root, "ThrowPoint").gameObject;
         fishing.ThrowPoint.transform.position = new Vector3(2, 0, 0);
-        fishing.Item = Node("Item", root);
+        fishing.Item = Node(root, "Item");
         fishing.Item.transform.position = new Vector3(-1, -2, 0);
-        fishing.ReelHand = Node("ReelHand", root);
-        fishing.BarProgress = Node<CanvasGroup>("BarProgress", root).gameObject;
+        fishing.ReelHand = Node(root, "ReelHand");
+        fishing.BarProgress = Child<CanvasGroup>(root, "BarProgress").gameObject;
         fishing.BarProgress.SetActive(false);
-        fishing.ProgressBar = Node<Image>("ProgressBar", fishing.BarProgress);
-        fishing.barThing = Node("barThing", root);
-        var line = fishing.rodLine = Node<RodLineScript>("rodLine", root);
+        fishing.ProgressBar = Child<Image>(fishing.BarProgress, "ProgressBar");
+        fishing.barThing = Node(root, "barThing");
+        var line = fishing.rodLine = Child<RodLineScript>(root, "rodLine");
         line.gameObject.AddComponent<LineRenderer>();
-        line.StartPoint = Node("StartPoint", root);
+        line.StartPoint = Node(root, "StartPoint");
         line.EndPoint = fishing.ThrowPoint;
-        line.Squarelol = Node("Squarelol", root);
-        line.C1 = Node("C1", root);
-        line.C2 = Node("C2", root);
+        line.Squarelol = Node(root, "Squarelol");
+        line.C1 = Node(root, "C1");
+        line.C2 = Node(root, "C2");
 
-        var inventory = handler.inventory = Node<fishInventory>("inventory", root);
-        inventory.container = Node("container", inventory.gameObject);
-        var tabs = Node<generalTabScript>("tabs", inventory.gameObject);
+        var inventory = handler.inventory = Child<fishInventory>(root, "inventory");
+        inventory.container = Node(inventory.gameObject, "container");
+        var tabs = Child<generalTabScript>(inventory.gameObject, "tabs");
         foreach (var name in new[] { "bait", "all" })
         {
-            var tab = Node<generalTabButton>(name, tabs.gameObject);
+            var tab = Child<generalTabButton>(tabs.gameObject, name);
             tab.tabname = name;
             tab.isDefault = name == "bait";
-            tab.icon = Node("icon", tab.gameObject);
+            tab.icon = Node(tab.gameObject, "icon");
             tab.gameObject.AddComponent<CanvasGroup>();
             tab.gameObject.AddComponent<Image>();
         }
 
-        var water = Node<FishAreaScript>("water", root);
-        water.circle = Node("circle", water.gameObject).GetComponent<RectTransform>();
-        var clicker = Node<clickToFish>("clickToFish", water.gameObject);
+        var water = Child<FishAreaScript>(root, "water");
+        water.circle = Node(water.gameObject, "circle").GetComponent<RectTransform>();
+        var clicker = Child<clickToFish>(water.gameObject, "clickToFish");
         clicker.fishScript = fishing;
-        clicker.magicZone = Node("magicZone", clicker.gameObject);
+        clicker.magicZone = Node(clicker.gameObject, "magicZone");
         root.SetActive(true);
-    }
-
-    static CurrencyFunctions Currency(string name, GameObject parent)
-    {
-        var c = Node<CurrencyFunctions>(name, parent);
-        c.Text = c.gameObject.AddComponent<Text>();
-        c.Shadow = c.gameObject.AddComponent<Shadow>();
-        c.Outline = c.gameObject.AddComponent<Outline>();
-        c.gameObject.AddComponent<CanvasGroup>();
-        return c;
     }
 
     static List<fishItem> Tiles(fishInventory inventory)
@@ -181,12 +170,7 @@ public class GamesTests
 
     static List<string> Names(JSONNode inv) { return inv.Select(i => (string)i.Value["n"]).ToList(); }
 
-    static List<string> Worms()
-    {
-        var ids = new List<string>();
-        foreach (var item in NodeIOClient.db["inv"]) if (item.Value["n"] == "worm") ids.Add(item.Key);
-        return ids;
-    }
+    static List<string> Worms() { return Play.Ids("worm"); }
 
     // ---- the runner ----
 
@@ -302,26 +286,25 @@ public class GamesTests
     static void RunnerScene()
     {
         foreach (var name in new[] { "block1", "block2", "block4", "block5", "block6", "grass0", "banner0", "Stairs0" })
-            Prefab(name, Piece(name, 0));
+            Content.Put(name, Piece(name, 0));
         foreach (var name in new[] { "outfit/eye/eye01", "outfit/eye/eyepain", "outfit/mouth/mouth01", "outfit/mouth/mouthpain" })
-            Prefab(name, Node(name.Split('/')[2]));
-        var drop = Node<waterDrop>("waterdrop");
-        Node<Animator>("drop", drop.gameObject);
-        Prefab("waterdrop", drop.gameObject);
+            Content.Put(name, new GameObject(name.Split('/')[2]));
+        var drop = new GameObject("waterdrop").AddComponent<waterDrop>();
+        Child<Animator>(drop.gameObject, "drop");
+        Content.Put("waterdrop", drop.gameObject);
 
-        var root = Node("RunnerScene");
-        root.SetActive(false);
-        var camera = Node<Camera>("Main Camera", root);
+        var root = Inactive("RunnerScene");
+        var camera = Child<Camera>(root, "Main Camera");
         camera.gameObject.AddComponent<CameraScript>();
-        var player = Node<PlayerScript>("Player", root);
+        var player = Child<PlayerScript>(root, "Player");
         player.running = false;
         player.playerBody = Pet(player.gameObject).PlayerBody;
         player.playerBody.AddComponent<Animator>();
-        player.shadow = Node("shadow", root);
+        player.shadow = Node(root, "shadow");
         player.gameObject.AddComponent<Rigidbody2D>();
         player.gameObject.AddComponent<BoxCollider2D>();
-        Node<HurdleHandler>("HurdleHandler", root).Player = player.gameObject;
-        var main = Node<MainScript>("MainScript", root);
+        Child<HurdleHandler>(root, "HurdleHandler").Player = player.gameObject;
+        var main = Child<MainScript>(root, "MainScript");
         main.lastSpawned = Piece("ground", 0, root);
         main.lastSpawned.AddComponent<BoxCollider2D>();
         main.lastSpawned.tag = "Blocks";
@@ -329,18 +312,18 @@ public class GamesTests
         main.lastBannerSpawned = Piece("banner", 0, root);
         main.lastStairsSpawned = Piece("stairs", 0, root);
 
-        var pad = Node<SpeedPad>("SpeedPad", root);
-        pad.spriteSymbol = Node<SpriteRenderer>("symbol", pad.gameObject).gameObject;
-        Node<extraSpeed>("extraSpeed", root).speed = 2;
-        Node<waterSpawner>("waterSpawner", root).transform.position = new Vector3(8, 3, 0);
-        var hurdle = Node<hurdleObstacle>("hurdle", root);
-        hurdle.obs = Node<Animator>("obs", hurdle.gameObject).gameObject;
+        var pad = Child<SpeedPad>(root, "SpeedPad");
+        pad.spriteSymbol = Child<SpriteRenderer>(pad.gameObject, "symbol").gameObject;
+        Child<extraSpeed>(root, "extraSpeed").speed = 2;
+        Child<waterSpawner>(root, "waterSpawner").transform.position = new Vector3(8, 3, 0);
+        var hurdle = Child<hurdleObstacle>(root, "hurdle");
+        hurdle.obs = Child<Animator>(hurdle.gameObject, "obs").gameObject;
         hurdle.obs.AddComponent<SpriteRenderer>();
-        var banana = Node<Obstacle>("banana", root);
+        var banana = Child<Obstacle>(root, "banana");
         banana.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-        banana.obs = Node<Animator>("obs", banana.gameObject).gameObject;
+        banana.obs = Child<Animator>(banana.gameObject, "obs").gameObject;
         banana.obs.AddComponent<SpriteRenderer>();
-        var mouse = Node<bananamouse>("mouse", banana.gameObject);
+        var mouse = Child<bananamouse>(banana.gameObject, "mouse");
         mouse.bananaObs = banana.gameObject;
         mouse.gameObject.AddComponent<BoxCollider2D>();
         mouse.gameObject.tag = "banana";
@@ -350,9 +333,9 @@ public class GamesTests
     /// <summary>A scenery piece 10 units wide at x.</summary>
     static GameObject Piece(string name, float x, GameObject parent = null)
     {
-        var piece = Node(name, parent);
+        var piece = Node(parent, name);
         piece.transform.position = new Vector3(x, 0, 0);
-        Node<SpriteRenderer>("sprite", piece).bounds = new Bounds(new Vector3(x, 0, 0), new Vector3(10, 2, 0));
+        Child<SpriteRenderer>(piece, "sprite").bounds = new Bounds(new Vector3(x, 0, 0), new Vector3(10, 2, 0));
         return piece;
     }
 
@@ -374,13 +357,13 @@ public class GamesTests
     public void ScreenshotIsSavedShownInItsPopupAndShared()
     {
         Play.Boot();
-        var prefab = Node<ScreenshotPopup>("ScreenshotPopup");
-        prefab.inner = Node<CanvasGroup>("inner", prefab.gameObject).gameObject;
-        prefab.loading = Node("loading", prefab.gameObject);
-        prefab.img = Node<Image>("img", prefab.gameObject);
-        Prefab("popups/ScreenshotPopup", prefab.gameObject);
+        var prefab = new GameObject("ScreenshotPopup").AddComponent<ScreenshotPopup>();
+        prefab.inner = Child<CanvasGroup>(prefab.gameObject, "inner").gameObject;
+        prefab.loading = Node(prefab.gameObject, "loading");
+        prefab.img = Child<Image>(prefab.gameObject, "img");
+        Content.Put("popups/ScreenshotPopup", prefab.gameObject);
         var canvas = GameObject.Find("/Canvas");
-        var button = Node<Button>("screenshot", canvas);
+        var button = Child<Button>(canvas, "screenshot");
         button.gameObject.AddComponent<ScreenshotScript>();
         Host.Frame();
 
@@ -407,27 +390,6 @@ public class GamesTests
 
     // ---- helpers ----
 
-    static GameObject Node(string name, GameObject parent = null)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    static T Node<T>(string name, GameObject parent = null) where T : Component
-    {
-        return Node(name, parent).AddComponent<T>();
-    }
-
-    /// <summary>Puts a prefab into the content bundle under the name the scripts load it by.</summary>
-    static GameObject Prefab(string name, GameObject prefab)
-    {
-        name = name.ToLowerInvariant();
-        AssetBundleHandler.gameAssets[name] = new KeyValuePair<int, string>(0, "assets/game/" + name + ".prefab");
-        AssetBundle.Put("assets/game/" + name + ".prefab", prefab);
-        return prefab;
-    }
-
     /// <summary>Loads a scene as Library.LoadScene does; fill builds its objects as the scene holds them.</summary>
     static void Load(string scene, Action fill)
     {
@@ -444,7 +406,7 @@ public class GamesTests
     {
         var pet = go.AddComponent<PetSetUp>();
         foreach (var f in typeof(PetSetUp).GetFields())
-            if (f.FieldType == typeof(GameObject) && f.Name != "playerCanvas") f.SetValue(pet, Node(f.Name, go));
+            if (f.FieldType == typeof(GameObject) && f.Name != "playerCanvas") f.SetValue(pet, Node(go, f.Name));
         return pet;
     }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using SimpleJSON;
 using UnityEngine;
@@ -10,14 +9,14 @@ using Xunit;
 
 /// <summary>J6 the home, J7 decorating, and the rules they rest on (ItemsSorter, the light switch, UnityThread).</summary>
 [Collection("game")]
-public class HomeTests : IDisposable
+public class HomeTests
 {
     [Fact]
     public void HomeShowsThePlayersDataAndTheServersChanges()
     {
         var menu = Home();
         var house = houseSetUp.main;
-        string plot = Ids("plot01")[0], seed = Ids("appleseed")[0];
+        string plot = Play.Ids("plot01")[0], seed = Play.Ids("appleseed")[0];
         Assert.Equal(1000.ToString("n0"), menu.coins.Text.text);
         Assert.Equal("10", menu.treats.Text.text);
         Assert.Equal("0", menu.level.TextLVL.text);
@@ -49,7 +48,7 @@ public class HomeTests : IDisposable
     {
         Home();
         var house = houseSetUp.main;
-        var plot = house.roomItems[Ids("plot01")[0]];
+        var plot = house.roomItems[Play.Ids("plot01")[0]];
         Buy("bed01");
         FindBar().setBarNum(2);
 
@@ -76,7 +75,7 @@ public class HomeTests : IDisposable
         Assert.Equal(15f, house.wallscrpt.wall2.transform.position.x);
         Assert.True(Host.RunUntil(() => (string)Saved()[bedId]["r"] == "1", 5));
         Assert.Equal(3f, (float)Saved()[bedId]["x"]);
-        Assert.Equal("0", (string)Saved()[Ids("plot01")[0]]["r"]);
+        Assert.Equal("0", (string)Saved()[Play.Ids("plot01")[0]]["r"]);
         Assert.Empty(Host.Errors);
     }
 
@@ -96,7 +95,7 @@ public class HomeTests : IDisposable
             Assert.Equal(name + "Display(Clone)", parent.transform.GetChild(0).name);
             Assert.Equal(second, parent.transform.GetChild(0).GetComponent<itemInfo>().id);
             Assert.True(inventoryBar.main.Inventory.ContainsKey(first));
-            Assert.Equal(new[] { second }, house.Rooms["1"].Where(id => Ids(name).Contains(id)));
+            Assert.Equal(new[] { second }, house.Rooms["1"].Where(id => Play.Ids(name).Contains(id)));
         }
         Assert.Empty(Host.Errors);
     }
@@ -132,19 +131,9 @@ public class HomeTests : IDisposable
 
     // ---- the home scene ----
 
-    static readonly List<string> added = new List<string>();
     static GameObject prefabs;
     static roomsScript rooms;
     static selectRoomButton roomsButton;
-
-    public void Dispose()
-    {
-        // Content names and the statics the home sets stay with this class.
-        foreach (var name in added) AssetBundleHandler.gameAssets.Remove(name);
-        added.Clear();
-        Roulette.opened = false;
-        mainBar.barnum = 1;
-    }
 
     /// <summary>Logs a new player in, then loads the home ("MainMenu") and runs its Start.</summary>
     static MainMenuHandler Home()
@@ -162,11 +151,7 @@ public class HomeTests : IDisposable
     /// <summary>The home's objects as its scripts look them up, and the content they load.</summary>
     static void BuildHome()
     {
-        Roulette.opened = true; // the wheel's own pop-up (spins > 0) is J12's
-        // Prefabs sit under an inactive root kept across loads: assets, outside the scene.
-        prefabs = new GameObject("Prefabs");
-        prefabs.SetActive(false);
-        UnityEngine.Object.DontDestroyOnLoad(prefabs);
+        prefabs = Content.Holder();
         Item("null", "food");
         Item("plot01", "furniture", typeof(normalItemCmds), typeof(dragAndDrop));
         Item("bed01", "furniture", typeof(normalItemCmds), typeof(dragAndDrop));
@@ -175,15 +160,9 @@ public class HomeTests : IDisposable
         Item("wallpaper02", "wallpaper", typeof(wallpaperCommands));
         foreach (var name in new[] { "tile01Display", "tile02Display", "wallpaper01Display", "wallpaper02Display" })
             Item(name, "", typeof(tileAndWallpaperSize));
-        foreach (var name in new[] { "lightoff", "lightson" }) Asset(name, new Material { name = name }, ".mat");
-        var row = Obj(prefabs, "itemInv");
-        var slot = row.AddComponent<generalItem>();
-        row.AddComponent<Image>();
-        slot.inner = Obj(row, "inner");
-        slot.container = Add<Image>(slot.inner, "container").gameObject;
-        slot.amounttxt = Add<Text>(row, "amount");
-        Asset("itemInv", row);
-        Asset("transitionScene", Obj(prefabs, "transitionScene")).AddComponent<transitionData>();
+        foreach (var name in new[] { "lightoff", "lightson" }) Content.Put(name, new Material { name = name }, ".mat");
+        BagSlotPrefab(prefabs);
+        TransitionPrefab(prefabs);
 
         new GameObject("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
         var canvas = new GameObject("Canvas");
@@ -215,96 +194,39 @@ public class HomeTests : IDisposable
         roomsButton.thing = animation;
         roomsButton.thing2 = rooms;
 
-        var house = Add<houseSetUp>(null, "House");
-        house.itemsParent = Obj(house.gameObject, "Items");
-        house.playersParent = Obj(house.gameObject, "Players");
-        house.wallpaperParent = Obj(house.gameObject, "Wallpaper");
-        house.tileParent = Obj(house.gameObject, "Tile");
-        house.wallscrpt = Add<wallsScript>(house.gameObject, "Walls");
-        foreach (var part in new[] { "wall1", "wall2", "wall3", "wall4", "roof", "roof2" })
-            typeof(wallsScript).GetField(part).SetValue(house.wallscrpt, Add<BoxCollider2D>(house.wallscrpt.gameObject, part).gameObject);
-        var pet = Add<PetSetUp>(house.playersParent, "Player");
-        foreach (var field in typeof(PetSetUp).GetFields().Where(f => f.FieldType == typeof(GameObject)))
-            field.SetValue(pet, Obj(pet.gameObject, field.Name));
+        var house = HouseParts(new GameObject("House"));
+        var pet = Pet(house.playersParent, true);
 
-        var home = new GameObject("Home");
-        home.SetActive(false);
+        var home = Inactive("Home");
         home.AddComponent<ItemsSorter>();
         var main = home.AddComponent<mainMenuMain>();
-        main.player = pet.gameObject;
+        main.player = pet;
         main.house = house.gameObject;
         var bar = home.AddComponent<mainBar>();
         bar.InventoryBar = inventory;
         bar.ClothesBar = clothes;
         bar.oldbar = inventory.gameObject;
         var menu = home.AddComponent<MainMenuHandler>();
-        menu.Player = pet.gameObject;
+        menu.Player = pet;
         menu.house = house;
         menu.inventory = inventory;
         menu.clothesInv = clothes;
-        menu.coins = Counter(canvas, "coins");
-        menu.treats = Counter(canvas, "treats");
-        menu.level = Add<LevelFunctions>(canvas, "level");
-        var xp = Label(menu.level.gameObject, "xp");
-        var green = xp.gameObject.AddComponent<greenEffect>();
-        green.Text = menu.level.Text = xp;
-        green.Shadow = xp.GetComponent<Shadow>();
-        green.Outline = xp.GetComponent<Outline>();
-        menu.level.TextLVL = Add<Text>(menu.level.gameObject, "lvl");
-        menu.level.expbar = Add<Image>(menu.level.gameObject, "expbar");
+        Currencies(canvas, out menu.level, out menu.coins, out menu.treats);
         home.SetActive(true);
     }
 
-    /// <summary>A text as the counters clone it for their +/- bubbles.</summary>
-    static Text Label(GameObject parent, string name)
-    {
-        var go = Obj(parent, name);
-        go.AddComponent<Shadow>();
-        go.AddComponent<Outline>();
-        go.AddComponent<CanvasGroup>();
-        return go.AddComponent<Text>();
-    }
-
-    static CurrencyFunctions Counter(GameObject parent, string name)
-    {
-        var text = Label(parent, name);
-        var counter = text.gameObject.AddComponent<CurrencyFunctions>();
-        counter.Text = text;
-        counter.Shadow = text.GetComponent<Shadow>();
-        counter.Outline = text.GetComponent<Outline>();
-        return counter;
-    }
-
-    /// <summary>An item prefab: its itemInfo, its icon ("color1", the first child) and its scripts.</summary>
+    /// <summary>An item prefab (its type also its specific type); one that is dragged starts still and lifts after 0.2 s.</summary>
     static GameObject Item(string name, string type, params Type[] scripts)
     {
-        var go = Obj(prefabs, name);
-        var info = go.AddComponent<itemInfo>();
-        info.type = info.specificType = type;
-        info.generalType = "item";
-        info.itemName = name;
-        Add<SpriteRenderer>(go, "color1").sprite = new Sprite { name = name };
-        foreach (var script in scripts) go.AddComponent(script);
+        var go = ItemPrefab(prefabs, name, type, scripts);
+        go.GetComponent<itemInfo>().specificType = type;
         var drag = go.GetComponent<dragAndDrop>();
         if (drag != null)
         {
             drag.active = false;
             drag.timeout = 0.2f;
         }
-        return Asset("items/" + name, go);
-    }
-
-    /// <summary>Puts o into the content under name, as a bundle that lists it would.</summary>
-    static T Asset<T>(string name, T o, string ext = ".prefab") where T : UnityEngine.Object
-    {
-        string key = name.ToLower(), path = "assets/game/" + key + ext;
-        if (!AssetBundleHandler.gameAssets.ContainsKey(key))
-        {
-            AssetBundleHandler.gameAssets[key] = new KeyValuePair<int, string>(AssetBundleHandler.gameAssets["null"].Key, path);
-            added.Add(key);
-        }
-        AssetBundle.Put(path, o);
-        return o;
+        return go;
     }
 
     /// <summary>The object at path under parent (a new root when parent is null), made where missing.</summary>
@@ -344,12 +266,7 @@ public class HomeTests : IDisposable
         Host.Frame();
     }
 
-    static string[] Ids(string name)
-    {
-        return NodeIOClient.db["inv"].Where(kv => (string)kv.Value["n"] == name).Select(kv => kv.Key).ToArray();
-    }
-
-    static JSONNode Saved() { return JSON.Parse(ServerFixture.server.DbJson(Play.User))["inv"]; }
+    static JSONNode Saved() { return Play.ServerDb()["inv"]; }
 
     static string[] Bag() { return inventoryBar.main.Inventory.Values.OrderBy(n => n).ToArray(); }
 
@@ -365,8 +282,6 @@ public class HomeTests : IDisposable
         return string.Join(",", sprites.Select(s => s.material == null ? "none" : s.material.name).Distinct());
     }
 
-    static void Mouse(float x, float y) { Input.mousePosition = new Vector3(640 + x * 72, 360 + y * 72, 0); }
-
     /// <summary>The inventory bar's row showing the item's icon.</summary>
     static generalItem Row(string name)
     {
@@ -378,10 +293,10 @@ public class HomeTests : IDisposable
     static itemInfo TakeOut(string name, float x, float y)
     {
         var row = Row(name);
-        Mouse(0, -4);
+        Play.Mouse(0, -4);
         row.OnPointerDown(null);
         Host.Frame();
-        Mouse(x, y);
+        Play.Mouse(x, y);
         Host.Frame();
         var items = houseSetUp.main.itemsParent.transform;
         var item = items.GetChild(items.childCount - 1).GetComponent<itemInfo>();
@@ -395,10 +310,10 @@ public class HomeTests : IDisposable
     static void Carry(GameObject item, float x, float y)
     {
         var drag = item.GetComponent<dragAndDrop>();
-        Mouse(item.transform.position.x, item.transform.position.y);
+        Play.Mouse(item.transform.position.x, item.transform.position.y);
         drag.OnPointerDown(null);
         Host.Run(0.5f);
-        Mouse(x, y);
+        Play.Mouse(x, y);
         Host.Frame();
         AssertCarried(item);
         drag.OnPointerUp(null);

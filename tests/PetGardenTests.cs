@@ -1,14 +1,8 @@
 using System;
-using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Net.WebSockets;
 using System.Reflection;
-using System.Threading.Tasks;
 using SimpleJSON;
 using UnityEngine;
-using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -16,16 +10,9 @@ using Object = UnityEngine.Object;
 
 /// <summary>The pet at home, dressing, the garden and the aquarium (J8 to J11), and the faults on their paths.</summary>
 [Collection("game")]
-public class PetGardenTests : IDisposable
+public class PetGardenTests
 {
-    static readonly List<string> addedAssets = new List<string>();
     static GameObject prefabs;
-
-    public void Dispose()
-    {
-        foreach (var name in addedAssets) AssetBundleHandler.gameAssets.Remove(name);
-        addedAssets.Clear();
-    }
 
     [Fact]
     public void PetWalksPicksUpEatsOpensGeneratesSwitchesTheLightAndIsWashed()
@@ -33,8 +20,8 @@ public class PetGardenTests : IDisposable
         string apple = null, gift = null, worm = null, lamp = null, machine = null;
         Start(() =>
         {
-            apple = Ids("apple")[0];
-            gift = Ids("gift01")[0];
+            apple = Play.Ids("apple")[0];
+            gift = Play.Ids("gift01")[0];
             worm = Buy("food", "worm");
             lamp = Buy("furniture", "lamp01");
             machine = Buy("furniture", "coinmachine01");
@@ -49,7 +36,7 @@ public class PetGardenTests : IDisposable
 
         // A tap on the floor walks the pet there.
         var floor = Object.FindObjectOfType<movePlayerOnClick>();
-        Mouse(3, 0);
+        Play.Mouse(3, 0);
         floor.OnPointerDown(null);
         Host.Frame();
         floor.OnPointerUp(null);
@@ -87,7 +74,7 @@ public class PetGardenTests : IDisposable
         Assert.True(Host.RunUntil(() => (int)NodeIOClient.db["coins"] == coins + 150, 10));
         Host.Run(1);
         Assert.Equal((coins + 150).ToString("n0"), MainMenuHandler.main.coins.Text.text);
-        Assert.Equal(coins + 150, (int)JSON.Parse(ServerFixture.server.DbJson(Play.User))["coins"]);
+        Assert.Equal(coins + 150, (int)Play.ServerDb()["coins"]);
 
         // The light switch darkens the room and turns the lamp on.
         Tap(Room(lamp).GetComponent<lightSwitch>());
@@ -150,9 +137,9 @@ public class PetGardenTests : IDisposable
         Assert.DoesNotContain(hat, houseSetUp.main.Rooms["1"]);
 
         // Pressed in dressing mode, carried down to the bar and let go, it is taken off and back in the bar.
-        Mouse(pet.transform.position.x, -1.5f);
+        Play.Mouse(pet.transform.position.x, -1.5f);
         worn.OnPointerDown(null);
-        Mouse(pet.transform.position.x, -4.5f);
+        Play.Mouse(pet.transform.position.x, -4.5f);
         Host.Run(0.5f);
         worn.OnPointerUp(null);
         Host.Frame();
@@ -169,8 +156,8 @@ public class PetGardenTests : IDisposable
         string plot = null, seed = null, grown = null;
         Start(() =>
         {
-            plot = Ids("plot01")[0];
-            seed = Ids("appleseed")[0];
+            plot = Play.Ids("plot01")[0];
+            seed = Play.Ids("appleseed")[0];
             grown = Buy("garden", "plot01");
             // An apple tree planted two days and a bit ago: three fruits are ripe.
             long planted = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 190000;
@@ -203,9 +190,9 @@ public class PetGardenTests : IDisposable
         int apples = ServerItems().Count(i => (string)i.Value["n"] == "apple");
         var fruit = tree.Fruits[0].transform.GetChild(0).gameObject;
         var drag = fruit.GetComponent<dragAndDrop>();
-        Mouse(fruit.transform.position.x, fruit.transform.position.y);
+        Play.Mouse(fruit.transform.position.x, fruit.transform.position.y);
         drag.OnPointerDown(null);
-        Mouse(1, -1);
+        Play.Mouse(1, -1);
         Host.Run(0.5f);
         drag.OnPointerUp(null);
         string picked = fruit.GetComponent<itemInfo>().id;
@@ -235,10 +222,10 @@ public class PetGardenTests : IDisposable
         {
             tank = Buy("furniture", "aquarium01");
             string bait = Buy("food", "worm");
-            var known = Ids(null);
+            var known = Play.Ids(null);
             Fishing("tr", bait);
             Fishing("gf");
-            Assert.True(Host.RunUntil(() => (fish = Ids(null).Except(known).FirstOrDefault()) != null, 10));
+            Assert.True(Host.RunUntil(() => (fish = Play.Ids(null).Except(known).FirstOrDefault()) != null, 10));
             Save(tank, item =>
             {
                 item["r"] = "1"; item["x"] = 2; item["y"] = -2;
@@ -294,12 +281,12 @@ public class PetGardenTests : IDisposable
         Assert.Equal(-1200, act.GetInt());
 
         // The other player's coin machine use plays on their pet here but gives this player nothing.
-        int coins = (int)JSON.Parse(ServerFixture.server.DbJson(Play.User))["coins"];
-        other.Send(RoomMsg(room, "a").SetString("5").SetString("coinmachine01").SetInt(1200).SetString("gen"));
-        other.Send(RoomMsg(room, "a").SetString("5").SetString("wave").SetInt(1150).SetString("anim"));
+        int coins = (int)Play.ServerDb()["coins"];
+        other.Send(RawPlayer.Room(room, "a").SetString("5").SetString("coinmachine01").SetInt(1200).SetString("gen"));
+        other.Send(RawPlayer.Room(room, "a").SetString("5").SetString("wave").SetInt(1150).SetString("anim"));
         Assert.True(Host.RunUntil(() => them.GetComponent<PetHome>().playerbody.GetComponent<Animator>().lastState == "wave", 10));
         Sync();
-        Assert.Equal(coins, (int)JSON.Parse(ServerFixture.server.DbJson(Play.User))["coins"]);
+        Assert.Equal(coins, (int)Play.ServerDb()["coins"]);
         Assert.Empty(Host.Errors);
     }
 
@@ -319,21 +306,13 @@ public class PetGardenTests : IDisposable
         Scenes();
     }
 
-    static List<string> Ids(string name)
-    {
-        var ids = new List<string>();
-        foreach (KeyValuePair<string, JSONNode> item in NodeIOClient.db["inv"])
-            if (name == null || (string)item.Value["n"] == name) ids.Add(item.Key);
-        return ids;
-    }
-
     /// <summary>Buys one item as itemBuy sends it and returns its new id.</summary>
     static string Buy(string shop, string item)
     {
-        var known = Ids(item);
+        var known = Play.Ids(item);
         Message.Session((uint)(40 + shop.Length + item.Length)).SetString("buy").SetString(shop).SetString(item).SetInt(1).Send();
         string id = null;
-        Assert.True(Host.RunUntil(() => (id = Ids(item).Except(known).FirstOrDefault()) != null, 10), "not bought: " + item);
+        Assert.True(Host.RunUntil(() => (id = Play.Ids(item).Except(known).FirstOrDefault()) != null, 10), "not bought: " + item);
         return id;
     }
 
@@ -356,7 +335,7 @@ public class PetGardenTests : IDisposable
         m.Send();
     }
 
-    static JSONNode ServerItems() { return JSON.Parse(ServerFixture.server.DbJson(Play.User))["inv"]; }
+    static JSONNode ServerItems() { return Play.ServerDb()["inv"]; }
 
     /// <summary>A ping answered: every answer to what was sent before it has been handled.</summary>
     static void Sync()
@@ -381,14 +360,6 @@ public class PetGardenTests : IDisposable
     {
         GameObject go;
         return houseSetUp.main.roomItems.TryGetValue(id, out go) && go != null ? go : null;
-    }
-
-    /// <summary>Puts the pointer over a world point.</summary>
-    static void Mouse(float x, float y)
-    {
-        var cam = Camera.main;
-        float unit = 2f * cam.orthographicSize / Screen.height;
-        Input.mousePosition = new Vector3(Screen.width / 2f + (x - cam.transform.position.x) / unit, Screen.height / 2f + (y - cam.transform.position.y) / unit, 0);
     }
 
     /// <summary>A tap on an item: press and release where it is.</summary>
@@ -416,10 +387,10 @@ public class PetGardenTests : IDisposable
     /// <summary>Drags an item out of its bar slot to a point in the room, runs what happens there, and lets go.</summary>
     static void DragOut(generalItem slot, float x, float y, Action<GameObject> there)
     {
-        Mouse(x, -4.5f);
+        Play.Mouse(x, -4.5f);
         slot.OnPointerDown(null);
         Host.Frame();
-        Mouse(x, y);
+        Play.Mouse(x, y);
         Host.Frame();
         Host.Frame();
         var items = houseSetUp.main.itemsParent.transform;
@@ -434,149 +405,79 @@ public class PetGardenTests : IDisposable
         return fish == null ? null : fish.GetComponent<itemInfo>().id;
     }
 
-    static Message RoomMsg(short room, string type)
-    {
-        var m = new Message(200u);
-        m.index = 0;
-        return m.setByte(Message.HEADER_ROOM).SetShort(room).SetString(type);
-    }
-
     // ---- the scenes' objects and prefabs, as Unity's scenes and the content bundle hold them ----
 
     static void Scenes()
     {
-        // A fresh game: at home, out of the shops.
-        ServerManager.currentShop = "";
-        mainBar.barnum = 1;
-        // The prize wheel has popped up once already this session.
-        Roulette.opened = true;
         var fill = Host.SceneLoading;
         Host.SceneLoading = scene =>
         {
             fill(scene);
             if (scene == "MainMenu") Home();
             else if (scene == "Visiting") Visiting();
-            else if (scene == "Shop") Shop();
+            else if (scene == "Shop") ShopScene();
         };
-        prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
-        Object.DontDestroyOnLoad(prefabs);
+        prefabs = Content.Holder();
 
-        Item("null", "");
-        Item("apple", "food", typeof(EatIt), typeof(normalItemCmds), typeof(dragAndDrop), typeof(Rigidbody2D), typeof(BoxCollider2D));
-        Item("gift01", "toy", typeof(openPackage), typeof(normalItemCmds));
-        Item("worm", "toy", typeof(pickUp), typeof(normalItemCmds), typeof(Rigidbody2D), typeof(BoxCollider2D));
-        Item("lamp01", "furniture", typeof(lightSwitch), typeof(normalItemCmds));
-        Item("sofa01", "furniture", typeof(OpenCheckOnClick), typeof(normalItemCmds));
-        var bed = Item("bed01", "furniture", typeof(Animator));
+        ItemPrefab(prefabs, "null", "");
+        ItemPrefab(prefabs, "apple", "food", typeof(EatIt), typeof(normalItemCmds), typeof(dragAndDrop), typeof(Rigidbody2D), typeof(BoxCollider2D));
+        ItemPrefab(prefabs, "gift01", "toy", typeof(openPackage), typeof(normalItemCmds));
+        ItemPrefab(prefabs, "worm", "toy", typeof(pickUp), typeof(normalItemCmds), typeof(Rigidbody2D), typeof(BoxCollider2D));
+        ItemPrefab(prefabs, "lamp01", "furniture", typeof(lightSwitch), typeof(normalItemCmds));
+        ItemPrefab(prefabs, "sofa01", "furniture", typeof(OpenCheckOnClick), typeof(normalItemCmds));
+        var bed = ItemPrefab(prefabs, "bed01", "furniture", typeof(Animator));
         var sit = bed.AddComponent<playerActionOnClick>();
         sit.action = "bedsit";
-        var machine = Item("coinmachine01", "furniture", typeof(normalItemCmds), typeof(Animator));
+        var machine = ItemPrefab(prefabs, "coinmachine01", "furniture", typeof(normalItemCmds), typeof(Animator));
         var gen = machine.AddComponent<playerActionOnClick>();
         gen.action = "coinmachine01";
         gen.actiontype = "gen";
-        Item("soap01", "tool", typeof(soapCommands), typeof(soapScript));
-        var seed = Item("appleseed", "garden");
+        ItemPrefab(prefabs, "soap01", "tool", typeof(soapCommands), typeof(soapScript));
+        var seed = ItemPrefab(prefabs, "appleseed", "garden");
         var sc = seed.AddComponent<SeedScript>();
         sc.can = true;
         sc.effect = "GreenPuff";
         Collider(seed, "seed");
 
-        var plot = Item("plot01", "garden", typeof(normalItemCmds));
+        var plot = ItemPrefab(prefabs, "plot01", "garden", typeof(normalItemCmds));
         var real = plot.AddComponent<PlotRealScript>();
-        real.inner = Child(plot, "inner");
+        real.inner = Node(plot, "inner");
         real.iteminfo = plot.GetComponent<itemInfo>();
         Collider(plot, "soil").gameObject.AddComponent<plotScript>();
         var countdown = plot.AddComponent<countdownPlot>();
         countdown.plot = real;
-        countdown.textToUpdate = Child(plot, "countdown").AddComponent<Text>();
-        foreach (var stage in new[] { "seedling", "youngAdult" }) Prefab("plants/apple/" + stage, Child(prefabs, stage));
-        var tree = Child(prefabs, "tree").AddComponent<TreeScript>();
+        countdown.textToUpdate = Child<Text>(plot, "countdown");
+        foreach (var stage in new[] { "seedling", "youngAdult" }) Content.Put("plants/apple/" + stage, Node(prefabs, stage));
+        var tree = Child<TreeScript>(prefabs, "tree");
         tree.effect = "Sparkle";
-        tree.Fruits = Enumerable.Range(0, 5).Select(i => Child(tree.gameObject, "slot" + i)).ToArray();
-        Prefab("plants/apple/tree", tree.gameObject);
+        tree.Fruits = Enumerable.Range(0, 5).Select(i => Node(tree.gameObject, "slot" + i)).ToArray();
+        Content.Put("plants/apple/tree", tree.gameObject);
 
-        var hat = Item("hat01", "hat", typeof(ClothesCommands), typeof(dragAndDrop), typeof(BoxCollider2D));
+        var hat = ItemPrefab(prefabs, "hat01", "hat", typeof(ClothesCommands), typeof(dragAndDrop), typeof(BoxCollider2D));
         hat.GetComponent<itemInfo>().generalType = "clothes";
         var cloth = hat.AddComponent<clothesScript>();
         cloth.itemType = "hat";
         cloth.itemName = "hat01";
-        var worn = Child(prefabs, "hat01");
+        var worn = Node(prefabs, "hat01");
         var wornInfo = worn.AddComponent<itemInfo>();
         wornInfo.type = "hat";
         wornInfo.itemName = "hat01";
-        worn.AddComponent<clothesUnequip>().tohide = Child(worn, "sprite");
-        Prefab("outfit/hat/hat01", worn);
+        worn.AddComponent<clothesUnequip>().tohide = Node(worn, "sprite");
+        Content.Put("outfit/hat/hat01", worn);
 
-        var aquarium = Item("aquarium01", "furniture");
+        var aquarium = ItemPrefab(prefabs, "aquarium01", "furniture");
         var tank = aquarium.AddComponent<aquariumScript>();
-        tank.fishParent = Child(aquarium, "fishes").transform;
+        tank.fishParent = Node(aquarium, "fishes").transform;
         tank.colliderBounds = Collider(aquarium, "water");
         tank.colliderBounds.bounds = new Bounds(new Vector3(0, 0.5f, 0), new Vector3(1.5f, 1, 0));
         Collider(aquarium, "fishHolder");
         foreach (var name in new[] { "fish01", "fish02", "fish03", "goldfish" })
-            Item(name, "fish", typeof(fishScript), typeof(dragAndDrop));
+            ItemPrefab(prefabs, name, "fish", typeof(fishScript), typeof(dragAndDrop));
 
-        var display = Child(prefabs, "display");
-        display.AddComponent<itemInfo>();
-        display.AddComponent<tileAndWallpaperSize>();
-        display.AddComponent<SpriteRenderer>();
-        Prefab("items/wallpaper01Display", display);
-        Prefab("items/tile01Display", display);
-        var slot = Child(prefabs, "itemInv");
-        slot.AddComponent<Image>();
-        var si = slot.AddComponent<generalItem>();
-        si.inner = Child(slot, "inner");
-        si.container = Child(si.inner, "container");
-        si.container.AddComponent<Image>();
-        si.amounttxt = Child(slot, "amount").AddComponent<Text>();
-        Prefab("itemInv", slot);
-        var trans = Child(prefabs, "transitionScene");
-        Child(trans, "anim").AddComponent<transitionData>();
-        Prefab("transitionScene", trans);
-        Prefab("basics/PlayerShop", Pet(prefabs, false));
-    }
-
-    /// <summary>Puts a prefab into the content bundle under its asset name.</summary>
-    static void Prefab(string name, GameObject go)
-    {
-        name = name.ToLowerInvariant();
-        if (!AssetBundleHandler.gameAssets.ContainsKey(name))
-        {
-            AssetBundleHandler.gameAssets[name] = new KeyValuePair<int, string>(0, "assets/game/" + name + ".prefab");
-            addedAssets.Add(name);
-        }
-        AssetBundle.Put(AssetBundleHandler.gameAssets[name].Value, go);
-    }
-
-    /// <summary>An item prefab: its itemInfo, a sprite named after it, and the given components.</summary>
-    static GameObject Item(string name, string type, params Type[] parts)
-    {
-        var go = Child(prefabs, name);
-        var info = go.AddComponent<itemInfo>();
-        info.type = type;
-        info.generalType = "item";
-        info.itemName = name;
-        var sprite = Child(go, "color1").AddComponent<SpriteRenderer>();
-        sprite.sprite = new Sprite();
-        sprite.sprite.name = name;
-        foreach (var t in parts) go.AddComponent(t);
-        Prefab("items/" + name, go);
-        return go;
-    }
-
-    static Collider2D Collider(GameObject parent, string name)
-    {
-        var c = Child(parent, name).AddComponent<BoxCollider2D>();
-        c.isTrigger = true;
-        return c;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
+        DisplayPrefabs(prefabs);
+        BagSlotPrefab(prefabs);
+        TransitionPrefab(prefabs);
+        Content.Put("basics/PlayerShop", Pet(prefabs, false));
     }
 
     /// <summary>A room of a house: camera, canvas with the limit line and both bars, the house with its parts, the player's pet.</summary>
@@ -584,24 +485,17 @@ public class PetGardenTests : IDisposable
     {
         new GameObject("Main Camera").AddComponent<Camera>();
         var canvas = new GameObject("Canvas");
-        Child(canvas, "limit").transform.position = new Vector3(0, -3.5f, 0);
-        var go = new GameObject("house");
-        go.SetActive(false);
+        Node(canvas, "limit").transform.position = new Vector3(0, -3.5f, 0);
+        var go = Inactive("house");
         go.AddComponent<ItemsSorter>();
-        var house = go.AddComponent<houseSetUp>();
-        house.itemsParent = Child(go, "Items");
-        house.playersParent = Child(go, "Players");
-        house.wallpaperParent = Child(go, "wallpaper");
-        house.tileParent = Child(go, "tile");
-        house.wallscrpt = Child(go, "walls").AddComponent<wallsScript>();
-        foreach (var f in typeof(wallsScript).GetFields()) f.SetValue(house.wallscrpt, Child(go, f.Name).AddComponent<BoxCollider2D>().gameObject);
-        Child(go, "floor").AddComponent<movePlayerOnClick>();
+        var house = HouseParts(go);
+        Child<movePlayerOnClick>(go, "floor");
         pet = Pet(house.playersParent, true);
         pet.transform.position = new Vector3(0, -2.5f, 0);
-        var main = Child(go, "main").AddComponent<mainMenuMain>();
+        var main = Child<mainMenuMain>(go, "main");
         main.player = pet;
         main.house = go;
-        var bars = Child(canvas, "bars");
+        var bars = Node(canvas, "bars");
         bars.SetActive(false);
         var mb = bars.AddComponent<mainBar>();
         mb.InventoryBar = Bar<inventoryBar>(bars, "inventory");
@@ -614,8 +508,8 @@ public class PetGardenTests : IDisposable
     /// <summary>A bar whose slots sit seven levels below the canvas, as generalItem lifts their icons there.</summary>
     static T Bar<T>(GameObject bars, string name) where T : MonoBehaviour
     {
-        var bar = Child(bars, name);
-        var content = Child(Child(Child(bar, "scroll"), "view"), "content");
+        var bar = Node(bars, name);
+        var content = Node(Node(Node(bar, "scroll"), "view"), "content");
         var b = bar.AddComponent<T>();
         typeof(T).GetField("container").SetValue(b, content);
         return b;
@@ -625,16 +519,13 @@ public class PetGardenTests : IDisposable
     {
         GameObject pet;
         var house = House(out pet);
-        var go = new GameObject("MainMenuHandler");
-        go.SetActive(false);
+        var go = Inactive("MainMenuHandler");
         var handler = go.AddComponent<MainMenuHandler>();
         handler.house = house;
         handler.Player = pet;
         handler.inventory = inventoryBar.main;
         handler.clothesInv = clothesBar.main;
-        handler.coins = Counter("coins");
-        handler.treats = Counter("treats");
-        handler.level = Level();
+        Currencies(GameObject.Find("/Canvas"), out handler.level, out handler.coins, out handler.treats);
         go.SetActive(true);
     }
 
@@ -642,153 +533,14 @@ public class PetGardenTests : IDisposable
     {
         GameObject pet;
         var house = House(out pet);
-        var go = new GameObject("friendHouseHandler");
-        go.SetActive(false);
+        var go = Inactive("friendHouseHandler");
         var handler = go.AddComponent<friendHouseHandler>();
         handler.house = house;
         handler.Player = pet;
         handler.PlayerVisited = Pet(house.playersParent, false);
         handler.inventory = inventoryBar.main;
         handler.clothesInv = clothesBar.main;
-        handler.coins = Counter("coins");
-        handler.treats = Counter("treats");
-        handler.level = Level();
+        Currencies(GameObject.Find("/Canvas"), out handler.level, out handler.coins, out handler.treats);
         go.SetActive(true);
-    }
-
-    static void Shop()
-    {
-        new GameObject("Canvas");
-        new GameObject("Main Camera").AddComponent<Camera>();
-        var players = new GameObject("players");
-        var pet = Pet(players, true);
-        var go = new GameObject("house");
-        go.SetActive(false);
-        go.AddComponent<ItemsSorter>();
-        var house = go.AddComponent<ShopSetUp>();
-        house.itemsParent = Child(go, "items");
-        house.wallpaperParent = Child(go, "wallpaper");
-        house.tileParent = Child(go, "tile");
-        house.playersParent = players;
-        house.wallscrpt = Child(go, "walls").AddComponent<wallsScript>();
-        foreach (var f in typeof(wallsScript).GetFields()) f.SetValue(house.wallscrpt, Child(go, f.Name).AddComponent<BoxCollider2D>().gameObject);
-        var main = Child(go, "main").AddComponent<mainMenuMain>();
-        main.player = pet;
-        main.house = go;
-        go.SetActive(true);
-        var handlerGo = new GameObject("ShopHandler");
-        handlerGo.SetActive(false);
-        var shop = handlerGo.AddComponent<ShopHandler>();
-        shop.Player = pet;
-        shop.house = house;
-        shop.playersParent = players;
-        shop.coins = Counter("coins");
-        shop.treats = Counter("treats");
-        shop.level = Level();
-        handlerGo.SetActive(true);
-    }
-
-    /// <summary>A pet as the player prefabs hold it: PetSetUp with a child for each part, PetHome, the body's animation events, a hitbox.</summary>
-    static GameObject Pet(GameObject parent, bool me)
-    {
-        var pet = new GameObject("pet");
-        pet.SetActive(false);
-        if (parent != null) pet.transform.SetParent(parent.transform);
-        var setup = pet.AddComponent<PetSetUp>();
-        foreach (var f in typeof(PetSetUp).GetFields())
-            if (f.FieldType == typeof(GameObject)) f.SetValue(setup, Child(pet, f.Name));
-        setup.PlayerBody.AddComponent<Animator>();
-        setup.DisplayName = setup.playerCanvas.AddComponent<Text>();
-        var home = pet.AddComponent<PetHome>();
-        home.isMe = me;
-        home.playerbody = setup.PlayerBody;
-        home.sortingGroup = pet.AddComponent<SortingGroup>();
-        home.hand2 = Child(pet, "hand").transform;
-        home.clickPlayer = Child(pet, "click");
-        home.clickPlayer.SetActive(false);
-        setup.PlayerBody.AddComponent<goIdle>().pethome = home;
-        Collider(pet, "hitbox");
-        pet.SetActive(true);
-        return pet;
-    }
-
-    static CurrencyFunctions Counter(string name)
-    {
-        var go = Child(GameObject.Find("/Canvas"), name);
-        go.AddComponent<CanvasGroup>();
-        var c = go.AddComponent<CurrencyFunctions>();
-        c.Text = go.AddComponent<Text>(); c.Shadow = go.AddComponent<Shadow>(); c.Outline = go.AddComponent<Outline>();
-        return c;
-    }
-
-    static LevelFunctions Level()
-    {
-        var go = Child(GameObject.Find("/Canvas"), "level");
-        var level = go.AddComponent<LevelFunctions>();
-        var xp = Child(go, "xp");
-        xp.AddComponent<CanvasGroup>();
-        var green = xp.AddComponent<greenEffect>();
-        level.Text = green.Text = xp.AddComponent<Text>(); green.Shadow = xp.AddComponent<Shadow>(); green.Outline = xp.AddComponent<Outline>();
-        level.TextLVL = Child(go, "lvl").AddComponent<Text>();
-        level.expbar = Child(go, "bar").AddComponent<Image>();
-        return level;
-    }
-
-    /// <summary>A second player on its own websocket, speaking the game's binary messages.</summary>
-    sealed class RawPlayer : IDisposable
-    {
-        static readonly HttpClient http = new HttpClient();
-        readonly ClientWebSocket ws = new ClientWebSocket();
-        readonly ConcurrentQueue<Message> inbox = new ConcurrentQueue<Message>();
-
-        public RawPlayer()
-        {
-            string token = http.GetStringAsync("http://" + global::Scenes.serverHost + ":6661/?cmd=login&type=su&username=" + Play.NewUser() + "&password=secret").Result;
-            ws.ConnectAsync(new Uri("ws://" + global::Scenes.serverHost + ":6660"), default).Wait();
-            Task.Run(Read);
-            var hello = new Message(200u);
-            hello.bytes[0] = Message.HEADER_HANDSHAKE;
-            Send(hello.SetString(token).SetString("NewComer"));
-            Next("ldb");
-        }
-
-        async Task Read()
-        {
-            var buf = new byte[1 << 16];
-            var got = new List<byte>();
-            try
-            {
-                while (ws.State == WebSocketState.Open)
-                {
-                    var r = await ws.ReceiveAsync(new ArraySegment<byte>(buf), default);
-                    got.AddRange(new ArraySegment<byte>(buf, 0, r.Count));
-                    if (!r.EndOfMessage) continue;
-                    inbox.Enqueue(new Message(got.ToArray()));
-                    got.Clear();
-                }
-            }
-            catch (Exception) { }
-        }
-
-        public void Send(Message m) { ws.SendAsync(m.GetBuffer(), WebSocketMessageType.Binary, true, default).Wait(); }
-
-        /// <summary>Runs the game's frames until a message of this type comes, read up to its fields.</summary>
-        public Message Next(string type)
-        {
-            Message found = null;
-            Assert.True(Host.RunUntil(() =>
-            {
-                while (found == null && inbox.TryDequeue(out var m))
-                {
-                    m.index = 0;
-                    if (m.GetByte() == Message.HEADER_ROOM) m.GetShort();
-                    if (m.GetString() == type) found = m;
-                }
-                return found != null;
-            }, 10), "no " + type);
-            return found;
-        }
-
-        public void Dispose() { ws.Abort(); }
     }
 }

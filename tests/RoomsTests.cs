@@ -1,29 +1,15 @@
-using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Net.WebSockets;
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Rendering;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>The street, the shops' shared rooms and the words game screen (J18, J19, J24), and the room joins they rest on.</summary>
 [Collection("game")]
-public class RoomsTests : IDisposable
+public class RoomsTests
 {
-    static readonly List<string> addedAssets = new List<string>();
-
-    public void Dispose()
-    {
-        foreach (var name in addedAssets) AssetBundleHandler.gameAssets.Remove(name);
-        addedAssets.Clear();
-    }
-
     [Fact]
     public void StreetBuildingsOpenTheirPopupsAndEnterTheShops()
     {
@@ -94,12 +80,12 @@ public class RoomsTests : IDisposable
         Assert.InRange(shop.Player.transform.position.x, floor.lastMouseX - 0.5f, floor.lastMouseX + 0.5f);
 
         // The other player walks, sits on the bed and talks.
-        other.Send(RoomMsg(no, "pm").SetInt(300));
+        other.Send(RawPlayer.Room(no, "pm").SetInt(300));
         Assert.True(Host.RunUntil(() => pet.transform.position.x <= 3f, 10));
-        other.Send(RoomMsg(no, "a").SetString("1").SetString("sit").SetInt(300).SetString("anim"));
+        other.Send(RawPlayer.Room(no, "a").SetString("1").SetString("sit").SetInt(300).SetString("anim"));
         Assert.True(Host.RunUntil(() => pet.GetComponent<PetHome>().playerbody.GetComponent<Animator>().lastState == "sit", 10));
         Assert.Equal("sit", shop.house.roomItems["1"].GetComponent<Animator>().lastState);
-        other.Send(RoomMsg(no, "c").SetString("hello"));
+        other.Send(RawPlayer.Room(no, "c").SetString("hello"));
         Assert.True(Host.RunUntil(() => pet.GetComponentInChildren<chatBubble>() != null && pet.GetComponentInChildren<chatBubble>().txtfield.text == "hello", 10));
 
         // It leaves and comes back.
@@ -206,60 +192,24 @@ public class RoomsTests : IDisposable
     static void Start()
     {
         Play.ToOpening();
-        mainBar.barnum = 1;
         var fill = Host.SceneLoading;
         Host.SceneLoading = scene =>
         {
             fill(scene);
             if (scene == "Street") Street();
-            else if (scene == "Shop") Shop();
+            else if (scene == "Shop") ShopScene();
             else if (scene == "WordsGame") WordsGame();
         };
-        var prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
-        Object.DontDestroyOnLoad(prefabs);
-        Prefab("basics/PlayerShop", Pet(prefabs, false));
-        var item = Child(prefabs, "item");
-        item.AddComponent<itemInfo>();
-        item.AddComponent<Animator>();
-        Prefab("items/null", item);
-        var display = Child(prefabs, "display");
-        display.AddComponent<itemInfo>();
-        display.AddComponent<tileAndWallpaperSize>();
-        display.AddComponent<SpriteRenderer>();
-        Prefab("items/wallpaper01Display", display);
-        Prefab("items/tile01Display", display);
-        var trans = Child(prefabs, "transitionScene");
-        Child(trans, "anim").AddComponent<transitionData>();
-        Prefab("transitionScene", trans);
-        var bubble = Child(prefabs, "cBubble");
-        bubble.AddComponent<CanvasGroup>();
-        bubble.AddComponent<chatBubble>().txtfield = Child(bubble, "text").AddComponent<Text>();
-        Prefab("popups/cBubble", bubble);
-        var enter = Popup(Child(prefabs, "EnterPopup"));
+        var prefabs = Content.Holder();
+        Content.Put("basics/PlayerShop", Pet(prefabs, false));
+        ItemPrefab(prefabs, "null", "", typeof(Animator));
+        DisplayPrefabs(prefabs);
+        TransitionPrefab(prefabs);
+        ChatBubblePrefab(prefabs);
+        var enter = Popup(Content.Prefab("popups/EnterPopup", prefabs));
         var e = enter.AddComponent<EnterPopup>();
         e.bg = enter.transform.Find("bg").gameObject; e.inner = enter.transform.Find("inner").gameObject; e.shopwindow = enter.transform.Find("inner/window").gameObject;
-        Prefab("popups/EnterPopup", enter);
-        var alert = Child(prefabs, "Alert");
-        var a = alert.AddComponent<alertScript>();
-        a.inner = Child(alert, "inner");
-        a.inner.AddComponent<CanvasGroup>();
-        a.iconparent = Child(alert, "icon").transform;
-        a.titletxt = Child(alert, "title").AddComponent<Text>();
-        a.description = Child(alert, "description").AddComponent<Text>();
-        Prefab("popups/Alert", alert);
-    }
-
-    /// <summary>Puts a prefab into the content bundle under its asset name.</summary>
-    static void Prefab(string name, GameObject go)
-    {
-        name = name.ToLowerInvariant();
-        if (!AssetBundleHandler.gameAssets.ContainsKey(name))
-        {
-            AssetBundleHandler.gameAssets[name] = new KeyValuePair<int, string>(0, "assets/game/" + name + ".prefab");
-            addedAssets.Add(name);
-        }
-        AssetBundle.Put(AssetBundleHandler.gameAssets[name].Value, go);
+        AlertPrefab(prefabs);
     }
 
     static void Street()
@@ -273,122 +223,45 @@ public class RoomsTests : IDisposable
         building.AddComponent<SpriteRenderer>().sprite = new Sprite();
         var b = building.AddComponent<buildingButton>();
         b.Scene = "Shop"; b.shopName = "food"; b.popupsc = p;
-        var handler = new GameObject("street");
-        handler.SetActive(false);
+        var handler = Inactive("street");
         handler.AddComponent<StreetHandler>().Player = Pet(null, true);
         handler.SetActive(true);
     }
 
-    static void Shop()
-    {
-        new GameObject("Canvas");
-        new GameObject("Main Camera").AddComponent<Camera>();
-        var players = new GameObject("players");
-        var pet = Pet(players, true);
-        var houseGo = new GameObject("house", typeof(ItemsSorter));
-        var house = houseGo.AddComponent<ShopSetUp>();
-        house.itemsParent = Child(houseGo, "items");
-        house.wallpaperParent = Child(houseGo, "wallpaper");
-        house.tileParent = Child(houseGo, "tile");
-        house.playersParent = players;
-        house.wallscrpt = Child(houseGo, "walls").AddComponent<wallsScript>();
-        foreach (var f in typeof(wallsScript).GetFields()) f.SetValue(house.wallscrpt, new GameObject(f.Name, typeof(BoxCollider2D)));
-        var menu = new GameObject("mainMenuMain").AddComponent<mainMenuMain>();
-        menu.player = pet;
-        menu.house = houseGo;
-        var go = new GameObject("ShopHandler");
-        go.SetActive(false);
-        var shop = go.AddComponent<ShopHandler>();
-        shop.Player = pet; shop.house = house; shop.playersParent = players;
-        shop.coins = Counter("coins"); shop.treats = Counter("treats"); shop.level = Level();
-        go.SetActive(true);
-    }
-
     static void WordsGame()
     {
-        new GameObject("Canvas");
-        var go = new GameObject("WordsGameHandler");
-        go.SetActive(false);
+        var canvas = new GameObject("Canvas");
+        var go = Inactive("WordsGameHandler");
         var game = go.AddComponent<WordsGameHandler>();
         game.Player = Pet(null, true);
-        game.coins = Counter("coins"); game.treats = Counter("treats"); game.level = Level();
+        Currencies(canvas, out game.level, out game.coins, out game.treats);
         go.SetActive(true);
-    }
-
-    /// <summary>A pet as the player prefabs hold it: PetSetUp with a child for each part, PetHome, a name tag.</summary>
-    static GameObject Pet(GameObject parent, bool me)
-    {
-        var pet = new GameObject("pet");
-        pet.SetActive(false);
-        if (parent != null) pet.transform.SetParent(parent.transform);
-        var setup = pet.AddComponent<PetSetUp>();
-        foreach (var f in typeof(PetSetUp).GetFields())
-            if (f.FieldType == typeof(GameObject)) f.SetValue(setup, Child(pet, f.Name));
-        setup.PlayerBody.AddComponent<Animator>();
-        setup.DisplayName = setup.playerCanvas.AddComponent<Text>();
-        var home = pet.AddComponent<PetHome>();
-        home.isMe = me;
-        home.playerbody = setup.PlayerBody;
-        home.sortingGroup = pet.AddComponent<SortingGroup>();
-        home.hand2 = Child(pet, "hand").transform;
-        home.clickPlayer = Child(pet, "click");
-        pet.SetActive(true);
-        return pet;
     }
 
     static GameObject Popup(GameObject popup)
     {
-        Child(popup, "bg").AddComponent<Image>();
-        var inner = Child(popup, "inner");
+        Child<Image>(popup, "bg");
+        var inner = Node(popup, "inner");
         inner.AddComponent<CanvasGroup>();
-        Child(inner, "window").AddComponent<Image>();
+        Child<Image>(inner, "window");
         return popup;
-    }
-
-    static CurrencyFunctions Counter(string name)
-    {
-        var go = Child(GameObject.Find("/Canvas"), name);
-        go.AddComponent<CanvasGroup>();
-        var c = go.AddComponent<CurrencyFunctions>();
-        c.Text = go.AddComponent<Text>(); c.Shadow = go.AddComponent<Shadow>(); c.Outline = go.AddComponent<Outline>();
-        return c;
-    }
-
-    static LevelFunctions Level()
-    {
-        var go = Child(GameObject.Find("/Canvas"), "level");
-        var level = go.AddComponent<LevelFunctions>();
-        var xp = Child(go, "xp");
-        xp.AddComponent<CanvasGroup>();
-        var green = xp.AddComponent<greenEffect>();
-        level.Text = green.Text = xp.AddComponent<Text>(); green.Shadow = xp.AddComponent<Shadow>(); green.Outline = xp.AddComponent<Outline>();
-        level.TextLVL = Child(go, "lvl").AddComponent<Text>();
-        level.expbar = Child(go, "bar").AddComponent<Image>();
-        return level;
     }
 
     static tabButtonGame Tab(tabsScriptGame tabs, bool isDefault)
     {
-        var go = Child(tabs.gameObject, "tab");
+        var go = Node(tabs.gameObject, "tab");
         go.SetActive(false);
         var tab = go.AddComponent<tabButtonGame>();
         tab.isDefault = isDefault;
-        tab.icon = Child(go, "icon");
+        tab.icon = Node(go, "icon");
         go.SetActive(true);
         return tab;
     }
 
     static GameObject WithIcon(GameObject parent)
     {
-        Child(parent, "icon").AddComponent<SpriteRenderer>().sprite = new Sprite();
+        Child<SpriteRenderer>(parent, "icon").sprite = new Sprite();
         return parent;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 
     static ShopHandler EnterShop(string name)
@@ -406,13 +279,6 @@ public class RoomsTests : IDisposable
         Object.FindObjectOfType<transitionData>().doAction();
     }
 
-    static Message RoomMsg(short room, string type)
-    {
-        var m = new Message(200u);
-        m.index = 0;
-        return m.setByte(Message.HEADER_ROOM).SetShort(room).SetString(type);
-    }
-
     /// <summary>A screen that notes what ServerManager hands it.</summary>
     class ScreenProbe : MonoBehaviour, msgHandler<Message>
     {
@@ -421,58 +287,5 @@ public class RoomsTests : IDisposable
         public void handleJoinedRoom(NodeRoom room) { seen.Add("joined " + room.type); }
         public void handleLeftRoom(NodeRoom room) { seen.Add("left " + room.type); }
         public void handleRoomMessage(NodeRoom room, Message msg) { seen.Add(room.type + " " + msg.GetString()); }
-    }
-
-    /// <summary>A second player on its own websocket, speaking the game's binary messages.</summary>
-    sealed class RawPlayer
-    {
-        static readonly HttpClient http = new HttpClient();
-        readonly ClientWebSocket ws = new ClientWebSocket();
-        readonly ConcurrentQueue<Message> inbox = new ConcurrentQueue<Message>();
-        public readonly string Name = Play.NewUser();
-
-        public RawPlayer()
-        {
-            string token = http.GetStringAsync("http://" + Scenes.serverHost + ":6661/?cmd=login&type=su&username=" + Name + "&password=secret").Result;
-            ws.ConnectAsync(new Uri("ws://" + Scenes.serverHost + ":6660"), default).Wait();
-            Task.Run(Read);
-            var hello = new Message(200u);
-            hello.bytes[0] = Message.HEADER_HANDSHAKE;
-            Send(hello.SetString(token).SetString("NewComer"));
-            Next("ldb");
-        }
-
-        async Task Read()
-        {
-            var buf = new byte[1 << 16];
-            var got = new List<byte>();
-            while (ws.State == WebSocketState.Open)
-            {
-                var r = await ws.ReceiveAsync(new ArraySegment<byte>(buf), default);
-                got.AddRange(new ArraySegment<byte>(buf, 0, r.Count));
-                if (!r.EndOfMessage) continue;
-                inbox.Enqueue(new Message(got.ToArray()));
-                got.Clear();
-            }
-        }
-
-        public void Send(Message m) { ws.SendAsync(m.GetBuffer(), WebSocketMessageType.Binary, true, default).Wait(); }
-
-        /// <summary>Runs the game's frames until a message of this type comes, read up to its fields.</summary>
-        public Message Next(string type)
-        {
-            Message found = null;
-            Assert.True(Host.RunUntil(() =>
-            {
-                while (found == null && inbox.TryDequeue(out var m))
-                {
-                    m.index = 0;
-                    if (m.GetByte() == Message.HEADER_ROOM) m.GetShort();
-                    if (m.GetString() == type) found = m;
-                }
-                return found != null;
-            }, 10), "no " + type);
-            return found;
-        }
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using SimpleJSON;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Rendering;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,10 +12,9 @@ using Xunit;
 /// stylist, each run through the scripts as the home, shop and stylist scenes join them.
 /// </summary>
 [Collection("game")]
-public class ShopJobsTests : IDisposable
+public class ShopJobsTests
 {
     static readonly PointerEventData tap = new PointerEventData();
-    readonly List<string> assetNames = new List<string>();
     GameObject prefabs;
 
     // ---- the tests ----
@@ -35,7 +33,7 @@ public class ShopJobsTests : IDisposable
         wheel.sendSpinRequest();
         Spun(wheel);
         Assert.Equal(0, (int)NodeIOClient.db["spins"]);
-        Assert.Equal(0, (int)ServerDb()["spins"]);
+        Assert.Equal(0, (int)Play.ServerDb()["spins"]);
         wheel.sendSpinRequest(); // no free spin left: nothing is asked
         Assert.False(wheel.spinning);
 
@@ -68,7 +66,7 @@ public class ShopJobsTests : IDisposable
         Host.Run(1);
 
         Assert.False(inventoryBar.main.Inventory.ContainsKey(id));
-        Assert.True(ServerDb()["inv"][id] == null);
+        Assert.True(Play.ServerDb()["inv"][id] == null);
         SameAsServer();
         Assert.Equal(1010.ToString("n0"), MainMenuHandler.main.coins.Text.text);
         Assert.Empty(Host.Errors);
@@ -147,7 +145,7 @@ public class ShopJobsTests : IDisposable
         Assert.Equal("200", stylist.coinstxt.text);
         stylist.savePet();
         Assert.True(Host.RunUntil(() => (int)NodeIOClient.db["coins"] == 800, 10));
-        var outfit = ServerDb()["outfit"];
+        var outfit = Play.ServerDb()["outfit"];
         Assert.Equal("ear03", (string)outfit["ear"]);
         Assert.Equal(colour.color, (int)outfit["color"]);
 
@@ -158,7 +156,7 @@ public class ShopJobsTests : IDisposable
         stylist.savePet();
         Assert.True(Host.RunUntil(() => (int)NodeIOClient.db["coins"] == 800 - price, 10));
         Host.Run(1);
-        outfit = ServerDb()["outfit"];
+        outfit = Play.ServerDb()["outfit"];
         foreach (var slot in stylist.newOutfit) Assert.Equal(slot.Value, (string)outfit[slot.Key]);
         Assert.Equal(pet.color, (int)outfit["color"]);
         Assert.Equal((800 - price).ToString("n0"), stylist.coins.Text.text);
@@ -188,7 +186,7 @@ public class ShopJobsTests : IDisposable
         Assert.Equal(400, stylist.getPrice());
         stylist.savePet();
         Assert.True(Host.RunUntil(() => (int)NodeIOClient.db["coins"] == 0, 10));
-        var outfit = ServerDb()["outfit"];
+        var outfit = Play.ServerDb()["outfit"];
         Assert.Equal("head03", (string)outfit["head"]);
         Assert.Equal(fur, (int)outfit["color"]);
         Assert.Equal(fur, (int)NodeIOClient.clothes["color"]);
@@ -197,7 +195,7 @@ public class ShopJobsTests : IDisposable
         PickItem(bar, "ear03");
         stylist.savePet();
         Host.Run(1);
-        Assert.Equal("ear02", (string)ServerDb()["outfit"]["ear"]);
+        Assert.Equal("ear02", (string)Play.ServerDb()["outfit"]["ear"]);
         Assert.Empty(Host.Errors);
     }
 
@@ -206,14 +204,12 @@ public class ShopJobsTests : IDisposable
     void Start()
     {
         Play.ToOpening();
-        mainBar.barnum = 1;
-        Roulette.opened = true; // the wheel is opened by its button here, not on its own
         Prefabs();
         Host.SceneLoading = scene =>
         {
             Scenes.Fill(scene);
             if (scene == "MainMenu") Home();
-            else if (scene == "Shop") Shop();
+            else if (scene == "Shop") ShopScene();
             else if (scene == "Stylist") Stylist();
         };
     }
@@ -265,18 +261,11 @@ public class ShopJobsTests : IDisposable
 
     static string Why() { return string.Join("\n", Host.Errors) + "\n" + Scenes.Screen(); }
 
-    static JSONNode ServerDb() { return JSON.Parse(ServerFixture.server.DbJson(Play.User)); }
-
-    static int Count(string name)
-    {
-        int n = 0;
-        foreach (var item in NodeIOClient.db["inv"]) if ((string)item.Value["n"] == name) n++;
-        return n;
-    }
+    static int Count(string name) { return Play.Ids(name).Count; }
 
     static void SameAsServer()
     {
-        var server = ServerDb();
+        var server = Play.ServerDb();
         var client = NodeIOClient.db;
         Assert.Equal((int)server["coins"], (int)client["coins"]);
         Assert.Equal((int)server["treats"], (int)client["treats"]);
@@ -292,125 +281,29 @@ public class ShopJobsTests : IDisposable
         return keys;
     }
 
-    /// <summary>The names added to the asset index go again, so other tests get the index the CDN gives.</summary>
-    public void Dispose()
-    {
-        foreach (var name in assetNames) AssetBundleHandler.gameAssets.Remove(name);
-    }
-
     // ---- the scenes' objects ----
-
-    static GameObject Go(string name, GameObject parent = null)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    static T Add<T>(GameObject parent, string name) where T : Component { return Go(name, parent).AddComponent<T>(); }
-
-    static GameObject Root(string name)
-    {
-        var go = Go(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    static Text Label(GameObject parent, string name)
-    {
-        var text = Add<Text>(parent, name);
-        text.gameObject.AddComponent<Shadow>();
-        text.gameObject.AddComponent<Outline>();
-        return text;
-    }
-
-    static CurrencyFunctions Counter(GameObject parent, string name)
-    {
-        var go = Go(name, parent);
-        var counter = go.AddComponent<CurrencyFunctions>();
-        counter.Text = go.AddComponent<Text>();
-        counter.Shadow = go.AddComponent<Shadow>();
-        counter.Outline = go.AddComponent<Outline>();
-        go.AddComponent<CanvasGroup>();
-        return counter;
-    }
-
-    static LevelFunctions Level(GameObject parent)
-    {
-        var level = Go("level", parent).AddComponent<LevelFunctions>();
-        level.Text = Label(level.gameObject, "xp");
-        level.Text.gameObject.AddComponent<CanvasGroup>();
-        var green = level.Text.gameObject.AddComponent<greenEffect>();
-        green.Text = level.Text;
-        green.Shadow = level.Text.GetComponent<Shadow>();
-        green.Outline = level.Text.GetComponent<Outline>();
-        level.TextLVL = Add<Text>(level.gameObject, "lvl");
-        level.expbar = Add<Image>(level.gameObject, "bar");
-        return level;
-    }
-
-    static void Currencies(GameObject canvas, out LevelFunctions level, out CurrencyFunctions coins, out CurrencyFunctions treats)
-    {
-        level = Level(canvas);
-        coins = Counter(canvas, "coins");
-        treats = Counter(canvas, "treats");
-    }
-
-    /// <summary>A pet: PetSetUp with an object for each part it dresses, PetHome to walk it.</summary>
-    static GameObject Pet(GameObject parent)
-    {
-        var pet = Go("Player", parent);
-        var setup = pet.AddComponent<PetSetUp>();
-        foreach (var field in typeof(PetSetUp).GetFields())
-            if (field.FieldType == typeof(GameObject) && field.Name != "playerCanvas") field.SetValue(setup, Go(field.Name, pet));
-        setup.PlayerBody.AddComponent<Animator>();
-        var home = pet.AddComponent<PetHome>();
-        home.playerbody = setup.PlayerBody;
-        home.sortingGroup = pet.AddComponent<SortingGroup>();
-        home.hand1 = Go("hand1", pet).transform;
-        home.hand2 = Go("hand2", pet).transform;
-        home.isMe = true;
-        return pet;
-    }
-
-    static wallsScript Walls(GameObject parent)
-    {
-        var walls = Go("walls", parent).AddComponent<wallsScript>();
-        walls.wall1 = Go("wall1", walls.gameObject);
-        walls.wall2 = Go("wall2", walls.gameObject);
-        walls.wall3 = Go("wall3", walls.gameObject);
-        walls.wall4 = Go("wall4", walls.gameObject);
-        walls.roof = Add<BoxCollider2D>(walls.gameObject, "roof").gameObject;
-        walls.roof2 = Add<BoxCollider2D>(walls.gameObject, "roof2").gameObject;
-        return walls;
-    }
 
     static void Home()
     {
-        var canvas = Root("Canvas");
-        var root = Root("Home");
-        var house = Go("house", root);
-        var setup = house.AddComponent<houseSetUp>();
-        setup.itemsParent = Go("Items", house);
-        setup.playersParent = Go("Players", house);
-        setup.wallpaperParent = Go("wallpaper", house);
-        setup.tileParent = Go("tile", house);
-        setup.wallscrpt = Walls(house);
+        var canvas = Inactive("Canvas");
+        var root = Inactive("Home");
+        var house = Node(root, "house");
+        var setup = HouseParts(house);
         house.AddComponent<ItemsSorter>();
-        var player = Pet(setup.playersParent);
+        var player = Pet(setup.playersParent, true);
         var main = root.AddComponent<mainMenuMain>();
         main.player = player;
         main.house = house;
 
-        var bars = Go("bars", canvas).AddComponent<mainBar>();
-        bars.InventoryBar = Go("inventoryBar", bars.gameObject).AddComponent<inventoryBar>();
-        bars.InventoryBar.container = Go("container", bars.InventoryBar.gameObject);
-        bars.ClothesBar = Go("clothesBar", bars.gameObject).AddComponent<clothesBar>();
-        bars.ClothesBar.container = Go("container", bars.ClothesBar.gameObject);
+        var bars = Child<mainBar>(canvas, "bars");
+        bars.InventoryBar = Child<inventoryBar>(bars.gameObject, "inventoryBar");
+        bars.InventoryBar.container = Node(bars.InventoryBar.gameObject, "container");
+        bars.ClothesBar = Child<clothesBar>(bars.gameObject, "clothesBar");
+        bars.ClothesBar.container = Node(bars.ClothesBar.gameObject, "container");
         bars.oldbar = bars.InventoryBar.gameObject;
-        Go("openPopup", canvas).AddComponent<openPopup>();
+        Child<openPopup>(canvas, "openPopup");
 
-        var handler = Go("MainMenuHandler", root).AddComponent<MainMenuHandler>();
+        var handler = Child<MainMenuHandler>(root, "MainMenuHandler");
         Currencies(canvas, out handler.level, out handler.coins, out handler.treats);
         handler.Player = player;
         handler.inventory = bars.InventoryBar;
@@ -420,57 +313,30 @@ public class ShopJobsTests : IDisposable
         root.SetActive(true);
     }
 
-    static void Shop()
-    {
-        var canvas = Root("Canvas");
-        var root = Root("Shop");
-        var house = Go("house", root);
-        var setup = house.AddComponent<ShopSetUp>();
-        setup.itemsParent = Go("Items", house);
-        setup.playersParent = Go("Players", house);
-        setup.wallpaperParent = Go("wallpaper", house);
-        setup.tileParent = Go("tile", house);
-        setup.wallscrpt = Walls(house);
-        house.AddComponent<ItemsSorter>();
-        var player = Pet(setup.playersParent);
-        var main = root.AddComponent<mainMenuMain>();
-        main.player = player;
-        main.house = house;
-        Go("Main Camera", root).AddComponent<Camera>();
-
-        var handler = Go("ShopHandler", root).AddComponent<ShopHandler>();
-        Currencies(canvas, out handler.level, out handler.coins, out handler.treats);
-        handler.Player = player;
-        handler.house = setup;
-        handler.playersParent = setup.playersParent;
-        canvas.SetActive(true);
-        root.SetActive(true);
-    }
-
     static void Stylist()
     {
-        var canvas = Root("Canvas");
-        var root = Root("Stylist");
-        var pet = Pet(root);
+        var canvas = Inactive("Canvas");
+        var root = Inactive("Stylist");
+        var pet = Pet(root, true);
         var custom = pet.AddComponent<PlayerCustom>();
         custom.playerbody = pet.GetComponent<PetSetUp>().PlayerBody;
 
-        var handler = Go("StylistHandler", root).AddComponent<StylistHandler>();
-        var bar = Go("bar", canvas).AddComponent<barScript>();
-        bar.container = Go("container", bar.gameObject);
+        var handler = Child<StylistHandler>(root, "StylistHandler");
+        var bar = Child<barScript>(canvas, "bar");
+        bar.container = Node(bar.gameObject, "container");
         bar.stylist = handler;
         bar.pet = pet;
         custom.bar = bar.gameObject;
-        var tabs = Go("tabs", bar.gameObject).AddComponent<tabsScript>();
+        var tabs = Child<tabsScript>(bar.gameObject, "tabs");
         foreach (var slot in handler.newOutfit.Keys)
         {
-            var tab = Go(slot, tabs.gameObject).AddComponent<tabButton>();
+            var tab = Child<tabButton>(tabs.gameObject, slot);
             tab.tabname = slot;
-            tab.icon = Go("icon", tab.gameObject);
+            tab.icon = Node(tab.gameObject, "icon");
             tab.isDefault = slot == "head";
         }
-        Go("colors", canvas).AddComponent<FurColor>().pet = pet;
-        Go("ok", canvas).AddComponent<stylistokbtn>();
+        Child<FurColor>(canvas, "colors").pet = pet;
+        Child<stylistokbtn>(canvas, "ok");
 
         Currencies(canvas, out handler.level, out handler.coins, out handler.treats);
         handler.playercustom = custom;
@@ -482,31 +348,18 @@ public class ShopJobsTests : IDisposable
 
     // ---- the content the scenes load (prefabs in the bundle) ----
 
-    GameObject Prefab(string name)
-    {
-        var go = Go(name.Substring(name.LastIndexOf('/') + 1), prefabs);
-        string key = name.ToLowerInvariant(), path = "assets/game/" + key + ".prefab";
-        if (!AssetBundleHandler.gameAssets.ContainsKey(key)) assetNames.Add(key);
-        AssetBundleHandler.gameAssets[key] = new KeyValuePair<int, string>(0, path);
-        AssetBundle.Put(path, go);
-        return go;
-    }
+    GameObject Prefab(string name) { return Content.Prefab(name, prefabs); }
 
     GameObject Item(string name, string type, int sellPrice = 1)
     {
-        var item = Prefab("items/" + name);
-        var info = item.AddComponent<itemInfo>();
-        info.type = type;
-        info.generalType = "item";
-        info.sellPrice = sellPrice;
-        Add<SpriteRenderer>(item, "icon").sprite = new Sprite { name = name };
+        var item = ItemPrefab(prefabs, name, type);
+        item.GetComponent<itemInfo>().sellPrice = sellPrice;
         return item;
     }
 
     void Prefabs()
     {
-        prefabs = Root("prefabs");
-        UnityEngine.Object.DontDestroyOnLoad(prefabs);
+        prefabs = Content.Holder();
         Item("null", "toy");
         Item("apple", "food", 10);
         Item("cake01", "food", 20);
@@ -514,66 +367,57 @@ public class ShopJobsTests : IDisposable
         Item("appleseed", "garden");
         Item("plot01", "garden");
         Item("pony01", "toy");
-        foreach (var display in new[] { "wallpaper01Display", "tile01Display" })
-        {
-            var d = Item(display, display.Substring(0, display.Length - 9));
-            d.AddComponent<tileAndWallpaperSize>();
-        }
+        DisplayPrefabs(prefabs);
         Item("ponystand", "furniture").AddComponent<generatePony>();
         var coinstand = Item("coinstand", "furniture");
-        coinstand.AddComponent<generateCoinsItem>().Field = Add<Text>(coinstand, "price");
+        coinstand.AddComponent<generateCoinsItem>().Field = Child<Text>(coinstand, "price");
 
         var roulette = Prefab("popups/roulette");
         roulette.AddComponent<CanvasGroup>();
         var wheel = roulette.AddComponent<Roulette>();
-        wheel.roulette = Go("wheel", roulette);
-        wheel.itms = Go("items", roulette).AddComponent<wheelItems>();
+        wheel.roulette = Node(roulette, "wheel");
+        wheel.itms = Child<wheelItems>(roulette, "items");
         wheel.itms.items = new GameObject[8];
         for (int i = 0; i < 8; i++)
         {
-            wheel.itms.items[i] = Go("item" + i, wheel.roulette);
-            Add<Image>(wheel.itms.items[i], "icon");
+            wheel.itms.items[i] = Node(wheel.roulette, "item" + i);
+            Child<Image>(wheel.itms.items[i], "icon");
             Label(wheel.itms.items[i], "amount");
         }
         wheel.SpinsTxt = Counter(roulette, "spins");
-        var countdown = Go("countdown", roulette).AddComponent<MidnightCountdown>();
-        countdown.time_f = Add<Text>(countdown.gameObject, "time");
+        var countdown = Child<MidnightCountdown>(roulette, "countdown");
+        countdown.time_f = Child<Text>(countdown.gameObject, "time");
         countdown.spinTXT = wheel.SpinsTxt;
 
         var sell = Prefab("popups/sellItems");
         sell.AddComponent<CanvasGroup>();
         var sellPopup = sell.AddComponent<sellItems>();
-        sellPopup.invParent = Go("inv", sell).transform;
-        sellPopup.sellParent = Go("sell", sell).transform;
-        sellPopup.coinstxt = Add<Text>(sell, "price");
+        sellPopup.invParent = Node(sell, "inv").transform;
+        sellPopup.sellParent = Node(sell, "sell").transform;
+        sellPopup.coinstxt = Child<Text>(sell, "price");
         var row = Prefab("itemSell").AddComponent<itemSell>();
-        row.icon = Add<Image>(row.gameObject, "icon");
-        row.count = Add<Text>(row.gameObject, "count");
+        row.icon = Child<Image>(row.gameObject, "icon");
+        row.count = Child<Text>(row.gameObject, "count");
 
         var buy = Prefab("popups/BuyUi");
         buy.AddComponent<CanvasGroup>();
         var buyUi = buy.AddComponent<buyPopup>();
-        buyUi.inner = Go("inner", buy);
+        buyUi.inner = Node(buy, "inner");
         buyUi.inner.AddComponent<CanvasGroup>();
-        buyUi.icon = Add<Image>(buyUi.inner, "icon");
-        buyUi.pricetxt = Add<Text>(buyUi.inner, "price");
-        buyUi.titletxt = Add<Text>(buyUi.inner, "title");
-        buyUi.pricetag = Add<Image>(buyUi.inner, "pricetag");
-        buyUi.amounttxt = Add<Text>(buyUi.inner, "amount");
+        buyUi.icon = Child<Image>(buyUi.inner, "icon");
+        buyUi.pricetxt = Child<Text>(buyUi.inner, "price");
+        buyUi.titletxt = Child<Text>(buyUi.inner, "title");
+        buyUi.pricetag = Child<Image>(buyUi.inner, "pricetag");
+        buyUi.amounttxt = Child<Text>(buyUi.inner, "amount");
 
-        var alert = Prefab("popups/Alert").AddComponent<alertScript>();
-        alert.inner = Go("inner", alert.gameObject);
-        alert.inner.AddComponent<CanvasGroup>();
-        alert.iconparent = Go("icon", alert.inner).transform;
-        alert.titletxt = Add<Text>(alert.inner, "title");
-        alert.description = Add<Text>(alert.inner, "description");
+        AlertPrefab(prefabs);
 
         var part = Prefab("item");
         part.AddComponent<Image>();
         var partScript = part.AddComponent<itemScript>();
-        partScript.container = Add<Image>(part, "container").gameObject;
+        partScript.container = Child<Image>(part, "container").gameObject;
         partScript.price = Label(part, "price");
-        partScript.priceSprite = Add<Image>(part, "coin");
+        partScript.priceSprite = Child<Image>(part, "coin");
         var colourButton = Prefab("c1");
         colourButton.AddComponent<Image>();
         colourButton.AddComponent<colorButtonScript>();

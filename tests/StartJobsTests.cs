@@ -11,12 +11,9 @@ using Xunit;
 
 /// <summary>The start's jobs (register, Facebook, connection), alerts, the small popups, the room export and the content cache.</summary>
 [Collection("game")]
-public class StartJobsTests : IDisposable
+public class StartJobsTests
 {
     static Server.GameServer server { get { return ServerFixture.server; } }
-    readonly List<string> addedAssets = new List<string>();
-
-    public void Dispose() { foreach (var name in addedAssets) AssetBundleHandler.gameAssets.Remove(name); }
 
     // ---- J3 register ----
 
@@ -78,7 +75,7 @@ public class StartJobsTests : IDisposable
     {
         Play.ToOpening();
         var hurdle = Inactive("HurdleHandler");
-        hurdle.AddComponent<HurdleHandler>().Player = Pet(hurdle);
+        hurdle.AddComponent<HurdleHandler>().Player = Pet(hurdle, true);
         hurdle.SetActive(true);
         var manager = ServerManager.root;
         Assert.True(Host.RunUntil(() => manager.pingField.text.EndsWith("ms"), 20), Scenes.Screen());
@@ -102,16 +99,11 @@ public class StartJobsTests : IDisposable
     {
         Play.ToOpening();
         new GameObject("Canvas");
-        AlertPrefab();
+        AlertPrefab(null);
         var words = Inactive("WordsGameHandler");
         var handler = words.AddComponent<WordsGameHandler>();
-        handler.coins = Counter(words, "coins");
-        handler.treats = Counter(words, "treats");
-        handler.level = Child<LevelFunctions>(words, "level");
-        handler.level.Text = Child<Text>(handler.level.gameObject, "Text");
-        handler.level.TextLVL = Child<Text>(handler.level.gameObject, "lvl");
-        handler.level.expbar = Child<Image>(handler.level.gameObject, "bar");
-        handler.Player = Pet(words);
+        Currencies(words, out handler.level, out handler.coins, out handler.treats);
+        handler.Player = Pet(words, true);
         words.SetActive(true);
         Host.Frame();
 
@@ -134,7 +126,7 @@ public class StartJobsTests : IDisposable
         Assert.Equal("Canvas", alert.transform.parent.name);
         Host.Run(1);
         Assert.Equal(1f, alert.inner.GetComponent<CanvasGroup>().alpha, 3);
-        Assert.Equal(1000, (int)JSON.Parse(server.DbJson(Play.User))["coins"]);
+        Assert.Equal(1000, (int)Play.ServerDb()["coins"]);
         Assert.DoesNotContain("bed01", server.DbJson(Play.User));
         alert.Close();
         Host.Frame();
@@ -146,7 +138,7 @@ public class StartJobsTests : IDisposable
     public void LogInWithTheServerUnreachableSaysLoginFailedWithAlerts()
     {
         var login = Play.Boot();
-        AlertPrefab();
+        AlertPrefab(null);
         ServerManager.server = "[::1]";
         Play.LogIn("nobody", "secret");
         Assert.True(Host.RunUntil(() => login.state.text != "Loading...", 30));
@@ -175,7 +167,7 @@ public class StartJobsTests : IDisposable
         dev.GetComponent<DevToggleScript>().checkToggle();
         Assert.Equal(ServerManager.localServer, ServerManager.server);
 
-        var credits = Prefab("popups/credits");
+        var credits = Content.Prefab("popups/credits");
         credits.AddComponent<CanvasGroup>();
         credits.AddComponent<ClosePopup>();
         canvas.AddComponent<openPopup>().OpenCredits();
@@ -301,70 +293,10 @@ public class StartJobsTests : IDisposable
 
     // ---- scene objects and prefabs, as the scenes and bundles would hold them ----
 
-    static GameObject Inactive(string name)
+    static void PrivacyPrefab()
     {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Node(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    static CurrencyFunctions Counter(GameObject parent, string name)
-    {
-        var counter = Child<CurrencyFunctions>(parent, name);
-        counter.Text = Child<Text>(counter.gameObject, "Text");
-        return counter;
-    }
-
-    /// <summary>A pet with every part PetSetUp dresses.</summary>
-    static GameObject Pet(GameObject parent)
-    {
-        var pet = Child<PetSetUp>(parent, "pet");
-        foreach (var field in typeof(PetSetUp).GetFields().Where(f => f.FieldType == typeof(GameObject)))
-            field.SetValue(pet, Node(pet.gameObject, field.Name));
-        return pet.gameObject;
-    }
-
-    /// <summary>A prefab in the content bundle under asset (e.g. "popups/credits"); it stays out of the scene.</summary>
-    GameObject Prefab(string asset)
-    {
-        var holder = Inactive("prefabs");
-        UnityEngine.Object.DontDestroyOnLoad(holder);
-        var prefab = new GameObject(asset.Substring(asset.LastIndexOf('/') + 1));
-        prefab.transform.SetParent(holder.transform);
-        string path = "assets/game/" + asset.ToLowerInvariant() + ".prefab";
-        AssetBundle.Put(path, prefab);
-        if (!AssetBundleHandler.gameAssets.ContainsKey(asset.ToLowerInvariant())) addedAssets.Add(asset.ToLowerInvariant());
-        AssetBundleHandler.gameAssets[asset.ToLowerInvariant()] = new KeyValuePair<int, string>(0, path);
-        return prefab;
-    }
-
-    void PrivacyPrefab()
-    {
-        var privacy = Prefab("popups/privacy");
+        var privacy = Content.Prefab("popups/privacy");
         privacy.AddComponent<CanvasGroup>();
         privacy.AddComponent<privacyFunctions>();
-    }
-
-    void AlertPrefab()
-    {
-        var alert = Prefab("popups/Alert").AddComponent<alertScript>();
-        alert.inner = Child<CanvasGroup>(alert.gameObject, "inner").gameObject;
-        alert.iconparent = Node(alert.inner, "icon").transform;
-        alert.titletxt = Child<Text>(alert.inner, "title");
-        alert.description = Child<Text>(alert.inner, "description");
     }
 }
