@@ -22,10 +22,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
@@ -66,18 +62,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
-
-        public void StopCoroutine(Coroutine routine) { Host.StopCoroutine(this, routine, null); }
-
-        public void StopCoroutine(IEnumerator routine) { Host.StopCoroutine(this, null, routine); }
-
-        public void StopAllCoroutines() { Host.StopCoroutine(this, null, null); }
-
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
@@ -85,10 +69,6 @@ namespace UnityEngine
         public void CancelInvoke() { Host.CancelInvoke(this, null); }
 
         public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
-
-        public bool IsInvoking() { return Host.IsInvoking(this, null); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -18,14 +18,7 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] types) : this(name, false)
-        {
-            foreach (var t in types) AddComponent(t);
-        }
-
-        internal GameObject(string name, bool cloning)
+        public GameObject(string name)
         {
             this.name = name;
             sceneName = SceneManager.activeName;
@@ -45,8 +38,6 @@ namespace UnityEngine
         {
             get { return !destroyed && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-
-        public Scene scene { get { return new Scene(transform.root.gameObject.kept ? "DontDestroyOnLoad" : sceneName); } }
 
         public bool CompareTag(string t) { return tag == t; }
 
@@ -91,10 +82,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
@@ -151,15 +138,6 @@ namespace UnityEngine
                 if (match && (!fromRoot || t.parent == null)) return go;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Host.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
         }
     }
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
             public object wait;
             public float resumeAt;
             public Coroutine handle;
-            public IEnumerator first;
         }
 
         class Timer
@@ -57,7 +56,6 @@ namespace UnityEngine
         {
             Time.deltaTime = FrameTime;
             Time.time += FrameTime;
-            Time.frameCount++;
             while (posted.TryDequeue(out var action)) Guard(action);
             SceneManager.ProcessPending();
             var live = Behaviours();
@@ -118,7 +116,6 @@ namespace UnityEngine
             Input.Reset();
             PlayerPrefs.Reload();
             Time.time = 0;
-            Time.frameCount = 0;
         }
 
         static List<Behaviour> Behaviours()
@@ -204,20 +201,11 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator e)
         {
-            var r = new Routine { owner = owner, handle = new Coroutine(), first = e };
+            var r = new Routine { owner = owner, handle = new Coroutine() };
             r.stack.Push(e);
             routines.Add(r);
             Step(r);
             return r.handle;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle, IEnumerator e)
-        {
-            foreach (var r in routines.Where(r => r.owner == (object)owner && (handle == null && e == null || r.handle == handle || r.first == e)).ToList())
-            {
-                routines.Remove(r);
-                r.handle.done = true;
-            }
         }
 
         static bool Ready(Routine r)
@@ -228,7 +216,6 @@ namespace UnityEngine
                 case WaitForSeconds w: return Time.time >= r.resumeAt;
                 case AsyncOperation a: return a.isDone;
                 case Coroutine c: return c.done;
-                case CustomYieldInstruction y: return !y.keepWaiting;
                 default: return true;
             }
         }
@@ -276,11 +263,6 @@ namespace UnityEngine
             timers.RemoveAll(t => t.owner == (object)owner && (method == null || t.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return timers.Any(t => t.owner == (object)owner && (method == null || t.method == method));
-        }
-
         static void RunTimers()
         {
             foreach (var t in timers.ToList())
@@ -297,13 +279,6 @@ namespace UnityEngine
     {
         public static float time;
         public static float deltaTime = Host.FrameTime;
-        public static float fixedDeltaTime = Host.FrameTime;
-        public static float timeScale = 1;
-        public static int frameCount;
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float unscaledTime { get { return time; } }
-        public static float realtimeSinceStartup { get { return time; } }
-        public static float timeSinceLevelLoad { get { return time - SceneManager.loadedAt; } }
     }
 
     /// <summary>Logs to standard error when the environment variable GAME_LOG is 1, else stays silent.</summary>
@@ -313,15 +288,7 @@ namespace UnityEngine
 
         public static void Log(object message) { if (Enabled) Console.Error.WriteLine(message); Application.Logged(message); }
 
-        public static void Log(object message, Object context) { Log(message); }
-
-        public static void LogWarning(object message) { Log(message); }
-
-        public static void LogError(object message) { Log(message); }
-
         public static void LogException(Exception e) { Log(e); }
-
-        public static void Assert(bool condition) { }
     }
 
     public class YieldInstruction { }
@@ -335,30 +302,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal bool done;
@@ -368,8 +311,6 @@ namespace UnityEngine
     {
         public bool isDone;
         public float progress;
-        public bool allowSceneActivation = true;
-        public int priority;
         public event Action<AsyncOperation> completed;
 
         /// <summary>Marks the operation done and raises completed; call it on the main thread.</summary>
@@ -393,12 +334,6 @@ namespace UnityEngine.SceneManagement
         public Scene(string name) { sceneName = name; }
 
         public string name { get { return sceneName; } }
-
-        public int buildIndex { get { return SceneManager.IndexOf(sceneName); } }
-
-        public bool isLoaded { get { return sceneName == SceneManager.activeName; } }
-
-        public bool IsValid() { return sceneName != null; }
     }
 
     /// <summary>
@@ -408,10 +343,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static string activeName = "";
-        internal static float loadedAt;
         static string pending;
-        static AsyncOperation pendingOp;
-        static readonly List<string> names = new List<string>();
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
@@ -419,42 +351,22 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string name) { pending = name; }
 
-        public static void LoadScene(int buildIndex) { LoadScene(names[buildIndex]); }
-
-        public static AsyncOperation LoadSceneAsync(string name)
-        {
-            pending = name;
-            pendingOp = new AsyncOperation();
-            return pendingOp;
-        }
-
-        internal static int IndexOf(string name)
-        {
-            if (!names.Contains(name)) names.Add(name);
-            return names.IndexOf(name);
-        }
-
         internal static void ProcessPending()
         {
             if (pending == null) return;
             var name = pending;
-            var op = pendingOp;
             pending = null;
-            pendingOp = null;
             foreach (var go in Host.AllObjects())
                 if (go.transform.parent == null && !go.kept) Host.DestroyNow(go);
             activeName = name;
-            loadedAt = Time.time;
             Host.Guard(() => Host.SceneLoading?.Invoke(name));
             Host.Guard(() => sceneLoaded?.Invoke(new Scene(name), LoadSceneMode.Single));
-            op?.Finish();
         }
 
         internal static void Clear()
         {
             activeName = "";
             pending = null;
-            pendingOp = null;
             sceneLoaded = null;
         }
     }

@@ -46,8 +46,6 @@ namespace UnityEngine
             Host.ScheduleDestroy(o, Time.time + t);
         }
 
-        public static void DestroyImmediate(Object o) { Host.DestroyNow(o); }
-
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject go = o as GameObject ?? (o as Component)?.gameObject;
@@ -74,8 +72,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
-            var copy = (T)Clone(original, parent, null, null);
-            return copy;
+            return (T)Clone(original, parent, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -126,7 +123,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Dictionary<object, object> map)
         {
-            var copy = new GameObject(source.name, true);
+            var copy = new GameObject(source.name);
             copy.activeSelfField = source.activeSelf;
             copy.layer = source.layer;
             copy.tag = source.tag;

@@ -45,26 +45,6 @@ namespace UnityEngine
 
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
-        public int GetSiblingIndex() { return parentField == null ? 0 : parentField.children.IndexOf(this); }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentField == null) return;
-            var list = parentField.children;
-            list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentField) if (t == p) return true;
-            return false;
-        }
-
         public Transform Find(string path)
         {
             var t = this;
@@ -76,11 +56,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var c in children.ToArray()) c.SetParent(null, true);
         }
 
         public Vector3 position
@@ -109,12 +84,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
-
-        public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } }
-
-        public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
-
         /// <summary>Turns a point of this transform's space into world space.</summary>
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -133,19 +102,14 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation) { localPosition += translation; }
 
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 
         /// <summary>Plain: the anchored position is the local position's x and y.</summary>
         public Vector2 anchoredPosition
