@@ -192,7 +192,7 @@ public class LoginManager : MonoBehaviour
         lastPsw = psw;
 
 
-        UnityWebRequest req = UnityWebRequest.Get("http://" + ServerManager.server + ":6661/?cmd=login&type=db&vers=" + Application.version + "&username=" + username + "&password=" + psw);
+        UnityWebRequest req = UnityWebRequest.Get("http://" + ServerManager.server + ":6661/?cmd=login&type=db&vers=" + Application.version + "&username=" + UnityWebRequest.EscapeURL(username ?? "") + "&password=" + psw);
 Debug.Log("http://" + ServerManager.server + ":6661/?cmd=login&type=db&vers=" + Application.version + "&username=" + username);
         req.SendWebRequest().completed += completedLogin;
     }

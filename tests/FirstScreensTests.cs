@@ -31,7 +31,7 @@ public class FirstScreensTests
     [Fact]
     public void WrongPasswordIsRefusedAndRightOneLogsInAndIsRemembered()
     {
-        var user = Play.NewUser();
+        var user = Play.NewUser() + "+sol";
         Play.Register(user, "right");
         var login = Play.Boot();
         Play.LogIn(user, "wrong");

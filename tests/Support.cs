@@ -52,7 +52,7 @@ public static class Play
     /// <summary>Creates an account on the server stand-in, as the register form does; returns its log-in token.</summary>
     public static string Register(string user, string password)
     {
-        var answer = http.GetStringAsync("http://" + Scenes.serverHost + ":6661/?cmd=login&type=su&vers=1.0&username=" + user + "&password=" + password).Result;
+        var answer = http.GetStringAsync("http://" + Scenes.serverHost + ":6661/?cmd=login&type=su&vers=1.0&username=" + Uri.EscapeDataString(user) + "&password=" + password).Result;
         Assert.Contains("|", answer);
         return answer;
     }
