@@ -42,6 +42,7 @@ public class WordsGameHandler : MonoBehaviour, msgHandler<Message>
     {
         setupCurrencies();
         setupOutfit();
+        NodeIOClient.server.JoinPublicShop(ServerManager.currentShop, (int)Mathf.Floor(Player.transform.position.x * 100f), onJoinedShop);
     }
 
     public void handleJoinedRoom(NodeRoom room)

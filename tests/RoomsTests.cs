@@ -107,8 +107,14 @@ public class RoomsTests
     public void WordsGameShowsBalancesAlertsAndChatsInItsRoom()
     {
         Start();
-        ServerManager.currentShop = "words";
-        new GameObject("nav").AddComponent<gotoScene>().goTo("WordsGame");
+        var other = new RawPlayer();
+        other.Send(Message.Session(100).SetString("es").SetString("words").SetInt(0));
+        other.Next("jedr");
+        new GameObject("nav").AddComponent<gotoScene>().goTo("Street");
+        Assert.True(Host.RunUntil(() => Play.Scene == "Street" && ServerManager.root.thing != null, 10));
+        var building = GameObject.Find("words building").GetComponent<buildingButton>();
+        building.OnPointerClick(new PointerEventData());
+        building.popupsc.Enter();
         Assert.True(Host.RunUntil(() => WordsGameHandler.main != null && WordsGameHandler.main.coins.Text.text != "", 10));
         var game = WordsGameHandler.main;
         Assert.Equal("1,000", game.coins.Text.text);
@@ -125,10 +131,7 @@ public class RoomsTests
         Assert.Equal("2", game.level.Text.text);
         Assert.Equal("You don't have enough treats!", Object.FindObjectOfType<alertScript>().description.text);
 
-        // Chat once the game's room is joined.
-        var other = new RawPlayer();
-        other.Send(Message.Session(100).SetString("jr").SetString("words").SetString("table1"));
-        NodeIOClient.server.JoinRoom("table1", "words", r => { });
+        // Chat in the room the game joined on its start.
         Assert.True(Host.RunUntil(() => game.cRoom != null, 10));
         game.sendChatMsg("hi all");
         var chat = other.Next("c");
@@ -223,6 +226,9 @@ public class RoomsTests
         building.AddComponent<SpriteRenderer>().sprite = new Sprite();
         var b = building.AddComponent<buildingButton>();
         b.Scene = "Shop"; b.shopName = "food"; b.popupsc = p;
+        b = new GameObject("words building").AddComponent<buildingButton>();
+        b.gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite();
+        b.Scene = "WordsGame"; b.shopName = "words"; b.popupsc = p;
         var handler = Inactive("street");
         handler.AddComponent<StreetHandler>().Player = Pet(null, true);
         handler.SetActive(true);
