@@ -78,6 +78,8 @@ public class ServerManager : MonoBehaviour {
 	private IEnumerator Connect() {
 		if(GameObject.Find("DevToggle").GetComponent<Toggle>().isOn)
 			server = localServer;
+		// Builds the websocket again, so it goes to the server chosen here as the HTTP requests do.
+		Start ();
 
 		Debug.Log ("hi server : " + server);
 

@@ -59,4 +59,24 @@ public class FirstScreensTests
         Assert.Equal(1000, (int)NodeIOClient.db["coins"]);
         Assert.NotNull(ServerManager.ShopsData);
     }
+
+    [Fact]
+    public void ConnectingFollowsTheDevToggleForTheWebsocketToo()
+    {
+        Play.Boot();
+        var token = Play.Register(Play.NewUser(), "secret");
+        // Local off in the inspector: the manager starts on another server; the dev toggle (on) picks the local one.
+        Object.Destroy(ServerManager.root.gameObject);
+        ServerManager.server = "[::1]";
+        var go = Inactive("ServerManager");
+        var manager = go.AddComponent<ServerManager>();
+        manager.local = false;
+        manager.pingField = Child<UnityEngine.UI.Text>(go, "ping");
+        manager.thing = GameObject.Find("introhandler");
+        go.SetActive(true);
+        Host.Frame();
+        ServerManager.loginToken = token;
+        manager.connectUser();
+        Assert.True(Host.RunUntil(() => Play.Scene == "Opening", 30), Scenes.Screen());
+    }
 }
