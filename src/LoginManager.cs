@@ -218,6 +218,7 @@ Debug.Log("http://" + ServerManager.server + ":6661/?cmd=login&type=db&vers=" + 
                 playerAnimator.CrossFade("egghit",0.3f);
                 loginbtn.interactable = true;
                 registerbtn.interactable = true;
+                randbtn.interactable = true;
             }
 			else if(parsed=="wrong login")
             {
@@ -225,6 +226,7 @@ Debug.Log("http://" + ServerManager.server + ":6661/?cmd=login&type=db&vers=" + 
                 playerAnimator.CrossFade("egghit",0.3f);
                 loginbtn.interactable = true;
                 registerbtn.interactable = true;
+                randbtn.interactable = true;
 
             }
             else
@@ -233,6 +235,7 @@ Debug.Log("http://" + ServerManager.server + ":6661/?cmd=login&type=db&vers=" + 
                 playerAnimator.CrossFade("egghit",0.3f);
                 loginbtn.interactable = true;
                 registerbtn.interactable = true;
+                randbtn.interactable = true;
 
             }
             
@@ -259,6 +262,7 @@ Debug.Log("http://" + ServerManager.server + ":6661/?cmd=login&type=db&vers=" + 
             playerAnimator.CrossFade("egghit",0.3f);
             loginbtn.interactable = true;
             registerbtn.interactable = true;
+            randbtn.interactable = true;
 
         }
     }
