@@ -85,6 +85,7 @@ public class AssetBundleHandler : MonoBehaviour {
                 break;
             }
         }
+        www.Dispose();
     }
 
     void checkVersions(string str){
@@ -148,6 +149,7 @@ public class AssetBundleHandler : MonoBehaviour {
                 gameBundles.Add(tmpBundle);
                 downloadNext();
             }
+            uwr.Dispose();
         };
     }
 

@@ -128,6 +128,7 @@ public class LoginManager : MonoBehaviour
 			registerbtn.interactable = true;
 
 		}
+		req.Dispose();
     }
     public void clickedLogin()
     {
@@ -265,6 +266,7 @@ Debug.Log("http://" + ServerManager.server + ":6661/?cmd=login&type=db&vers=" + 
             randbtn.interactable = true;
 
         }
+        req.Dispose();
     }
 public string MD5(string input)
 {

@@ -100,6 +100,7 @@ public class ServerManager : MonoBehaviour {
 
 			client.Connect (loginToken);
 		}
+		www.Dispose ();
 	}
 
 	private void roomMessage(NodeRoom room, Message msg) {
