@@ -1258,7 +1258,7 @@ public class PetSetUp : MonoBehaviour {
             {
                 Destroy(child.gameObject);
             }
-            GameObject acca2 = Instantiate(Library.LoadAsset("outfit/accsArm2/" + itacca2, typeof(GameObject)), accsArm2Child.transform) as GameObject;
+            GameObject acca2 = Instantiate(Library.LoadAsset("outfit/accsArm/" + itacca2, typeof(GameObject)), accsArm2Child.transform) as GameObject;
             acca2.transform.localPosition = new Vector3();
             if(outfit["accsArm2"].Split('_')[0]=="db")
             {

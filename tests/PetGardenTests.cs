@@ -131,6 +131,8 @@ public class PetGardenTests
             item => Trigger(item, "OnTriggerEnter2D", pet.transform.Find("hitbox").GetComponent<Collider2D>()));
         Host.Frame();
         Assert.Equal("db_" + hat, setup.outfit["hat"]);
+        // Both arm slots take their pieces from the one arm folder, "none" included.
+        Assert.Equal("none(Clone)", setup.accsArm2Child.transform.GetChild(0).name);
         var worn = setup.hatChild.GetComponentInChildren<clothesUnequip>();
         Assert.Equal(hat, worn.GetComponent<itemInfo>().id);
         Assert.DoesNotContain(hat, clothesBar.main.Inventory.Keys);
@@ -464,6 +466,7 @@ public class PetGardenTests
         wornInfo.itemName = "hat01";
         worn.AddComponent<clothesUnequip>().tohide = Node(worn, "sprite");
         Content.Put("outfit/hat/hat01", worn);
+        Content.Put("outfit/accsArm/none", Node(prefabs, "none"));
 
         var aquarium = ItemPrefab(prefabs, "aquarium01", "furniture");
         var tank = aquarium.AddComponent<aquariumScript>();
