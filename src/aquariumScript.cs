@@ -94,8 +94,8 @@ public class aquariumScript : MonoBehaviour, itemPData<JSONNode>, itemCommands {
 
     /// <summary>
     /// Loads the saved fish from the items of the house shown (the player's own, or a friend's).
-    /// Keys look like "db_" plus an inventory id; the first three characters are stripped to find
-    /// the id.
+    /// Keys look like "db_" plus an inventory id (the first three characters are stripped to find
+    /// the id) or "obj_" plus the fish's own JSON.
     /// </summary>
     public void processData(JSONNode data){
         itemInfo item = this.GetComponent<itemInfo>();
@@ -104,9 +104,10 @@ public class aquariumScript : MonoBehaviour, itemPData<JSONNode>, itemCommands {
             fishes = new JSONObject();
             MainFunctions.copyNode(fishes, data["fishes"]);
             // Iterates the copy so that fish whose inventory entry is gone or whose "r" is not
-            // "aq_" plus this tank's id can be removed from data without disturbing the loop.
+            // "aq_" plus this tank's id can be removed from data without disturbing the loop;
+            // "obj_" fish have no inventory entry and are kept.
             foreach(KeyValuePair<string, JSONNode> fish in fishes){
-                if(houseSetUp.main.currentDB[fish.Key.Remove(0, 3)] == null || houseSetUp.main.currentDB[fish.Key.Remove(0, 3)]["r"] != "aq_"+item.id){
+                if(fish.Key.Split('_')[0] != "obj" && (houseSetUp.main.currentDB[fish.Key.Remove(0, 3)] == null || houseSetUp.main.currentDB[fish.Key.Remove(0, 3)]["r"] != "aq_"+item.id)){
                     data["fishes"].Remove(fish.Key);
                 }else{
                     addFish(fish.Key, true);
@@ -147,7 +148,7 @@ public class aquariumScript : MonoBehaviour, itemPData<JSONNode>, itemCommands {
             if(id.Split('_')[0] == "db"){
                 itemName = houseSetUp.main.currentDB[id.Remove(0,3)]["n"];
             }else if(id.Split('_')[0] == "obj"){
-                itemName = (string)SimpleJSON.JSON.Parse(id.Split('_')[1])["n"];
+                itemName = (string)SimpleJSON.JSON.Parse(id.Remove(0,4))["n"];
             }
             GameObject fish = Instantiate(Library.LoadAsset("items/"+itemName, typeof(GameObject)) as GameObject, fishParent);
             fish.transform.position = this.getRandomPos();

@@ -232,12 +232,15 @@ public class PetGardenTests
             {
                 item["r"] = "1"; item["x"] = 2; item["y"] = -2;
                 item["pdata"] = JSON.Parse("{\"fishes\":{\"db_" + fish + "\":1}}");
+                // Beside the caught fish, one given by its own JSON (an "obj_" id) with an underscore in its name.
+                item["pdata"]["fishes"]["obj_{\"n\":\"gold_fish\"}"] = 1;
             });
             Save(fish, item => item["r"] = "aq_" + tank);
         });
         string owner = Play.User;
         GoHome();
         Assert.Equal(fish, FishIn(Room(tank)));
+        Assert.Equal("gold_fish(Clone)", Room(tank).GetComponent<aquariumScript>().fishParent.GetChild(1).name);
         Assert.DoesNotContain(fish, inventoryBar.main.Inventory.Keys);
 
         // A friend visiting sees the same fish in the tank.
@@ -474,7 +477,7 @@ public class PetGardenTests
         tank.colliderBounds = Collider(aquarium, "water");
         tank.colliderBounds.bounds = new Bounds(new Vector3(0, 0.5f, 0), new Vector3(1.5f, 1, 0));
         Collider(aquarium, "fishHolder");
-        foreach (var name in new[] { "fish01", "fish02", "fish03", "goldfish" })
+        foreach (var name in new[] { "fish01", "fish02", "fish03", "goldfish", "gold_fish" })
             ItemPrefab(prefabs, name, "fish", typeof(fishScript), typeof(dragAndDrop));
 
         DisplayPrefabs(prefabs);
