@@ -88,7 +88,7 @@ public class SeedScript : MonoBehaviour, gardenSeed, itemCommands {
 
   public void itemInInv()
   {
-    if (GetComponent<itemInfo>().generalType == "item")
+    if (GetComponent<itemInfo>().generalType == "item" || GetComponent<itemInfo>().generalType == "room")
     {
       inventoryBar.main.addMe(new System.Collections.Generic.KeyValuePair<string, string>(this.gameObject.GetComponent<itemInfo>().id, this.gameObject.GetComponent<itemInfo>().itemName), mainBar.barnum == 2, true);
     }

@@ -67,7 +67,7 @@ public class aquariumScript : MonoBehaviour, itemPData<JSONNode>, itemCommands {
         
     }
     public void itemInInv(){
-        if (this.GetComponent<itemInfo>().generalType == "item"){
+        if (this.GetComponent<itemInfo>().generalType == "item" || this.GetComponent<itemInfo>().generalType == "room"){
             inventoryBar.main.addMe(new KeyValuePair<string, string>(this.gameObject.GetComponent<itemInfo>().id, this.gameObject.GetComponent<itemInfo>().itemName), mainBar.barnum == 2, true);
         }else if(this.GetComponent<itemInfo>().generalType == "clothes"){
             Debug.Log(clothesBar.main);

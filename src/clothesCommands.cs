@@ -86,7 +86,7 @@ public class ClothesCommands : MonoBehaviour, itemCommands {
     /// </summary>
     public void itemInInv()
     {
-        if (GetComponent<itemInfo>().generalType == "item")
+        if (GetComponent<itemInfo>().generalType == "item" || GetComponent<itemInfo>().generalType == "room")
         {
             inventoryBar.main.addMe(new KeyValuePair<string, string>(this.gameObject.GetComponent<itemInfo>().id, this.gameObject.GetComponent<itemInfo>().itemName)
                 ,mainBar.barnum==2);

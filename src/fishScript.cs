@@ -90,7 +90,7 @@ public class fishScript : MonoBehaviour,itemCommands
         }
         else 
         {
-            if(GetComponent<itemInfo>().generalType == "item")
+            if(GetComponent<itemInfo>().generalType == "item" || GetComponent<itemInfo>().generalType == "room")
             {
                 inventoryBar.main.addMe(new KeyValuePair<string,string>(gameObject.GetComponent<itemInfo>().id,gameObject.GetComponent<itemInfo>().itemName),mainBar.barnum == 2);
             }
@@ -151,7 +151,7 @@ public class fishScript : MonoBehaviour,itemCommands
 
     public void itemInInv()
     {
-            if(GetComponent<itemInfo>().generalType == "item")
+            if(GetComponent<itemInfo>().generalType == "item" || GetComponent<itemInfo>().generalType == "room")
             {
                 inventoryBar.main.addMe(new KeyValuePair<string,string>(gameObject.GetComponent<itemInfo>().id,gameObject.GetComponent<itemInfo>().itemName),mainBar.barnum == 2);
             }
@@ -197,7 +197,7 @@ public class fishScript : MonoBehaviour,itemCommands
         }
         else 
         {
-            if(GetComponent<itemInfo>().generalType == "item")
+            if(GetComponent<itemInfo>().generalType == "item" || GetComponent<itemInfo>().generalType == "room")
             {
                 inventoryBar.main.addMe(new KeyValuePair<string,string>(gameObject.GetComponent<itemInfo>().id,gameObject.GetComponent<itemInfo>().itemName),mainBar.barnum == 2);
             }

@@ -100,7 +100,7 @@ public class lightPDATA : MonoBehaviour,itemPData<JSONNode>,itemCommands {
             houseSetUp.main.switchLight();
             NodeIOClient.db["inv"][itemNow.id]["pdata"]["on"]=false;
         }
-        if (GetComponent<itemInfo>().generalType == "item")
+        if (GetComponent<itemInfo>().generalType == "item" || GetComponent<itemInfo>().generalType == "room")
         {
             inventoryBar.main.addMe(new KeyValuePair<string, string>(gameObject.GetComponent<itemInfo>().id, gameObject.GetComponent<itemInfo>().itemName), mainBar.barnum == 2);
         }

@@ -75,7 +75,7 @@ public class normalItemCmds : MonoBehaviour, itemCommands
     /// Returns the item to its bar, removes it from the current room and destroys this object.
     /// </summary>
     public void itemInInv(){
-        if(GetComponent<itemInfo>().generalType == "item"){
+        if(GetComponent<itemInfo>().generalType == "item" || GetComponent<itemInfo>().generalType == "room"){
             // The last flag depends on whether bar 2 is the one showing; bar 3 plays that part for
             // clothes.
             inventoryBar.main.addMe(new KeyValuePair<string,string>(gameObject.GetComponent<itemInfo>().id,gameObject.GetComponent<itemInfo>().itemName), (mainBar.barnum == 2), true);

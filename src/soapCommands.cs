@@ -78,7 +78,7 @@ public class soapCommands : MonoBehaviour, itemCommands {
 	}
 	public void itemInInv() {
 
-		if (GetComponent<itemInfo> ().generalType == "item") {
+		if (GetComponent<itemInfo> ().generalType == "item" || GetComponent<itemInfo> ().generalType == "room") {
 			//add the item to the inventory bar
 			inventoryBar.main.addMe (new KeyValuePair<string,string>(gameObject.GetComponent<itemInfo> ().id, gameObject.GetComponent<itemInfo> ().itemName), mainBar.barnum == 2);
 		} else if (GetComponent<itemInfo> ().generalType == "clothes") {

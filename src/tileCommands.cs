@@ -87,12 +87,12 @@ public class tileCommands : MonoBehaviour, itemCommands
     }
 
     /// <summary>
-    /// Only "item" and "clothes" return to a bar. Other types, such as "room", are just removed
-    /// from "current" and destroyed.
+    /// "item" and "room" return to the inventory bar and "clothes" to the clothes bar. Other types
+    /// are just removed from "current" and destroyed.
     /// </summary>
     public void itemInInv()
     {
-        if (this.GetComponent<itemInfo>().generalType == "item")
+        if (this.GetComponent<itemInfo>().generalType == "item" || this.GetComponent<itemInfo>().generalType == "room")
         {
             inventoryBar.main.addMe(new KeyValuePair<string, string>(this.gameObject.GetComponent<itemInfo>().id, this.gameObject.GetComponent<itemInfo>().itemName), mainBar.barnum == 2);
         }

@@ -115,7 +115,7 @@ public class wallpaperCommands : MonoBehaviour, itemCommands
 
     public void itemInInv()
     {
-        if (GetComponent<itemInfo>().generalType == "item")
+        if (GetComponent<itemInfo>().generalType == "item" || GetComponent<itemInfo>().generalType == "room")
         {
             inventoryBar.main.addMe(new KeyValuePair<string, string>(gameObject.GetComponent<itemInfo>().id, gameObject.GetComponent<itemInfo>().itemName), mainBar.barnum == 2, true);
         }

@@ -153,7 +153,8 @@ public class HomeTests
     {
         prefabs = Content.Holder();
         Item("null", "food");
-        Item("plot01", "furniture", typeof(normalItemCmds), typeof(dragAndDrop));
+        // The plot is a room piece: it comes out of and goes back into the inventory bar as an item does.
+        Item("plot01", "furniture", typeof(normalItemCmds), typeof(dragAndDrop)).GetComponent<itemInfo>().generalType = "room";
         Item("bed01", "furniture", typeof(normalItemCmds), typeof(dragAndDrop));
         Item("lamp01", "furniture", typeof(lightPDATA), typeof(lightSwitch), typeof(dragAndDrop));
         Item("tile02", "tile", typeof(tileCommands));
