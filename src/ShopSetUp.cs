@@ -299,7 +299,7 @@ public class ShopSetUp : MonoBehaviour , indoorHouse {
 	}
 	/// <summary>
 	/// Stores obj under id even when it is null. With spawn, a separate object is built at the
-	/// position, scale and rotation stored in currentDB, and roomItems keeps obj.
+	/// position, scale and rotation stored in currentDB, and roomItems keeps it in place of obj.
 	/// </summary>
 	public void addItem(string room , string id, GameObject obj = null, bool spawn = false){
 		Debug.Log ("adding " + room+ " and id " + id);
@@ -328,6 +328,8 @@ public class ShopSetUp : MonoBehaviour , indoorHouse {
 			}
 			io.transform.rotation = Quaternion.Euler (io.transform.rotation.eulerAngles.x,io.transform.rotation.eulerAngles.y, (float)dB ["rot"]);
 			io.GetComponent<itemInfo> ().id = id;
+			io.GetComponent<itemInfo> ().room = room;
+			roomItems [id] = io;
 		}
 	}	
 

@@ -256,7 +256,7 @@ public class houseSetUp :MonoBehaviour, indoorHouse {
 
     /// <summary>
     /// Registers the id under the room and, only when spawn is true, creates the object from
-    /// currentDB. The spawned object is not stored in roomItems, which keeps obj.
+    /// currentDB. The spawned object is stored in roomItems in place of obj.
     /// </summary>
     public void addItem(string room, string id, GameObject obj = null, bool spawn = false) {
         Debug.Log("adding " + room + " and id " + id);
@@ -281,6 +281,8 @@ public class houseSetUp :MonoBehaviour, indoorHouse {
 
             newitem.transform.rotation = Quaternion.Euler(newitem.transform.rotation.eulerAngles.x, newitem.transform.rotation.eulerAngles.y, (float) node["rot"]);
             newitem.GetComponent<itemInfo>().id = id;
+            newitem.GetComponent<itemInfo>().room = room;
+            roomItems[id] = newitem;
         }
 
     }

@@ -36,6 +36,12 @@ public class HomeTests
         Assert.Equal("9", menu.level.Text.text);
         Assert.Equal(new[] { "apple", "aquarium01", "bed01", "gift01" }, Bag());
         Assert.Equal("apple", (string)house.roomItems[plot].GetComponent<itemInfo>().data["fruit"]);
+        // An item spawned from its data is one of the room's items: taken out, it is gone.
+        string bed = Play.Ids("bed01")[0];
+        house.addItem("current", bed, null, true);
+        house.remItem(bed, true);
+        Host.Frame();
+        Assert.DoesNotContain(house.itemsParent.GetComponentsInChildren<itemInfo>(), i => i.id == bed);
         Assert.Empty(Host.Errors);
 
         // A closed socket goes back to the log-in screen through UnityThread's queue.
