@@ -294,8 +294,8 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 
 	/// <summary>
 	/// Repeating the same "anim" action on the same object is ignored, so clicking a seat twice
-	/// does not restart it. Targets within 0.5 units act at once; farther ones are reached first,
-	/// running beyond 3 units.
+	/// does not restart it. Targets within 0.5 units act at once, stopping a walk; farther ones are
+	/// reached first, running beyond 3 units.
 	/// </summary>
 	public void action(GameObject actionGo, string action, float pos, string type = "anim")
 	{
@@ -319,6 +319,12 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 					moving = true;
 				}
 				destination = pos;
+				// A walk already under way switches to a run if the new target is more than 3 units
+				// off.
+				if (anim == walkAnim && Mathf.Abs(base.gameObject.transform.position.x - pos) > 3f)
+				{
+					Run();
+				}
 				if (MainFunctions.isInRoom() && isMe)
 				{
 					// Position is sent as hundredths, floored: x = 1.237 goes out as 123.
@@ -338,6 +344,11 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 			}
 			else
 			{
+				// A pet walking elsewhere stops here, so the action does not fire again on arrival.
+				if (moving)
+				{
+					Idle();
+				}
 				destination = pos;
 				doAction(ActionObject, Action, ActionType);
 			}
@@ -363,7 +374,8 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 		float num = currentAnimatorStateInfo.normalizedTime % 1f;
 		if (currentAnimatorStateInfo.IsName(action))
 		{
-			StartCoroutine(WaitThenIdle(num, time));
+			// Waits out the rest of the clip: its length less the part already played.
+			StartCoroutine(WaitThenIdle(currentAnimatorStateInfo.length, num * currentAnimatorStateInfo.length));
 		}
 	}
 

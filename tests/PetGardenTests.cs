@@ -99,19 +99,43 @@ public class PetGardenTests
     }
 
     [Fact]
-    public void AnOpenCheckItemIsSwitchedWhenThePetReachesIt()
+    public void ThePetRunsToAFarItemActsOnceWhereItStopsAndPlaysAClipOut()
     {
-        string sofa = null;
+        string sofa = null, bed = null;
         Start(() =>
         {
             sofa = Buy("furniture", "sofa01");
-            Save(sofa, item => { item["r"] = "1"; item["x"] = 3; item["y"] = -2.5f; });
+            bed = Buy("furniture", "bed01");
+            Save(sofa, item => { item["r"] = "1"; item["x"] = 4; item["y"] = -2.5f; });
+            Save(bed, item => { item["r"] = "1"; item["x"] = -2; item["y"] = -2.5f; });
         });
         GoHome();
+        var home = mainMenuMain.main.player.GetComponent<PetHome>();
+        var body = home.playerbody.GetComponent<Animator>();
         var item = Room(sofa);
+        // Chosen while the pet walks, an item more than 3 units off is run to.
+        home.goTo(-1);
         Tap(item.GetComponent<OpenCheckOnClick>());
+        Assert.Equal("AnimRun", body.lastState);
         Assert.True(Host.RunUntil(() => item.GetComponent<itemInfo>().pdata["on"] != null, 10));
         Assert.True((bool)item.GetComponent<itemInfo>().pdata["on"]);
+
+        // Tapped as the pet sets off elsewhere, it is switched where the pet stops, and once.
+        home.goTo(8);
+        Tap(item.GetComponent<OpenCheckOnClick>());
+        Assert.False(home.moving);
+        Host.Run(2);
+        Assert.False((bool)item.GetComponent<itemInfo>().pdata["on"]);
+
+        // A clip played once (anim2) plays out before the pet idles: here 2 s long, half played.
+        body.clipLength = 2;
+        body.clipPlayed = 0.5f;
+        Room(bed).GetComponent<playerActionOnClick>().actiontype = "anim2";
+        Tap(Room(bed).GetComponent<playerActionOnClick>());
+        Assert.True(Host.RunUntil(() => body.lastState == "bedsit", 10));
+        Host.Run(1.2f);
+        Assert.Equal("bedsit", body.lastState);
+        Assert.True(Host.RunUntil(() => body.lastState == "Idle", 1));
         Assert.Empty(Host.Errors);
     }
 

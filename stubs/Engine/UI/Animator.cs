@@ -8,6 +8,8 @@ namespace UnityEngine
     {
         public string lastState;
         public Dictionary<string, float> floats;
+        // The current clip's length in seconds and the part of it played, as a host gives them.
+        public float clipLength, clipPlayed;
 
         public void Play(string stateName) { lastState = stateName; }
 
@@ -20,16 +22,17 @@ namespace UnityEngine
             floats[name] = value;
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(lastState); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(lastState, clipLength, clipPlayed); }
     }
 
-    // The current state by name; normalizedTime stays 0 since nothing plays.
+    // The current state by name, with the clip's length and played part the Animator was given (0 unless set).
     public struct AnimatorStateInfo
     {
         string name;
         public float normalizedTime;
+        public float length;
 
-        internal AnimatorStateInfo(string name) { this.name = name; normalizedTime = 0f; }
+        internal AnimatorStateInfo(string name, float length, float normalizedTime) { this.name = name; this.length = length; this.normalizedTime = normalizedTime; }
 
         public bool IsName(string name) { return name == this.name; }
     }
