@@ -69,8 +69,7 @@ public class generalItem : MonoBehaviour, IPointerClickHandler, IPointerDownHand
                 }
                 else
                 {
-                        // Only the first child is searched, since both branches return; later
-                        // children are never checked.
+                        // Each child is searched in turn until one holds the icon.
                         foreach (Transform child in search.transform)
                         {
                                 if (child.name == "color1" || child.name == "icon")
@@ -79,7 +78,11 @@ public class generalItem : MonoBehaviour, IPointerClickHandler, IPointerDownHand
                                 }
                                 else
                                 {
-                                        return findSprite(child.gameObject);
+                                        Sprite found = findSprite(child.gameObject);
+                                        if (found != null)
+                                        {
+                                                return found;
+                                        }
                                 }
                         }
                 }

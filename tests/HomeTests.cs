@@ -161,7 +161,10 @@ public class HomeTests
         Item("null", "food");
         // The plot is a room piece: it comes out of and goes back into the inventory bar as an item does.
         Item("plot01", "furniture", typeof(normalItemCmds), typeof(dragAndDrop)).GetComponent<itemInfo>().generalType = "room";
-        Item("bed01", "furniture", typeof(normalItemCmds), typeof(dragAndDrop));
+        var bed = Item("bed01", "furniture", typeof(normalItemCmds), typeof(dragAndDrop));
+        // The bed's icon sits under its second child, past a shadow.
+        Node(bed, "shadow");
+        bed.transform.Find("color1").SetParent(Node(bed, "frame").transform);
         Item("lamp01", "furniture", typeof(lightPDATA), typeof(lightSwitch), typeof(dragAndDrop));
         Item("tile02", "tile", typeof(tileCommands));
         Item("wallpaper02", "wallpaper", typeof(wallpaperCommands));
