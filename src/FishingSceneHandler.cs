@@ -177,9 +177,9 @@ public class FishingSceneHandler : MonoBehaviour, msgHandler<Message>
     {
         // The buffer is the JSON text length plus 18 bytes, so a 40-character entry gives 58
         // bytes.
-        Message msg = new Message(new byte[10+NodeIOClient.db["inv"][id].ToString().Length+8]);
+        Message msg = new Message(new byte[10+NodeIOClient.db["inv"][id.ToString()].ToString().Length+8]);
         msg.bytes[0] = Message.HEADER_SESSION;
-        msg.SetString("iu").SetInt(1).SetInt(id).SetString(NodeIOClient.db["inv"][id].ToString());
+        msg.SetString("iu").SetInt(1).SetInt(id).SetString(NodeIOClient.db["inv"][id.ToString()].ToString());
         NodeIOClient.Socket.Send(msg.GetBuffer());
     }
     List<int> ClothesRoomUpdate=new List<int>();

@@ -399,9 +399,9 @@ public class MainMenuHandler : MonoBehaviour, msgHandler<Message>
     {
         // The buffer size counts string length rather than encoded bytes; it assumes one byte per
         // character of the JSON plus a fixed allowance.
-        Message msg = new Message(new byte[10 + NodeIOClient.db["inv"][id].ToString().Length + 2 * 4]);
+        Message msg = new Message(new byte[10 + NodeIOClient.db["inv"][id.ToString()].ToString().Length + 2 * 4]);
         msg.bytes[0] = Message.HEADER_SESSION;
-        msg.SetString("iu").SetInt(1).SetInt(id).SetString(NodeIOClient.db["inv"][id].ToString());
+        msg.SetString("iu").SetInt(1).SetInt(id).SetString(NodeIOClient.db["inv"][id.ToString()].ToString());
         NodeIOClient.Socket.Send(msg.GetBuffer());
     }
 
