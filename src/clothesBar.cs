@@ -339,8 +339,7 @@ public class clothesBar : MonoBehaviour, generalBar<string, GameObject, string,s
                     Debug.Log("opening bed" + item);
                     GameObject spawnob = (GameObject)GameObject.Instantiate(Library.LoadAsset("itemInv", typeof(GameObject)), container.transform);
                     spawnob.GetComponent<generalItem>().bar = this.gameObject;
-                    // Here the slot type is "pants", while open and the "pant" case pass "pant".
-                    spawnob.GetComponent<generalItem>().initItem("pants", item.Key, true,item.Value);
+                    spawnob.GetComponent<generalItem>().initItem("pant", item.Key, true,item.Value);
                     spawnedStuff.Add(spawnob);
                 }
                 foreach (KeyValuePair<string, int> item in Backs)
