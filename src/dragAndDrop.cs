@@ -85,11 +85,12 @@ public class dragAndDrop : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         held = false;
         counter = 0;
-        // A short tap that never reached timeout only clears held and counter.
+        // The hanger hidden on press shows again, after a short tap as after a drag.
+        if (hanger != null)
+            hanger.SetActive(true);
+        // Beyond that, a short tap that never reached timeout only clears held and counter.
         if (dragging)
         {
-            if (hanger != null)
-                hanger.SetActive(true);
             Rigidbody2D rb = this.gameObject.GetComponent<Rigidbody2D>();
             dragging = false;
 
