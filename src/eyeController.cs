@@ -14,7 +14,7 @@ public class eyeController : MonoBehaviour
         Vector3 moveVector = Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.parent.position;
         // Multiplies each axis by the direction of the world scale, so a mirrored parent flips the
         // eye offset on that axis.
-        moveVector=new Vector3(moveVector.x*transform.lossyScale.normalized.x,transform.lossyScale.normalized.y*moveVector.y, transform.lossyScale.normalized.z*moveVector.z);
+        moveVector=new Vector3(moveVector.x*Mathf.Sign(transform.lossyScale.x),Mathf.Sign(transform.lossyScale.y)*moveVector.y, Mathf.Sign(transform.lossyScale.z)*moveVector.z);
         // The ±9999 defaults mean unbounded; the box clamp applies once any one bound is changed.
         if (!(maxX==9999&&minX==-9999&&maxY==9999&&minY==-9999))
         {

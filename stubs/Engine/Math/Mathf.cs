@@ -8,6 +8,8 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
 
         public static float Abs(float f) { return Math.Abs(f); }
+        // 1 for zero and above, -1 below, as in Unity.
+        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
         public static int Abs(int v) { return Math.Abs(v); }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
