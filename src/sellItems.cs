@@ -55,13 +55,17 @@ public class sellItems : MonoBehaviour {
 					if(SceneManager.GetActiveScene().name == "MainMenu")
 					{
 						// Removal is tried in the inventory bar, then the clothes bar, then the
-						// current room. refreshRoom is set only when the inventory bar held the
+						// current room. refreshRoom or refreshClothe is set when that bar held the
 						// item.
 						if(!inventoryBar.main.removeMe(thisItemSell.id, true))
 						{
 							if(!clothesBar.main.removeMe(thisItemSell.id, true))
 							{
 								houseSetUp.main.remItem("current",thisItemSell.id, true);
+							}
+							else
+							{
+								refreshClothe = true;
 							}
 						}
 						else
@@ -88,6 +92,10 @@ public class sellItems : MonoBehaviour {
 									if(!clothesBar.main.removeMe(itemPair.Value, true))
 									{
 										houseSetUp.main.remItem("current",itemPair.Value, true);
+									}
+									else
+									{
+										refreshClothe = true;
 									}
 								}
 								else
