@@ -61,6 +61,7 @@ public class soapScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
         isHeld = false;
         working = false;
         totalPower = 0;
+        power = 0;
         bubbleCounter = 0;
         currentBath = 1;
         freqchecker = 0;
