@@ -21,7 +21,7 @@ public class adminJSONRoom : MonoBehaviour {
     		// Only items whose id exists in the current shop's item list take their shop entry and
     		// are keyed by id; two children with the same id share one entry.
     		if(item.id != "-1" && ServerManager.ShopsData[ServerManager.currentShop]["items"][item.id] != null){
-    			itemsToSave[item.id] = ServerManager.ShopsData[ServerManager.currentShop]["items"][item.id];
+    			itemsToSave[item.id] = JSON.Parse(ServerManager.ShopsData[ServerManager.currentShop]["items"][item.id].ToString());
     			itemPos = item.id;
     		}
 
