@@ -225,6 +225,7 @@ public class PetGardenTests
         Assert.True(Host.RunUntil(() => ServerItems()[picked] != null, 10));
         Assert.Same(fruit, houseSetUp.main.roomItems[picked]);
         Assert.Equal(2, tree.current);
+        Sync(); // the server's answer to this harvest (upData) is read before the next tap
 
         // Tapping the next fruit twice harvests it once.
         var tapped = tree.Fruits[1].transform.GetChild(0).GetComponent<dragAndDrop>();
