@@ -23,13 +23,13 @@ public class TreeScript : MonoBehaviour, TreesScript
     }
 
     /// <summary>
-    /// Swaps slot n with the last slot, so the freed slot moves to the end and slots below current
-    /// stay filled, then decrements the count.
+    /// Swaps slot n with the last filled slot (current - 1), so the freed slot moves past the
+    /// filled ones and slots below the new current stay filled, then decrements the count.
     /// </summary>
     public void removedNum(int n) {
         GameObject tmp = Fruits[n];
-        Fruits[n] = Fruits[Fruits.Length - 1];
-        Fruits[Fruits.Length - 1] = tmp;
+        Fruits[n] = Fruits[current - 1];
+        Fruits[current - 1] = tmp;
         current--;
     }
 
