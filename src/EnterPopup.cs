@@ -48,6 +48,10 @@ public class EnterPopup : MonoBehaviour
             inner.GetComponent<CanvasGroup>().alpha = 0;
             inner.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
         }
+        // Kills a running Hide fade, so its end no longer destroys the reopened popup.
+        bg.GetComponent<Image>().DOKill();
+        inner.GetComponent<CanvasGroup>().DOKill();
+        inner.transform.DOKill();
         enabledthing = true;
         this.gameObject.SetActive(true);
         shopwindow.GetComponent<Image>().sprite = pic;

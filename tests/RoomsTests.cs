@@ -43,6 +43,12 @@ public class RoomsTests
         var popup = Object.FindObjectOfType<EnterPopup>();
         Assert.Same(shop.transform.Find("icon").GetComponent<SpriteRenderer>().sprite, popup.shopwindow.GetComponent<Image>().sprite);
         Assert.True(ShopHandler.main.Player.GetComponent<PetHome>().moving);
+        // Opened again while its Hide fade runs, the popup stays and fades in.
+        popup.Hide();
+        Host.Run(0.3f);
+        popup.Open(popup.shopwindow.GetComponent<Image>().sprite, shop.scenething, shop.shop);
+        Host.Run(1);
+        Assert.True(popup != null && popup.inner.GetComponent<CanvasGroup>().alpha == 1);
         popup.Enter();
         Transition();
         Assert.True(Host.RunUntil(() => ShopHandler.main != null && ShopHandler.main.cRoom != null && ShopHandler.main.cRoom.type == "furniture" && !NodeIOClient.rooms.ContainsKey(street.id), 10));

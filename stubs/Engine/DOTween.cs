@@ -212,6 +212,14 @@ namespace DG.Tweening
                 ShortcutExtensions.LerpF, (a, b) => b - a);
         }
 
+        /// <summary>Kills the playing tweens of target; with complete they first jump to their end.</summary>
+        public static int Kill(object target, bool complete = false)
+        {
+            List<Tween> found = active.FindAll(t => t.alive && (object)t.target == target);
+            foreach (Tween t in found) t.Kill(complete);
+            return found.Count;
+        }
+
         internal static void Add(Tween t) { active.Add(t); }
         internal static void Remove(Tween t) { active.Remove(t); }
 
@@ -323,6 +331,8 @@ namespace DG.Tweening
         }
 
         static Color Alpha(Color c, float a) { c.a = a; return c; }
+
+        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
 
         // Transform
 
