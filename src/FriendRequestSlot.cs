@@ -19,14 +19,14 @@ public class FriendRequestSlot : MonoBehaviour
 		transform.Find("AcceptBtn").GetComponent<Button>().onClick.AddListener(clickedAccept);
 	}
         /// <summary>
-        /// Only id and outfit are used; name, coins, treats and flag are read so the caller
+        /// Only id, name and outfit are used; coins, treats and flag are read so the caller
         /// consumes them from the message in order.
         /// </summary>
         public void setData(string id, string name, string outfit, int coins, int treats, byte flag){
                 Transform fl = transform;
                 cid = id;
                 canAccept = true;
-                fl.Find("NameField").GetComponent<Text>().text = id; //sets the username text
+                fl.Find("NameField").GetComponent<Text>().text = name; //sets the username text
                 // The outfit string is parsed as JSON before being handed to the pet setup
                 // component.
                 fl.Find("Bot").GetComponent<PetSetUp>().setOutfit(JSON.Parse(outfit)); //loads the pets outfit + setup happens inside the petsetup component

@@ -19,7 +19,7 @@ public class FriendSlotScript : MonoBehaviour
                 transform.Find("NoFriend").gameObject.SetActive(false);
                 Transform fl = transform.Find("FriendLoaded");
                 cid = id;
-                fl.Find("NameField").GetComponent<Text>().text = id; //sets the username text
+                fl.Find("NameField").GetComponent<Text>().text = name; //sets the username text
                 fl.Find("Bot").GetComponent<PetSetUp>().setOutfit(JSON.Parse(outfit)); //loads the pets outfit + setup happens inside the petsetup component
         }
         public void clearData(){
