@@ -22,9 +22,9 @@ public class FriendRequestsPopup : MonoBehaviour
                 Debug.Log("starting lol");
                 main = this;
                 setUpFriends(null);
-                // Page count is ceil(requests / 4) plus one, so 5 requests gives 3 pages; it is
-                // never zero here.
-                npages = (int)Mathf.Ceil(NodeIOClient.db["invitesReceived"].Count/4f)+1;
+                // Page count is ceil(requests / 4), so 5 requests gives 2 pages; no requests give 0,
+                // kept at 1 below.
+                npages = (int)Mathf.Ceil(NodeIOClient.db["invitesReceived"].Count/4f);
                 if(npages == 0)
                     npages = 1;
                 transform.Find("navigateright").GetComponent<Button>().onClick.AddListener(onClickRight);
