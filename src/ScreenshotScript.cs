@@ -47,6 +47,7 @@ public class ScreenshotScript : MonoBehaviour
     path = Application.persistentDataPath + "/PetPalsScreenshots/img0.png";
     byte[] bytes = ss.EncodeToPNG();
     File.WriteAllBytes(path, bytes);
+    Destroy(ss);
     Debug.Log("path = " + path);
     GameObject myPref = Library.LoadAsset("popups/ScreenshotPopup");
     GameObject obj = (GameObject) Instantiate (myPref, GameObject.Find ("/Canvas").transform);
