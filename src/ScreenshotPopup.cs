@@ -58,6 +58,14 @@ public class ScreenshotPopup : MonoBehaviour
         Destroy(gameObject);
     }
 
+    private void OnDestroy() {
+        // The sprite and texture that Open made go with the popup.
+        if (!string.IsNullOrEmpty(pathl) && img.sprite != null) {
+            Destroy(img.sprite.texture);
+            Destroy(img.sprite);
+        }
+    }
+
     public void shareSc(){
         StartCoroutine(shareScreenshot(pathl));
     }

@@ -382,9 +382,13 @@ public class GamesTests
 
         popup.shareSc();
         Host.Frame();
+        var shot = popup.img.sprite;
+        var pixels = shot.texture;
         popup.Close();
         Host.Frame();
         Assert.True(popup == null);
+        Host.Frame();
+        Assert.True(shot == null && pixels == null, "the shown picture outlives its popup");
         Assert.Empty(Host.Errors);
     }
 
