@@ -200,10 +200,7 @@ public class FishingSceneHandler : MonoBehaviour, msgHandler<Message>
             var invItem=NodeIOClient.db["inv"][item.Key];
             if (((string)invItem["r"]).Contains("c_"))
             {
-                foreach(var itm in NodeIOClient.db["outfit"])
-                {
-                    NodeIOClient.clothes[((string)invItem["r"]).Replace("c_","")]=invItem["n"];//set clothes to dress up in
-                }
+                NodeIOClient.clothes[((string)invItem["r"]).Replace("c_","")]=invItem["n"];//set clothes to dress up in
             }
         }
     }
