@@ -3,10 +3,10 @@ using UnityEngine;
 public class extraSpeed : MonoBehaviour
 {
     /// <summary>
-    /// While inside, speed is added only once and subtracted only once, so extraSpeed goes back to
-    /// its earlier value even when several colliders overlap.
+    /// Counts the player's colliders inside: speed is added when the first enters and subtracted
+    /// when the last leaves, so extraSpeed goes back to its earlier value.
     /// </summary>
-    bool active;
+    int inside;
     public float speed;
     // Start is called before the first frame update
     void Start()
@@ -16,17 +16,15 @@ public class extraSpeed : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (!active)
+        if (other.name == "Player" && inside++ == 0)
         {
-            active = true;
             PlayerScript.script.extraSpeed += speed;
         }
     }
     void OnTriggerExit2D(Collider2D other)
     {
-        if (active)
+        if (other.name == "Player" && inside > 0 && --inside == 0)
         {
-            active = false;
             PlayerScript.script.extraSpeed -= speed;
         }
     }

@@ -209,11 +209,18 @@ public class GamesTests
         Assert.True(player.moveSpeed > speed + 1.5f);
         Assert.NotEqual("JumpAnim", player.animState);
 
+        // The boost counts only the player, and lasts until the player's last collider has left it.
         var boost = UnityEngine.Object.FindObjectOfType<extraSpeed>();
-        Send(boost, "OnTriggerEnter2D", collider);
-        Assert.Equal(boost.speed, player.extraSpeed);
-        Send(boost, "OnTriggerExit2D", collider);
+        var feet = player.gameObject.AddComponent<BoxCollider2D>();
+        Send(boost, "OnTriggerEnter2D", GameObject.Find("ground").GetComponent<Collider2D>());
         Assert.Equal(0, player.extraSpeed);
+        Send(boost, "OnTriggerEnter2D", collider);
+        Send(boost, "OnTriggerEnter2D", feet);
+        Send(boost, "OnTriggerExit2D", collider);
+        Assert.Equal(boost.speed, player.extraSpeed);
+        Send(boost, "OnTriggerExit2D", feet);
+        Assert.Equal(0, player.extraSpeed);
+        UnityEngine.Object.Destroy(feet);
 
         var spawner = UnityEngine.Object.FindObjectOfType<waterSpawner>();
         Send(spawner, "OnTriggerEnter2D", collider);
