@@ -4,6 +4,8 @@ public class waterSpawner : MonoBehaviour
 {
 
     private bool active = false;
+    // Colliders inside the trigger; drops stop when the last one leaves.
+    private int inside = 0;
     /// <summary>
     /// Starting at 1 makes the first drop spawn at once. The timer is not reset on exit, so
     /// re-entry resumes from its last value.
@@ -19,6 +21,7 @@ public class waterSpawner : MonoBehaviour
     // try spawn water
     private void OnTriggerEnter2D(Collider2D other)
     {
+        inside++;
         if (!active)
         {
             active = true;
@@ -27,7 +30,7 @@ public class waterSpawner : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D other)
     {
-        if (active)
+        if (active && --inside == 0)
         {
             active = false;
         }
