@@ -72,9 +72,13 @@ public class KeyboardScript : MonoBehaviour
                     {
                         return 1;
                     }
-                    else
+                    else if (left.transform.position.x < right.transform.position.x)
                     {
                         return -1;
+                    }
+                    else
+                    {
+                        return 0;
                     }
                 }
 

@@ -188,6 +188,8 @@ public class FriendsTests
             new GameObject("ChatBtn").AddComponent<openChatPopup>().openChat();
             Host.Run(0.1f);
             var keyboard = KeyboardScript.main;
+            Assert.Equal("QWERTYUIOPASDFGHJKLZXCVBNM,.", string.Concat(keyboard.GetComponentsInChildren<KeyScript>()
+                .OrderBy(k => k.transform.position.x).Select(k => k.GetComponentInChildren<Text>().text)));
             foreach (var key in new[] { "H", "i" })
                 Click(keyboard.GetComponentsInChildren<KeyScript>().First(k => k.GetComponentInChildren<Text>().text == key).transform);
             keyboard.GetComponentInChildren<sendMsgBtn>().sendMsg();
@@ -331,14 +333,14 @@ public class FriendsTests
         requests.SetActive(false);
     }
 
-    /// <summary>The chat keyboard: 28 letter keys in a row, shift and number keys, the field and its send button.</summary>
+    /// <summary>The chat keyboard: 28 letter keys in a row (the rightmost listed first), shift and number keys, the field and its send button.</summary>
     static void Keyboard(GameObject root)
     {
         var keyboard = root.AddComponent<KeyboardScript>();
         for (int i = 0; i < 28; i++)
         {
             var key = Child<Button>(root, "key" + i);
-            key.transform.position = new Vector3(i, 0, 0);
+            key.transform.position = new Vector3((i + 27) % 28, 0, 0);
             key.gameObject.AddComponent<KeyScript>();
             Child<Text>(key.gameObject, "Text");
         }
