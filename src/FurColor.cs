@@ -95,9 +95,9 @@ using SimpleJSON;
                 {
                         GameObject b = (Instantiate(Library.LoadAsset("c1", typeof (GameObject)), transform) as GameObject);
                         int qq = Colors[i];
-                        // Only an exact int match with the pet's colour gets the enlarged start
-                        // state.
-                        if (qq == pet.GetComponent<PetSetUp>().color)
+                        // Only the first exact int match with the pet's colour gets the enlarged
+                        // start state, as only one button is tracked.
+                        if (set == null && qq == pet.GetComponent<PetSetUp>().color)
                         {
                                 set = b;
                                 set.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.5f).SetEase(Ease.InOutBack);
