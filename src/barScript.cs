@@ -414,10 +414,9 @@ public class barScript : MonoBehaviour
         {
             // The open category is left out here because it is set through the itemClicked call at
             // the end.
-            if (key2 != current)
+            // An empty category list (none in the shop data) is skipped and keeps what it has.
+            if (key2 != current && dictionary2[key2].Count > 0)
             {
-                // Throws if a category list is empty, since Random.Range(0, 0) returns 0 and index
-                // 0 is out of range.
                 string text = dictionary2[key2][Random.Range(0, dictionary2[key2].Count)];
                 // Only categories already in newOutfit are changed; others keep what was copied
                 // in.
