@@ -49,9 +49,8 @@ public class fishItem : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
     }
 
      /// <summary>
-     /// Depth-first search, but it only ever follows the first child at each level, because the
-     /// else branch returns whatever the recursion gives. Sibling branches are never searched, and
-     /// null comes back only when a leaf is reached with no match.
+     /// Depth-first search through every child in turn; null comes back only when no branch holds
+     /// a match.
      /// </summary>
      private Sprite findSprite(GameObject search)
     { 
@@ -71,7 +70,8 @@ public class fishItem : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
                 }
                 else
                 {
-                    return findSprite(child.gameObject);
+                    Sprite found = findSprite(child.gameObject);
+                    if(found != null) return found;
                 }
                 
             }
