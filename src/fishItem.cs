@@ -141,7 +141,7 @@ public class fishItem : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
             else if(itminfo.generalType == "clothes") clothesBar.main.removeMe(itemid);
             stuff.GetComponentInChildren<itemInfo>().id = itemid;
             stuff.GetComponentInChildren<itemInfo>().room = houseSetUp.main.currentRoom;
-            if(stuff.GetComponentInChildren<itemInfo>().shouldSort)ItemsSorter.instance.bringUp(this.gameObject);
+            if(stuff.GetComponentInChildren<itemInfo>().shouldSort)ItemsSorter.instance.bringUp(stuff);
             Debug.Log(stuff.transform.parent);
             // The object is registered with the current room unless its itemInfo reports that it
             // was destroyed during the drag.
