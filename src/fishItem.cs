@@ -147,6 +147,7 @@ public class fishItem : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
             // was destroyed during the drag.
             if(!stuff.GetComponentInChildren<itemInfo>().destroyed)houseSetUp.main.addItem("current",itemid,stuff,false);
             itemCommands tositfy = stuff.GetComponent<itemCommands>(); if(tositfy != null)tositfy.itemOutOfInvDropped(itemid);
+            itemloadedoutside = false;
         }
     }
 
