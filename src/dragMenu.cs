@@ -16,7 +16,7 @@ public class dragMenu : EventTrigger
     {
         if (dragging)
         {
-            this.transform.parent.position = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y, this.transform.position.z) + offset;
+            this.transform.parent.position = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y, this.transform.parent.position.z) + offset;
         }
     }
 
