@@ -29,8 +29,8 @@ public class OpenShop : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, i
     }
 
     /// <summary>
-    /// Checks this object, then only the first child at each level; it returns null once no first
-    /// child is left.
+    /// Checks this object, then each child's branch in turn; it returns null when none holds the
+    /// icon.
     /// </summary>
     private Sprite findSprite(GameObject search){
         if(search.name == "color1" || search.name == "icon"){
@@ -40,7 +40,8 @@ public class OpenShop : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, i
                 if(t.name == "color1" || t.name == "icon"){
                     return t.GetComponent<SpriteRenderer>().sprite;
                 }else{
-                    return findSprite(t.gameObject);
+                    Sprite found = findSprite(t.gameObject);
+                    if(found != null) return found;
                 }
             }
         }
