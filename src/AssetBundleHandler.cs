@@ -66,8 +66,8 @@ public class AssetBundleHandler : MonoBehaviour {
             Alert("result : "+www.downloadHandler.text);
             // Response is "<version>&;&;&;<bundle list>"; any version other than the app's asks
             // for an update and stops loading.
-            string[] stuff = www.downloadHandler.text.Split(new string[]{"&;&;&;"}, System.StringSplitOptions.None);
-            string command = stuff[0];
+            string[] parts = www.downloadHandler.text.Split(new string[]{"&;&;&;"}, System.StringSplitOptions.None);
+            string command = parts[0];
             Debug.Log("c version : "+command);
             
             if(command != Application.version){
@@ -81,7 +81,7 @@ public class AssetBundleHandler : MonoBehaviour {
                     Alert("Version outdated, update your game on the PlayStore", SendToPlaystore);
                 break;
                 case "version":
-                    checkVersions(stuff[1]);
+                    checkVersions(parts[1]);
                 break;
             }
         }
@@ -134,9 +134,9 @@ public class AssetBundleHandler : MonoBehaviour {
     	}
     }
 
-    void downloadBundle(string v){
-    	Alert("downloading : "+v);
-        UnityWebRequest uwr = UnityWebRequestAssetBundle.GetAssetBundle(cdnUrl+"v"+Application.version+"/"+extra+"/"+v, Hash128.Parse(v.Split('_')[1]), 0);
+    void downloadBundle(string bundle){
+    	Alert("downloading : "+bundle);
+        UnityWebRequest uwr = UnityWebRequestAssetBundle.GetAssetBundle(cdnUrl+"v"+Application.version+"/"+extra+"/"+bundle, Hash128.Parse(bundle.Split('_')[1]), 0);
         loader = uwr.SendWebRequest();
 
         loader.completed += delegate(AsyncOperation aop){
@@ -145,8 +145,7 @@ public class AssetBundleHandler : MonoBehaviour {
                 Alert("Error downloading game data!");
             }else{
                 Alert("Downloaded");
-                AssetBundle tmpBundle = DownloadHandlerAssetBundle.GetContent(uwr);
-                gameBundles.Add(tmpBundle);
+                gameBundles.Add(DownloadHandlerAssetBundle.GetContent(uwr));
                 downloadNext();
             }
             uwr.Dispose();
