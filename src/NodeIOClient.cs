@@ -101,14 +101,14 @@ public class NodeIOClient
         msg.index = 0;
         switch (msg.GetByte())
         {
-            // Headers 2 and 4 are both handled as session messages.
-            case 2:
+            // Session and service headers are both handled as session messages.
+            case (byte)MsgType.Session:
                 HandleSessionMsg(msg);
                 break;
-            case 3:
+            case (byte)MsgType.Room:
                 HandleRoomMsg(msg);
                 break;
-            case 4:
+            case (byte)MsgType.Service:
                 HandleSessionMsg(msg);
                 break;
         }

@@ -29,7 +29,7 @@ public class NodeRoom
         // Three bytes for the room header byte and the short id.
         var msg = (new Message(3 + size));
         msg.index = 0;
-        msg.setByte(3).SetShort(id);
+        msg.setByte(Message.HEADER_ROOM).SetShort(id);
         return msg;
     }
 
