@@ -160,7 +160,7 @@ public class LoginManager : MonoBehaviour
 
         if (privacyFunctions.main==null)
         {
-            GameObject privacy = Instantiate(Library.LoadAsset("popups/privacy") as GameObject, GameObject.Find("/Canvas").transform);
+            GameObject privacy = Instantiate(Library.LoadAsset("popups/privacy"), GameObject.Find("/Canvas").transform);
             privacy.GetComponent<privacyFunctions>().Open();
         }
     }
