@@ -43,9 +43,9 @@ public class MainFunctions : MonoBehaviour
         item.transform.position = new Vector3(pos.x, pos.y, item.transform.position.z);
         return item;
     }
-    public static GameObject spawnPopup(string effectname, Transform parent, Vector3 pos)
+    public static GameObject spawnPopup(string popupname, Transform parent, Vector3 pos)
     {
-        GameObject item = Instantiate(Library.LoadAsset("popups/" + effectname), parent);
+        GameObject item = Instantiate(Library.LoadAsset("popups/" + popupname), parent);
         item.transform.position = new Vector3(pos.x, pos.y, item.transform.position.z);
         return item;
     }
