@@ -561,10 +561,10 @@ namespace SimpleJSON
             int start = p;
             while (p < s.Length && "+-.eE0123456789".IndexOf(s[p]) >= 0)
                 p++;
-            double d2;
-            if (p == start || !double.TryParse(s.Substring(start, p - start), NumberStyles.Float, CultureInfo.InvariantCulture, out d2))
+            double number;
+            if (p == start || !double.TryParse(s.Substring(start, p - start), NumberStyles.Float, CultureInfo.InvariantCulture, out number))
                 throw Error("unexpected character");
-            return new JSONNumber(d2);
+            return new JSONNumber(number);
         }
 
         private bool Word(string w)
