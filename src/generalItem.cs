@@ -20,7 +20,7 @@ public class generalItem : MonoBehaviour, IPointerClickHandler, IPointerDownHand
         private itemInfo itminfo;
         public bool colorful;
         public float limit;
-        private GameObject stuff;
+        private GameObject outsideItem;
         private bool itemloadedoutside;
 
 
@@ -54,8 +54,7 @@ public class generalItem : MonoBehaviour, IPointerClickHandler, IPointerDownHand
                         itemid = clothesBar.main.removeFirst(item,false);
                 }
 
-                Sprite x = findSprite(Library.LoadAsset<GameObject>("items/" + item)); //find the item and icon 
-                container.GetComponent<Image>().sprite = x;
+                container.GetComponent<Image>().sprite = findSprite(Library.LoadAsset<GameObject>("items/" + item)); //find the item and icon 
 
         }
         /// <summary>
@@ -124,7 +123,7 @@ public class generalItem : MonoBehaviour, IPointerClickHandler, IPointerDownHand
                 // in clears this flag.
                 if (itemloadedoutside) //if the item had been dragged out
                 {
-                        itemCommands i = stuff.GetComponent<itemCommands>();
+                        itemCommands i = outsideItem.GetComponent<itemCommands>();
                         if (i != null)
                         {
                                 i.itemOutOfInvDropped(itemid); //if the itemcomponent is present, we tell it that the item is dropped
@@ -163,7 +162,7 @@ public class generalItem : MonoBehaviour, IPointerClickHandler, IPointerDownHand
                                 {
                                         i.itemOutOfInv(itemid); //if the itemcomponent is present, we tell it that the item is being dragged outside
                                 }
-                                stuff = p; //sets the object we've dragged outside
+                                outsideItem = p; //sets the object we've dragged outside
                                 itemloadedoutside = true;
                         }
                         if (Camera.main.ScreenToWorldPoint(Input.mousePosition).y < limit && !container.activeSelf) //if the item was still dragged, but the container has been disabled, and the cursor moves back into the panel
@@ -171,17 +170,17 @@ public class generalItem : MonoBehaviour, IPointerClickHandler, IPointerDownHand
                                 container.SetActive(true);
                                 // Sortable items are removed from the sorter before being
                                 // destroyed.
-                                if (stuff.GetComponentInChildren<itemInfo>().shouldSort) //if it can be sorted in the sorting.. thing
+                                if (outsideItem.GetComponentInChildren<itemInfo>().shouldSort) //if it can be sorted in the sorting.. thing
                                 {
-                                        ItemsSorter.instance.removeItem(stuff); //removes the item from the sorting layer observer
+                                        ItemsSorter.instance.removeItem(outsideItem); //removes the item from the sorting layer observer
                                 }
-                                Object.Destroy(stuff); //destroys the item
-                                stuff = null;
+                                Object.Destroy(outsideItem); //destroys the item
+                                outsideItem = null;
                                 itemloadedoutside = false;
                         }
                         if (Camera.main.ScreenToWorldPoint(Input.mousePosition).y > limit && !container.activeSelf) //if its dragged outside, and its is following your mouse
                         {
-                                stuff.transform.position = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x,Camera.main.ScreenToWorldPoint(Input.mousePosition).y,stuff.transform.position.z); //just lets the item follow your cursor
+                                outsideItem.transform.position = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x,Camera.main.ScreenToWorldPoint(Input.mousePosition).y,outsideItem.transform.position.z); //just lets the item follow your cursor
                         }
                         if (Camera.main.ScreenToWorldPoint(Input.mousePosition).y < limit && container.activeSelf) //if you drag it inside again
                         {
