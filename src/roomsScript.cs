@@ -61,28 +61,28 @@ public class roomsScript : MonoBehaviour
 
     public void Open(){
         setUpRoom();
-        GameObject objx = null;
-        // This searches this object's own children, not RoomsMc; if nothing matches, objx stays
+        GameObject currentButton = null;
+        // This searches this object's own children, not RoomsMc; if nothing matches, currentButton stays
         // null and selectRoom changes no sprite.
         foreach(Transform t in gameObject.transform){
             roomButton rmbtn = t.GetComponent<roomButton>();
             if(rmbtn != null){
                 if(rmbtn.roomId == houseSetUp.main.currentRoom){
-                    objx = t.gameObject;
+                    currentButton = t.gameObject;
                     break;
                 }
             }
         }
-        StartCoroutine(ShittyFix(objx));
+        StartCoroutine(selectCurrentRoomNextFrame(currentButton));
     }
 
 
-    public IEnumerator ShittyFix(GameObject crobj){
+    public IEnumerator selectCurrentRoomNextFrame(GameObject currentButton){
         // Waits one frame, so the selected sprite is set after setUpRoom and anything else run
         // this frame.
         yield return new WaitForSeconds(0f);
 
-        selectRoom(houseSetUp.main.currentRoom, crobj, 2);
+        selectRoom(houseSetUp.main.currentRoom, currentButton, 2);
     }
 
     public void Enter(){
@@ -97,9 +97,9 @@ public class roomsScript : MonoBehaviour
     }
 
     /// <summary>
-    /// lol 1 means highlighted, 2 means selected; any other value keeps the old sprite.
+    /// mode 1 means highlighted, 2 means selected; any other value keeps the old sprite.
     /// </summary>
-    public void selectRoom(string id, GameObject obj, int lol=1){
+    public void selectRoom(string id, GameObject obj, int mode=1){
         selectedRoom = id;
         // The sprite of the previous pick is reset before the new one is marked, so only one
         // button looks chosen.
@@ -107,9 +107,9 @@ public class roomsScript : MonoBehaviour
             selectedRoomMc.GetComponent<Image>().sprite = unselectedSprite;
         }
         if(obj != null){
-            if(lol==1){
+            if(mode==1){
                 obj.GetComponent<Image>().sprite = highlightedSprite;
-            }else if(lol==2){
+            }else if(mode==2){
                 obj.GetComponent<Image>().sprite = selectedSprite;
             }
         }
