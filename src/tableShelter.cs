@@ -10,7 +10,7 @@ public class tableShelter : MonoBehaviour
     /// <summary>
     /// Maps each touching object to its parent at first contact; duplicates keep the first parent.
     /// </summary>
-    Dictionary<GameObject, Transform> testDict = new Dictionary<GameObject, Transform>();
+    Dictionary<GameObject, Transform> touching = new Dictionary<GameObject, Transform>();
     List<Rigidbody2D> disabledRB = new List<Rigidbody2D>();
     Dictionary<GameObject, Transform> sheltred = new Dictionary<GameObject, Transform>();
     public bool onlyOver = true;
@@ -21,14 +21,14 @@ public class tableShelter : MonoBehaviour
     }
     void OnCollisionEnter2D(Collision2D collision)
     {
-        if (!testDict.ContainsKey(collision.gameObject))
+        if (!touching.ContainsKey(collision.gameObject))
         {
-            testDict.Add(collision.gameObject, collision.transform.parent);
+            touching.Add(collision.gameObject, collision.transform.parent);
         }
     }
     void OnCollisionExit2D(Collision2D collision)
     {
-        testDict.Remove(collision.gameObject);
+        touching.Remove(collision.gameObject);
     }
     /// <summary>
     /// offset rises per entry so items get increasing sort order; nested tables continue from it.
@@ -36,7 +36,7 @@ public class tableShelter : MonoBehaviour
     /// </summary>
     public void shelter(int offset = 0)
     {
-        foreach (KeyValuePair<GameObject, Transform> entry in testDict)
+        foreach (KeyValuePair<GameObject, Transform> entry in touching)
         {
             offset++;
             // With onlyOver, only objects above the table's centre are taken.
@@ -65,7 +65,7 @@ public class tableShelter : MonoBehaviour
                 }
             }
         }
-        if (testDict.Count > 0)
+        if (touching.Count > 0)
         {
             // GetComponentsInChildren includes this table, hence the check.
             foreach (tableShelter script in transform.gameObject.GetComponentsInChildren<tableShelter>())
