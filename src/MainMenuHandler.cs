@@ -244,7 +244,7 @@ public class MainMenuHandler : MonoBehaviour, msgHandler<Message>
         
         Debug.Log("msg " + msg.ToString());
         var type = msg.GetByte(); 
-        if(type == 2)
+        if(type == Message.HEADER_SESSION)
         {
             HandleSessionMsg(msg);
         }
@@ -323,7 +323,7 @@ public class MainMenuHandler : MonoBehaviour, msgHandler<Message>
                         {
                             house.Rooms.Add((string)obj["r"], new List<string>());
                         }
-                        house.Rooms[(string)obj["r"]].Add((string)id);
+                        house.Rooms[(string)obj["r"]].Add(id);
                     }
                 }
                 if (refresh)
