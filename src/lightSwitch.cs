@@ -21,10 +21,10 @@ public class lightSwitch : MonoBehaviour, IPointerDownHandler,IPointerUpHandler{
         {
             if(mainBar.barnum!=2)
             {
-                mainMenuMain.main.GetComponent<mainMenuMain>().player.GetComponent<PetHome>().action(gameObject,GetComponent<itemInfo>().id,gameObject.transform.TransformPoint(new Vector3(destination, 0)).x,"light");
-				foreach (SpriteRenderer render2 in GetComponentsInChildren<SpriteRenderer>()) {
-					render2.color = new Color (0.8f, 0.8f, 0.8f);
-					render2.DOColor (new Color (1f, 1f, 1f), 0.5f).SetEase(Ease.OutBounce);
+                mainMenuMain.main.player.GetComponent<PetHome>().action(gameObject,GetComponent<itemInfo>().id,gameObject.transform.TransformPoint(new Vector3(destination, 0)).x,"light");
+				foreach (SpriteRenderer spriteRenderer in GetComponentsInChildren<SpriteRenderer>()) {
+					spriteRenderer.color = new Color (0.8f, 0.8f, 0.8f);
+					spriteRenderer.DOColor (new Color (1f, 1f, 1f), 0.5f).SetEase(Ease.OutBounce);
 				}
             }
             
@@ -57,8 +57,8 @@ public class lightSwitch : MonoBehaviour, IPointerDownHandler,IPointerUpHandler{
         Debug.Log(NodeIOClient.db["inv"][GetComponent<itemInfo>().id]["pdata"]);
         Debug.Log(itemNow.pdata);
 
-        GameObject a = Instantiate(Library.LoadAsset("effects/PickupDiamond", typeof(GameObject))) as GameObject;
-        a.transform.position = new Vector3(transform.position.x,transform.position.y,a.transform.position.z);
+        GameObject effect = Instantiate(Library.LoadAsset("effects/PickupDiamond", typeof(GameObject))) as GameObject;
+        effect.transform.position = new Vector3(transform.position.x,transform.position.y,effect.transform.position.z);
     
 
     }
