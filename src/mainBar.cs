@@ -31,9 +31,9 @@ public class mainBar : MonoBehaviour
         oldbar.SetActive(true);
     }
 
-    public void setBarNum(int txt)
+    public void setBarNum(int num)
     {
-        barnum = txt;
+        barnum = num;
         if(barnum==2)
         {
             houseSetUp.main.setTileWallpaperZ(0);
