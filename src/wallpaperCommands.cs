@@ -56,7 +56,7 @@ public class wallpaperCommands : MonoBehaviour, itemCommands
                 return;
             }
         }
-        itemInfo IF = GetComponent<itemInfo>();
+        itemInfo info = GetComponent<itemInfo>();
 
         foreach (Collider2D c in GetComponentsInChildren<Collider2D>())
         {
@@ -68,11 +68,11 @@ public class wallpaperCommands : MonoBehaviour, itemCommands
             r.velocity = new Vector2(0, 0);
         }
 
-        if (IF.generalType == "item" || IF.generalType == "room")
+        if (info.generalType == "item" || info.generalType == "room")
         {
             inventoryBar.main.removeMe(itemid, true);
         }
-        else if (IF.generalType == "clothes")
+        else if (info.generalType == "clothes")
         {
             clothesBar.main.removeMe(itemid, true);
         }
