@@ -41,7 +41,7 @@ public class normalItemCmds : MonoBehaviour, itemCommands
     /// Turns every collider back on and zeroes velocity so the item rests where it was dropped.
     /// </summary>
     public void itemOutOfInvDropped(string itemid){
-        itemInfo ii = GetComponent<itemInfo>();
+        itemInfo info = GetComponent<itemInfo>();
         foreach(Collider2D c in GetComponentsInChildren<Collider2D>()){
             c.enabled = true;
         }
@@ -49,9 +49,9 @@ public class normalItemCmds : MonoBehaviour, itemCommands
             r.velocity = new Vector2(0,0);
         }
         // Items and room pieces come off the inventory bar; clothes come off the clothes bar.
-        if(ii.generalType == "item" || ii.generalType == "room"){
+        if(info.generalType == "item" || info.generalType == "room"){
             inventoryBar.main.removeMe(itemid, true);
-        }else if(ii.generalType == "clothes"){
+        }else if(info.generalType == "clothes"){
             clothesBar.main.removeMe(itemid, true);
         }
         GetComponentInChildren<itemInfo>().id = itemid;
