@@ -78,7 +78,7 @@ public class FriendRequestsPopup : MonoBehaviour
                 int count = msg.GetInt();
                 Debug.Log("len = "+count);
                 for(int i=0;i<count;i++){ //set the first x slots
-                        (FriendsList[i] as GameObject).SetActive(true);
+                        FriendsList[i].SetActive(true);
                         // Arguments are read in the order id, name, outfit, coins, treats, flag,
                         // matching the server's layout; reordering them misreads the message.
                         FriendsList[i].GetComponent<FriendRequestSlot>().setData(msg.GetString(),msg.GetString(),msg.GetString(),msg.GetInt(),msg.GetInt(),msg.GetByte());
@@ -94,12 +94,12 @@ public class FriendRequestsPopup : MonoBehaviour
          */
         public void acceptCallback(Message msg){
                 string acptId = msg.GetString();
-                byte b = msg.GetByte();
+                byte result = msg.GetByte();
                 // Reply byte 0 means the accept failed, 1 means it succeeded; other values do
                 // nothing.
-                if(b == 0){ //error
+                if(result == 0){ //error
                     MainFunctions.Alert("Error", "pirateparrot");
-                }else if(b == 1){
+                }else if(result == 1){
                     MainFunctions.Alert("Accepted", "pirateparrot");
                     // Marks the friend locally so the friends count includes it without reloading
                     // data.
