@@ -86,13 +86,13 @@ public class SearchPopup : MonoBehaviour {
   {
     // The string comes before the result byte and must be read first. Result 0 and 1 alert; any
     // other value shows nothing.
-    string res = msg.GetString();
-    byte id = msg.GetByte();
-    if(id == 0)
+    string id = msg.GetString();
+    byte result = msg.GetByte();
+    if(result == 0)
     {
       MainFunctions.Alert("Request already sent or player not found", "pirateparrot");
     }
-    else if(id == 1)
+    else if(result == 1)
     {
       MainFunctions.Alert("Friend request sent !", "pirateparrot");
     }
