@@ -98,9 +98,9 @@ public class friendHouseHandler : MonoBehaviour, msgHandler<Message>
         house.RoomsData.Clear();
         // Replaces the room data completely, so rooms left over from an earlier visit do not
         // survive.
-        foreach(KeyValuePair<string,JSONNode> thing in NodeIOClient.fdb["room"])
+        foreach(KeyValuePair<string,JSONNode> room in NodeIOClient.fdb["room"])
         {
-            house.RoomsData[thing.Key] = thing.Value;
+            house.RoomsData[room.Key] = room.Value;
         }
        
     }
@@ -119,56 +119,56 @@ public class friendHouseHandler : MonoBehaviour, msgHandler<Message>
         foreach(KeyValuePair<string,JSONNode> item in NodeIOClient.fdb["inv"])
         {
             string id = item.Key;
-            JSONNode Item = NodeIOClient.fdb["inv"][item.Key];
-            itemInfo thisItem = Library.LoadAsset<GameObject>("items/" + (string)Item["n"]).GetComponent<itemInfo>(); 
-            if(Item["r"] == "0")
+            JSONNode invItem = NodeIOClient.fdb["inv"][item.Key];
+            itemInfo thisItem = Library.LoadAsset<GameObject>("items/" + (string)invItem["n"]).GetComponent<itemInfo>(); 
+            if(invItem["r"] == "0")
             {
                 
                 if(thisItem.generalType == "item" || thisItem.generalType == "room")
                 {
-                    inventory.Inventory.Add(id,(string)Item["n"]);
+                    inventory.Inventory.Add(id,(string)invItem["n"]);
                 }
                 else if(thisItem.generalType == "clothes")
                 {
-                    clothesInv.Inventory.Add(id,(string)Item["n"]);
+                    clothesInv.Inventory.Add(id,(string)invItem["n"]);
                 }
             }
 
-            else if(((string)Item["r"]).IndexOf("aq_") == 0)
+            else if(((string)invItem["r"]).IndexOf("aq_") == 0)
             {
-                Debug.Log(NodeIOClient.fdb["inv"][((string)Item["r"]).Remove(0,3)]["data"]["fishes"]["db_" + id]);
-                Debug.Log(((string)Item["r"]).Remove(0,3));
+                Debug.Log(NodeIOClient.fdb["inv"][((string)invItem["r"]).Remove(0,3)]["data"]["fishes"]["db_" + id]);
+                Debug.Log(((string)invItem["r"]).Remove(0,3));
                 Debug.Log("db_" + id);
-                if(NodeIOClient.fdb["inv"][((string)Item["r"]).Remove(0,3)] == null || NodeIOClient.fdb["inv"][((string)Item["r"]).Remove(0,3)]["pdata"] == null || NodeIOClient.fdb["inv"][((string)Item["r"]).Remove(0,3)]["pdata"]["fishes"] == null ||  NodeIOClient.fdb["inv"][((string)Item["r"]).Remove(0,3)]["pdata"]["fishes"]["db_" + id] == null)
+                if(NodeIOClient.fdb["inv"][((string)invItem["r"]).Remove(0,3)] == null || NodeIOClient.fdb["inv"][((string)invItem["r"]).Remove(0,3)]["pdata"] == null || NodeIOClient.fdb["inv"][((string)invItem["r"]).Remove(0,3)]["pdata"]["fishes"] == null ||  NodeIOClient.fdb["inv"][((string)invItem["r"]).Remove(0,3)]["pdata"]["fishes"]["db_" + id] == null)
                 {
                     if(thisItem.generalType == "item" || thisItem.generalType == "room")
                     {
-                        inventory.Inventory.Add(id,(string)Item["n"]);
+                        inventory.Inventory.Add(id,(string)invItem["n"]);
                     }
                     else if(thisItem.generalType == "clothes")
                     {
-                        clothesInv.Inventory.Add(id,(string)Item["n"]);
+                        clothesInv.Inventory.Add(id,(string)invItem["n"]);
                     }
                 }
                 
             }
             else
             {
-                if(((string)Item["r"]).Contains("c_"))
+                if(((string)invItem["r"]).Contains("c_"))
                 {
-                   if(!house.Rooms.ContainsKey((string)Item["r"]))
+                   if(!house.Rooms.ContainsKey((string)invItem["r"]))
                     {
-                        house.Rooms.Add((string)Item["r"],new List<string>());
+                        house.Rooms.Add((string)invItem["r"],new List<string>());
                     }
-                    house.Rooms[(string)Item["r"]].Add(id);
+                    house.Rooms[(string)invItem["r"]].Add(id);
                 }
                 else
                 {
-                    if(!house.Rooms.ContainsKey((string)Item["r"]))
+                    if(!house.Rooms.ContainsKey((string)invItem["r"]))
                     {
-                        house.Rooms.Add((string)Item["r"],new List<string>());
+                        house.Rooms.Add((string)invItem["r"],new List<string>());
                     }
-                    house.Rooms[(string)Item["r"]].Add(id);
+                    house.Rooms[(string)invItem["r"]].Add(id);
                 }
             }
             
@@ -195,7 +195,7 @@ public class friendHouseHandler : MonoBehaviour, msgHandler<Message>
 
         switch(msgType)
         {
-            case 2:
+            case (byte)MsgType.Session:
                 HandleSessionMsg(msg);
                 break;
         }
