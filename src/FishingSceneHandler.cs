@@ -106,7 +106,7 @@ public class FishingSceneHandler : MonoBehaviour, msgHandler<Message>
         var protocol = msg.GetByte();
         switch (protocol)
         {
-            case 2:
+            case (byte)MsgType.Session:
                 HandleSessionMsg(msg);
             break;
             default:
