@@ -51,18 +51,17 @@ public class PlayerScript : MonoBehaviour
 		obj.transform.position = new Vector3(base.transform.position.x, y, 0f);
 	}
 
-	public void Boost(float num)
+	public void Boost(float charge)
 	{
 		playerBody.GetComponent<Animator>().CrossFade("BoostedRun", 0.2f);
-		GetComponent<RectTransform>();
 		GameObject obj = Object.Instantiate(Library.LoadAsset("smokeeffect", typeof(GameObject))) as GameObject;
 		obj.transform.position = new Vector3(base.transform.position.x, base.transform.position.y - 1.3f, 0f);
-		// Speed jumps to moveSpeed+num and eases back to moveSpeedStart. The duration grows with
-		// num: num 6 gives 2 s.
-		DOTween.To(setMoveSpeed, moveSpeed + num, moveSpeedStart, 1f + num / 6f);
+		// Speed jumps to moveSpeed+charge and eases back to moveSpeedStart. The duration grows with
+		// charge: charge 6 gives 2 s.
+		DOTween.To(setMoveSpeed, moveSpeed + charge, moveSpeedStart, 1f + charge / 6f);
 	}
 
-	public void Fell(float num)
+	public void Fell(float fallTime)
 	{
 		// After a fall, the base speed resets to moveSpeedRecover, which drops the gradual gain
 		// from FixedUpdate.
@@ -70,12 +69,12 @@ public class PlayerScript : MonoBehaviour
 		Falls++;
 		// Falls is a counter, so overlapping falls each need their own removeFall before jumping
 		// is allowed again.
-		Invoke("removeFall", num / 1.3f);
-		// Slows to 1 over num/4, waits num/4, then recovers over num/2. With num 4 that is 1 s, 1
+		Invoke("removeFall", fallTime / 1.3f);
+		// Slows to 1 over fallTime/4, waits fallTime/4, then recovers over fallTime/2. With fallTime 4 that is 1 s, 1
 		// s and 2 s.
-		DOTween.To(setMoveSpeed, moveSpeed, 1f, num / 4f).SetEase(Ease.InCubic).OnComplete(delegate
+		DOTween.To(setMoveSpeed, moveSpeed, 1f, fallTime / 4f).SetEase(Ease.InCubic).OnComplete(delegate
 		{
-			DOTween.To(setMoveSpeed, moveSpeed, moveSpeedStart, num * 2f / 4f).SetEase(Ease.OutCubic).SetDelay(num / 4f)
+			DOTween.To(setMoveSpeed, moveSpeed, moveSpeedStart, fallTime * 2f / 4f).SetEase(Ease.OutCubic).SetDelay(fallTime / 4f)
 				.OnComplete(delegate
 				{
 				});
@@ -167,7 +166,7 @@ public class PlayerScript : MonoBehaviour
 		mousePosition.z = -10f;
 		Ray ray = Camera.main.ScreenPointToRay(mousePosition);
 		RaycastHit2D raycastHit2D = Physics2D.Raycast(ray.origin, ray.direction, float.PositiveInfinity);
-		if ((bool)raycastHit2D)
+		if (raycastHit2D)
 		{
 			return raycastHit2D;
 		}
