@@ -91,11 +91,11 @@ public class fishingScript : MonoBehaviour
     /// Handles the server's fishc message. The JSON is kept in fishTxt, and GotFish reads n, s,
     /// data and pdata from it.
     /// </summary>
-    public void caughtFish(string fishName)
+    public void caughtFish(string fishJson)
     {
         baitId="";
         BarProgress.SetActive(true);
-        fishTxt=SimpleJSON.JSON.Parse(fishName);
+        fishTxt=SimpleJSON.JSON.Parse(fishJson);
         BarProgress.GetComponent<CanvasGroup>().DOFade(1, .5f);
         // The fade reads its start value on its first update, so the bar still fades in from zero.
         BarProgress.GetComponent<CanvasGroup>().alpha=0;
