@@ -50,9 +50,9 @@ public class ScreenshotScript : MonoBehaviour
     Destroy(ss);
     Debug.Log("path = " + path);
     GameObject myPref = Library.LoadAsset("popups/ScreenshotPopup");
-    GameObject obj = (GameObject) Instantiate (myPref, GameObject.Find ("/Canvas").transform);
-    ScreenshotPopup popup2 = obj.GetComponent<ScreenshotPopup> ();
-    popup2.Open (path);
+    GameObject obj = Instantiate (myPref, GameObject.Find ("/Canvas").transform);
+    ScreenshotPopup popup = obj.GetComponent<ScreenshotPopup> ();
+    popup.Open (path);
     Debug.Log("copied");
   }
 
