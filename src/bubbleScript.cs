@@ -25,8 +25,7 @@ public class bubbleScript : MonoBehaviour
         if (counter > timeout && !destroyed)
         {
             destroyed = true;
-            SpriteRenderer[] componentsInChildren = GetComponentsInChildren<SpriteRenderer>();
-            foreach (SpriteRenderer spriteRenderer in componentsInChildren)
+            foreach (SpriteRenderer spriteRenderer in GetComponentsInChildren<SpriteRenderer>())
             {
                 spriteRenderer.DOFade(0f, 1f);
             }
