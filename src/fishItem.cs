@@ -22,7 +22,7 @@ public class fishItem : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
     private itemInfo itminfo;
     public bool colorful;
     public float limit;
-    private GameObject draggedObject;
+    private GameObject outsideItem;
     private bool itemloadedoutside;
     // Start is called before the first frame update
     void Start()
@@ -127,11 +127,11 @@ public class fishItem : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
         container.GetComponent<RectTransform>().localPosition = new Vector3(0f,0f,0f);
         if(itemloadedoutside)
         {
-            foreach(Collider2D col in draggedObject.GetComponentsInChildren<Collider2D>())
+            foreach(Collider2D col in outsideItem.GetComponentsInChildren<Collider2D>())
             {
                 col.enabled = true;
             }
-            foreach(Rigidbody2D rgd in draggedObject.GetComponentsInChildren<Rigidbody2D>())
+            foreach(Rigidbody2D rgd in outsideItem.GetComponentsInChildren<Rigidbody2D>())
             {
                 rgd.velocity = new Vector2(0,0);
             }
@@ -139,14 +139,14 @@ public class fishItem : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
             // its bars unchanged.
             if(itminfo.generalType == "item" || itminfo.generalType == "room" )inventoryBar.main.removeMe(itemid);
             else if(itminfo.generalType == "clothes") clothesBar.main.removeMe(itemid);
-            draggedObject.GetComponentInChildren<itemInfo>().id = itemid;
-            draggedObject.GetComponentInChildren<itemInfo>().room = houseSetUp.main.currentRoom;
-            if(draggedObject.GetComponentInChildren<itemInfo>().shouldSort)ItemsSorter.instance.bringUp(draggedObject);
-            Debug.Log(draggedObject.transform.parent);
+            outsideItem.GetComponentInChildren<itemInfo>().id = itemid;
+            outsideItem.GetComponentInChildren<itemInfo>().room = houseSetUp.main.currentRoom;
+            if(outsideItem.GetComponentInChildren<itemInfo>().shouldSort)ItemsSorter.instance.bringUp(outsideItem);
+            Debug.Log(outsideItem.transform.parent);
             // The object is registered with the current room unless its itemInfo reports that it
             // was destroyed during the drag.
-            if(!draggedObject.GetComponentInChildren<itemInfo>().destroyed)houseSetUp.main.addItem("current",itemid,draggedObject,false);
-            itemCommands commands = draggedObject.GetComponent<itemCommands>(); if(commands != null)commands.itemOutOfInvDropped(itemid);
+            if(!outsideItem.GetComponentInChildren<itemInfo>().destroyed)houseSetUp.main.addItem("current",itemid,outsideItem,false);
+            itemCommands commands = outsideItem.GetComponent<itemCommands>(); if(commands != null)commands.itemOutOfInvDropped(itemid);
             itemloadedoutside = false;
         }
     }
@@ -205,7 +205,7 @@ public class fishItem : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
                 {
                     if(!col.isTrigger)col.enabled = false;
                 }
-                draggedObject = toinst;
+                outsideItem = toinst;
                 itemloadedoutside = true;
             }
             // Going back below the limit destroys the spawned copy, so the item never exists
@@ -213,13 +213,13 @@ public class fishItem : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
             if(Camera.main.ScreenToWorldPoint(Input.mousePosition).y < limit && !container.activeSelf)
             {
                 container.SetActive(true);
-                if(draggedObject.GetComponentInChildren<itemInfo>().shouldSort)ItemsSorter.instance.removeItem(draggedObject);
-                Destroy(draggedObject);
-                draggedObject = null;
+                if(outsideItem.GetComponentInChildren<itemInfo>().shouldSort)ItemsSorter.instance.removeItem(outsideItem);
+                Destroy(outsideItem);
+                outsideItem = null;
                 itemloadedoutside = false;
 
             }
-            if(Camera.main.ScreenToWorldPoint(Input.mousePosition).y > limit && !container.activeSelf) draggedObject.transform.position =   new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y,  draggedObject.transform.position.z);
+            if(Camera.main.ScreenToWorldPoint(Input.mousePosition).y > limit && !container.activeSelf) outsideItem.transform.position =   new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y,  outsideItem.transform.position.z);
             
             if(Camera.main.ScreenToWorldPoint(Input.mousePosition).y < limit && container.activeSelf) container.transform.position =   new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y,  container.transform.position.z);
             
