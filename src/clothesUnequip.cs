@@ -10,7 +10,7 @@ public class clothesUnequip : MonoBehaviour, IPointerClickHandler, IPointerDownH
 {
     bool unequiped;
     public List<GameObject> extrahide=new List<GameObject>();
-    GameObject stuff;
+    GameObject looseCopy;
     
     public GameObject tohide;
     // Use this for initialization
@@ -36,7 +36,7 @@ public class clothesUnequip : MonoBehaviour, IPointerClickHandler, IPointerDownH
                 Name = Name.Remove(Name.Length - 4,4);
             }
             GameObject newitem = (GameObject)GameObject.Instantiate(Library.LoadAsset("items/" + GetComponent<itemInfo>().itemName, typeof(GameObject)), houseSetUp.main.itemsParent.transform);
-            stuff = newitem;
+            looseCopy = newitem;
             clothesScript cloth = newitem.GetComponent<clothesScript>();
             if (cloth != null)
             {
@@ -56,7 +56,7 @@ public class clothesUnequip : MonoBehaviour, IPointerClickHandler, IPointerDownH
             Camera.main.ScreenToWorldPoint(Input.mousePosition).y, newitem.transform.position.z);
             newitem.GetComponent<dragAndDrop>().OnPointerDown(null);
             MainFunctions.decideLight(newitem.GetComponent<itemInfo>());
-            houseSetUp.main.addItem("current", GetComponent<itemInfo>().id, stuff, false);
+            houseSetUp.main.addItem("current", GetComponent<itemInfo>().id, looseCopy, false);
             unequiped = true;
         }
     }
@@ -75,13 +75,13 @@ public class clothesUnequip : MonoBehaviour, IPointerClickHandler, IPointerDownH
         // Removes the clothing from the pet before the drop handlers run, so the drop sees the
         // slot already empty.
         GetComponent<itemInfo>().player.GetComponent<PetSetUp>().remOneCloth(GetComponent<itemInfo>().type,true);
-            stuff.GetComponent<dragAndDrop>().OnPointerUp(null);
-            clothesScript cloth = stuff.GetComponent<clothesScript>();
+            looseCopy.GetComponent<dragAndDrop>().OnPointerUp(null);
+            clothesScript cloth = looseCopy.GetComponent<clothesScript>();
             if (cloth != null)
             {
                 cloth.OnPointerUp(null);
             }
-            stuff.GetComponentInChildren<itemInfo>().room = houseSetUp.main.currentRoom;
+            looseCopy.GetComponentInChildren<itemInfo>().room = houseSetUp.main.currentRoom;
 
         }
     }
