@@ -96,11 +96,11 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 		}
 		else
 		{
-			GameObject gameObject = MainFunctions.spawnPopup("cBubble", base.transform, base.transform.position);
-			gameObject.transform.DOMoveY(base.transform.position.y + 0.7f, 0.5f);
-			gameObject.GetComponent<CanvasGroup>().alpha = 0f;
-			gameObject.GetComponent<CanvasGroup>().DOFade(1f, 0.5f);
-			chatbubble = gameObject;
+			GameObject bubble = MainFunctions.spawnPopup("cBubble", base.transform, base.transform.position);
+			bubble.transform.DOMoveY(base.transform.position.y + 0.7f, 0.5f);
+			bubble.GetComponent<CanvasGroup>().alpha = 0f;
+			bubble.GetComponent<CanvasGroup>().DOFade(1f, 0.5f);
+			chatbubble = bubble;
 			chatbubble.GetComponent<chatBubble>().setText(text);
 			Invoke("remChat", 4f + (float)text.Length * 0.1f);
 		}
@@ -180,21 +180,21 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 	{
 		yield return new WaitForEndOfFrame();
 		Debug.Log(GetComponent<PetSetUp>().backChild.transform.childCount);
-		ClothesPropreties componentInChildren = GetComponent<PetSetUp>().backChild.GetComponentInChildren<ClothesPropreties>();
-		if (componentInChildren != null)
+		ClothesPropreties clothesProps = GetComponent<PetSetUp>().backChild.GetComponentInChildren<ClothesPropreties>();
+		if (clothesProps != null)
 		{
 			Debug.Log("nigga 1" + update);
-			if (componentInChildren.WalkAnim() != "null")
+			if (clothesProps.WalkAnim() != "null")
 			{
-				walkAnim = componentInChildren.WalkAnim();
+				walkAnim = clothesProps.WalkAnim();
 			}
-			if (componentInChildren.RunAnim() != "null")
+			if (clothesProps.RunAnim() != "null")
 			{
-				runAnim = componentInChildren.RunAnim();
+				runAnim = clothesProps.RunAnim();
 			}
-			if (componentInChildren.IdleAnim() != "null")
+			if (clothesProps.IdleAnim() != "null")
 			{
-				idleAnim = componentInChildren.IdleAnim();
+				idleAnim = clothesProps.IdleAnim();
 				if (animint == 0 && update)
 				{
 					Idle();
@@ -371,11 +371,11 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 		AnimatorStateInfo currentAnimatorStateInfo = playerbody.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
 		Debug.Log(currentAnimatorStateInfo.IsName(action));
 		// Fraction of the current loop, e.g. normalizedTime 2.6 gives 0.6.
-		float num = currentAnimatorStateInfo.normalizedTime % 1f;
+		float playedFraction = currentAnimatorStateInfo.normalizedTime % 1f;
 		if (currentAnimatorStateInfo.IsName(action))
 		{
 			// Waits out the rest of the clip: its length less the part already played.
-			StartCoroutine(WaitThenIdle(currentAnimatorStateInfo.length, num * currentAnimatorStateInfo.length));
+			StartCoroutine(WaitThenIdle(currentAnimatorStateInfo.length, playedFraction * currentAnimatorStateInfo.length));
 		}
 	}
 
@@ -411,16 +411,16 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 		if (pickedUp != null)
 		{
 			// World rotation is kept across reparenting to the hand, then applied as local.
-			Vector3 localRotation = pickedUp.transform.eulerAngles;
+			Vector3 worldRotation = pickedUp.transform.eulerAngles;
 			setAnims("walkAnimPickup", "runAnimPickup", "IdlePickup");
 			clickPlayer.SetActive(value: true);
 			pickedUp.transform.parent = hand2;
-			pickedUp.transform.localEulerAngles = localRotation;
+			pickedUp.transform.localEulerAngles = worldRotation;
 			pickedUp.transform.DOLocalMove(Vector3.zero, 0.2f);
-			Pickable component = pickedUp.GetComponent<Pickable>();
-			if (component != null)
+			Pickable pickable = pickedUp.GetComponent<Pickable>();
+			if (pickable != null)
 			{
-				component.OnPickUp();
+				pickable.OnPickUp();
 			}
 		}
 	}
@@ -438,10 +438,10 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 			clickPlayer.SetActive(value: false);
 			pickedUp.transform.eulerAngles = localEulerAngles;
 			updateAnims(update);
-			Pickable component = pickedUp.GetComponent<Pickable>();
-			if (component != null)
+			Pickable pickable = pickedUp.GetComponent<Pickable>();
+			if (pickable != null)
 			{
-				component.OnDrop();
+				pickable.OnDrop();
 			}
 			pickedUp = null;
 			pickedUpParent = null;
@@ -456,11 +456,11 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 	{
 		if (MainFunctions.isInRoom() && isMe)
 		{
-			itemInfo component = ActionObject.GetComponent<itemInfo>();
+			itemInfo info = ActionObject.GetComponent<itemInfo>();
 			string val = "";
-			if (component != null)
+			if (info != null)
 			{
-				val = component.id;
+				val = info.id;
 			}
 			ShopHandler.main.cRoom.createMsg(200u).SetString("a").SetString(val)
 				.SetString(Action)
@@ -468,8 +468,7 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 				.SetString(ActionType)
 				.Send();
 		}
-		string text = ActionType;
-		switch (text)
+		switch (ActionType)
 		{
 		case "anim":
 			actionGo.GetComponent<Animator>().CrossFade(action, 0.1f);
