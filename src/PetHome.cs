@@ -102,7 +102,7 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 			bubble.GetComponent<CanvasGroup>().DOFade(1f, 0.5f);
 			chatbubble = bubble;
 			chatbubble.GetComponent<chatBubble>().setText(text);
-			Invoke("remChat", 4f + (float)text.Length * 0.1f);
+			Invoke("remChat", 4f + text.Length * 0.1f);
 		}
 	}
 
@@ -282,12 +282,12 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 			{
 				dir = 1;
 				// Facing is set by the sign of localScale.x; Abs keeps the size while flipping.
-				base.gameObject.transform.localScale = new Vector3(Mathf.Abs(base.gameObject.transform.localScale.x) * (float)dir, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
+				base.gameObject.transform.localScale = new Vector3(Mathf.Abs(base.gameObject.transform.localScale.x) * dir, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
 			}
 			else
 			{
 				dir = -1;
-				base.gameObject.transform.localScale = new Vector3(Mathf.Abs(base.gameObject.transform.localScale.x) * (float)dir, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
+				base.gameObject.transform.localScale = new Vector3(Mathf.Abs(base.gameObject.transform.localScale.x) * dir, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
 			}
 		}
 	}
@@ -334,12 +334,12 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 				if (base.gameObject.transform.position.x < pos)
 				{
 					dir = 1;
-					base.gameObject.transform.localScale = new Vector3(Mathf.Abs(base.gameObject.transform.localScale.x) * (float)dir, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
+					base.gameObject.transform.localScale = new Vector3(Mathf.Abs(base.gameObject.transform.localScale.x) * dir, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
 				}
 				else
 				{
 					dir = -1;
-					base.gameObject.transform.localScale = new Vector3(Mathf.Abs(base.gameObject.transform.localScale.x) * (float)dir, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
+					base.gameObject.transform.localScale = new Vector3(Mathf.Abs(base.gameObject.transform.localScale.x) * dir, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
 				}
 			}
 			else
@@ -574,7 +574,7 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 				}
 				else
 				{
-					base.gameObject.transform.position = new Vector3(base.gameObject.transform.position.x + (float)dir * walkSpeed * (float)speedMult, base.gameObject.transform.position.y, base.gameObject.transform.position.z);
+					base.gameObject.transform.position = new Vector3(base.gameObject.transform.position.x + dir * walkSpeed * speedMult, base.gameObject.transform.position.y, base.gameObject.transform.position.z);
 				}
 			}
 			else if (base.gameObject.transform.position.x <= destination)
@@ -583,7 +583,7 @@ public class PetHome : MonoBehaviour, IPointerClickHandler
 			}
 			else
 			{
-				base.gameObject.transform.position = new Vector3(base.gameObject.transform.position.x + (float)dir * walkSpeed * (float)speedMult, base.gameObject.transform.position.y, base.gameObject.transform.position.z);
+				base.gameObject.transform.position = new Vector3(base.gameObject.transform.position.x + dir * walkSpeed * speedMult, base.gameObject.transform.position.y, base.gameObject.transform.position.z);
 			}
 			// Idle() cleared moving above, so this runs only on the tick of arrival; Action stays
 			// "none" for plain goTo moves.
