@@ -40,8 +40,8 @@ public class pickUp : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, Pic
 			// The walk target is the point `destination` units along the item's local x axis,
 			// converted to world space.
 			mainMenuMain.main.GetComponent<mainMenuMain>().player.GetComponent<PetHome>().action(base.gameObject, GetComponent<itemInfo>().id, base.gameObject.transform.TransformPoint(new Vector3(destination, 0f)).x, "pickup");
-			SpriteRenderer[] componentsInChildren = GetComponentsInChildren<SpriteRenderer>();
-			foreach (SpriteRenderer obj in componentsInChildren)
+			SpriteRenderer[] renderers = GetComponentsInChildren<SpriteRenderer>();
+			foreach (SpriteRenderer obj in renderers)
 			{
 				// Dims the item, then bounces it back to white over 0.5 s as tap feedback.
 				obj.color = new Color(0.8f, 0.8f, 0.8f);
@@ -52,13 +52,13 @@ public class pickUp : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, Pic
 
 	public void OnPickUp()
 	{
-		Rigidbody2D component = base.gameObject.GetComponent<Rigidbody2D>();
-		if (component != null)
+		Rigidbody2D body = base.gameObject.GetComponent<Rigidbody2D>();
+		if (body != null)
 		{
-			component.isKinematic = true;
+			body.isKinematic = true;
 		}
-		Collider2D[] componentsInChildren = base.gameObject.GetComponentsInChildren<Collider2D>();
-		foreach (Collider2D collider in componentsInChildren)
+		Collider2D[] colliders = base.gameObject.GetComponentsInChildren<Collider2D>();
+		foreach (Collider2D collider in colliders)
 		{
 			// Only colliders that were enabled are recorded, so OnDrop never re-enables ones that
 			// started off.
@@ -72,10 +72,10 @@ public class pickUp : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, Pic
 
 	public void OnDrop()
 	{
-		Rigidbody2D component = base.gameObject.GetComponent<Rigidbody2D>();
-		if (component != null)
+		Rigidbody2D body = base.gameObject.GetComponent<Rigidbody2D>();
+		if (body != null)
 		{
-			component.isKinematic = false;
+			body.isKinematic = false;
 		}
 		foreach (Collider2D disabledCollider in disabledColliders)
 		{

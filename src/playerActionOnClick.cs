@@ -32,8 +32,8 @@ public class playerActionOnClick : MonoBehaviour, IPointerDownHandler, IPointerU
 		{
 			// The walk target is `destination` local units along x, converted to world space.
 			mainMenuMain.main.GetComponent<mainMenuMain>().player.GetComponent<PetHome>().action(base.gameObject, action, base.gameObject.transform.TransformPoint(new Vector3(destination, 0f)).x, actiontype);
-			SpriteRenderer[] componentsInChildren = GetComponentsInChildren<SpriteRenderer>();
-			foreach (SpriteRenderer obj in componentsInChildren)
+			SpriteRenderer[] renderers = GetComponentsInChildren<SpriteRenderer>();
+			foreach (SpriteRenderer obj in renderers)
 			{
 				obj.color = new Color(0.8f, 0.8f, 0.8f);
 				obj.DOColor(new Color(1f, 1f, 1f), 0.5f).SetEase(Ease.OutBounce);
