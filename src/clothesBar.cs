@@ -103,9 +103,9 @@ public class clothesBar : MonoBehaviour, generalBar<string, GameObject, string,s
         {
             // Every inventory name has to resolve to a prefab under items/ that has an itemInfo,
             // otherwise this throws.
-            GameObject prefob=Library.LoadAsset<GameObject>("items/" + item.Value);
-            string prefab = prefob.GetComponent<itemInfo>().type;
-            switch (prefab)
+            GameObject prefab=Library.LoadAsset<GameObject>("items/" + item.Value);
+            string type = prefab.GetComponent<itemInfo>().type;
+            switch (type)
             {
                 case "hat":
                     if (Hats.ContainsKey(item.Value))
