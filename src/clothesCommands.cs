@@ -15,11 +15,11 @@ public class ClothesCommands : MonoBehaviour, itemCommands {
 
         GetComponent<itemInfo>().id = itemid;
         Debug.Log(" i set id of this item to "+ itemid);
-        GetComponent<itemInfo>().data = NodeIOClient.db["inv"][((object)(itemid)).ToString()]["data"];
+        GetComponent<itemInfo>().data = NodeIOClient.db["inv"][itemid.ToString()]["data"];
         GetComponent<itemInfo>().pdata = new SimpleJSON.JSONObject();
         // pdata gets a new node and the stored values are copied into it, so changes to pdata do
         // not go back into the db node.
-        MainFunctions.copyNode(GetComponent<itemInfo>().pdata,NodeIOClient.db["inv"][((object)(itemid)).ToString()]["pdata"]);
+        MainFunctions.copyNode(GetComponent<itemInfo>().pdata,NodeIOClient.db["inv"][itemid.ToString()]["pdata"]);
         if (GetComponentInChildren<itemInfo>().shouldSort)
         {
             ItemsSorter.instance.addItem(gameObject);
