@@ -56,9 +56,9 @@ public class fishScript : MonoBehaviour,itemCommands
     {
         if(fishTank != null)
         {
-            aquariumScript targfish = fishTank.GetComponentInParent<aquariumScript>();currentFishTank = targfish.gameObject;
-            itemInfo targfishway = fishTank.GetComponentInParent<itemInfo>();
-            itemInfo thisfishway = GetComponent<itemInfo>();
+            aquariumScript tank = fishTank.GetComponentInParent<aquariumScript>();currentFishTank = tank.gameObject;
+            itemInfo tankInfo = fishTank.GetComponentInParent<itemInfo>();
+            itemInfo fishInfo = GetComponent<itemInfo>();
              foreach(Collider2D col in GetComponentsInChildren<Collider2D>())
             {
                 col.enabled = true;
@@ -67,21 +67,21 @@ public class fishScript : MonoBehaviour,itemCommands
             {
                 rgd.velocity = new Vector2(0,0);
             }
-            if(thisfishway.generalType == "item" || thisfishway.generalType == "room" )inventoryBar.main.removeMe(itemid);
-            else if(thisfishway.generalType == "clothes") clothesBar.main.removeMe(itemid);
+            if(fishInfo.generalType == "item" || fishInfo.generalType == "room" )inventoryBar.main.removeMe(itemid);
+            else if(fishInfo.generalType == "clothes") clothesBar.main.removeMe(itemid);
             GetComponentInChildren<itemInfo>().id = itemid;
             // Fish placed in a tank get the room key "aq_" followed by the tank's item id, the
             // same form the friend-house loader checks with its "aq_" prefix. Both the local
             // itemInfo and the database entry record it.
-            GetComponentInChildren<itemInfo>().room = "aq_" + targfishway.id;
+            GetComponentInChildren<itemInfo>().room = "aq_" + tankInfo.id;
             // Reparenting changes localScale, so the scale is saved and put back to keep the
             // fish's size.
             Vector3 tempscale = gameObject.transform.localScale;
-            gameObject.transform.parent = targfish.fishParent;
+            gameObject.transform.parent = tank.fishParent;
             gameObject.transform.localScale = tempscale;
             Debug.Log(transform.parent);
-            targfish.addFish("db_"+thisfishway.id);
-            NodeIOClient.db["inv"][itemid]["r"] = ("aq_" +targfishway.id);
+            tank.addFish("db_"+fishInfo.id);
+            NodeIOClient.db["inv"][itemid]["r"] = ("aq_" +tankInfo.id);
             MainFunctions.spawnEffect(effectName,transform.position);
             // Marks this id for a later save. The ContainsKey check prevents duplicate-key
             // exceptions when the fish is dropped again.
@@ -137,12 +137,12 @@ public class fishScript : MonoBehaviour,itemCommands
 
             // The target is converted into the parent's local space and z is forced to 0, so the
             // fish stays on the tank's plane.
-            Vector3 iwtfm = gameObject.transform.parent.InverseTransformPoint(pointtogo);
-            iwtfm = new Vector3(iwtfm.x,iwtfm.y,0f);
+            Vector3 localTarget = gameObject.transform.parent.InverseTransformPoint(pointtogo);
+            localTarget = new Vector3(localTarget.x,localTarget.y,0f);
             // With SetSpeedBased, swimDelay counts as units per second rather than as a duration.
             // Each finished move starts the next one, which makes an endless loop until the tween
             // is killed.
-            swimTween = gameObject.transform.DOLocalMove(iwtfm,swimDelay).SetSpeedBased(true).SetEase(Ease.Linear).OnComplete(()=>
+            swimTween = gameObject.transform.DOLocalMove(localTarget,swimDelay).SetSpeedBased(true).SetEase(Ease.Linear).OnComplete(()=>
             {
                 if(gameObject != null){Swim();}
             });
@@ -173,9 +173,9 @@ public class fishScript : MonoBehaviour,itemCommands
     {
         if(fishTank != null)
         {
-            itemInfo thisfishway = GetComponent<itemInfo>();
-            aquariumScript targfish = fishTank.GetComponentInParent<aquariumScript>();currentFishTank = targfish.gameObject;
-            itemInfo targfishway = fishTank.GetComponentInParent<itemInfo>();
+            itemInfo fishInfo = GetComponent<itemInfo>();
+            aquariumScript tank = fishTank.GetComponentInParent<aquariumScript>();currentFishTank = tank.gameObject;
+            itemInfo tankInfo = fishTank.GetComponentInParent<itemInfo>();
              foreach(Collider2D col in GetComponentsInChildren<Collider2D>())
             {
                 col.enabled = true;
@@ -184,15 +184,15 @@ public class fishScript : MonoBehaviour,itemCommands
             {
                 rgd.velocity = new Vector2(0,0);
             }
-            thisfishway.room = "aq_" + targfishway.id;
+            fishInfo.room = "aq_" + tankInfo.id;
             Vector3 tempscale = gameObject.transform.localScale;
-            gameObject.transform.parent = targfish.fishParent;
+            gameObject.transform.parent = tank.fishParent;
             gameObject.transform.localScale = tempscale;
             Debug.Log(transform.parent);
-            targfish.addFish("db_"+thisfishway.id);
+            tank.addFish("db_"+fishInfo.id);
             MainFunctions.spawnEffect(effectName,transform.position);
-            NodeIOClient.db["inv"][thisfishway.id]["r"] = ("aq_" +targfishway.id);
-            if(!MainMenuHandler.main.toupdateExtra.ContainsKey(thisfishway.id))MainMenuHandler.main.toupdateExtra.Add(thisfishway.id,1);
+            NodeIOClient.db["inv"][fishInfo.id]["r"] = ("aq_" +tankInfo.id);
+            if(!MainMenuHandler.main.toupdateExtra.ContainsKey(fishInfo.id))MainMenuHandler.main.toupdateExtra.Add(fishInfo.id,1);
             Swim();
         }
         else 
@@ -220,9 +220,9 @@ public class fishScript : MonoBehaviour,itemCommands
     {
         if(fishTank == null && other.name == "fishHolder")
         {
-            aquariumScript tempfish = other.GetComponentInParent<aquariumScript>();
-            itemInfo thisfish = GetComponentInParent<itemInfo>();
-            if(tempfish != null && thisfish != null)
+            aquariumScript tank = other.GetComponentInParent<aquariumScript>();
+            itemInfo fishInfo = GetComponentInParent<itemInfo>();
+            if(tank != null && fishInfo != null)
             {
                 fishTank = other.gameObject;
             }
