@@ -20,22 +20,22 @@ public class wheelItems : MonoBehaviour
     public void setUp(JSONNode itemsArr)
     {
         Debug.Log("setting up the thing");
-        int va = 0;
+        int slot = 0;
         foreach (KeyValuePair<string, JSONNode> p in itemsArr)
         {
             Debug.Log("item is " + p.Value.ToString());
             Debug.Log("wheel/" + (string)p.Value["n"]);
-            items[va].GetComponentInChildren<Image>().sprite = Library.LoadAsset<Sprite>("wheel/" + (string)p.Value["n"]);
+            items[slot].GetComponentInChildren<Image>().sprite = Library.LoadAsset<Sprite>("wheel/" + (string)p.Value["n"]);
             //changer la qte
-            Text suprSafe = items[va].GetComponentInChildren<Text>();
-            suprSafe.text = (string)p.Value["a"];
+            Text amountText = items[slot].GetComponentInChildren<Text>();
+            amountText.text = (string)p.Value["a"];
             // Cash amounts get their own blue text and outline colours.
             if (p.Value["n"] == "cash"){
-                suprSafe.color = new Color32(56, 190, 232, 255);
-                suprSafe.GetComponent<Shadow>().effectColor = new Color32(20, 100, 122, 255);
-                suprSafe.GetComponent<Outline>().effectColor = new Color32(20, 100, 122, 255);
+                amountText.color = new Color32(56, 190, 232, 255);
+                amountText.GetComponent<Shadow>().effectColor = new Color32(20, 100, 122, 255);
+                amountText.GetComponent<Outline>().effectColor = new Color32(20, 100, 122, 255);
             }
-            va += 1;
+            slot += 1;
         }
     }
 
