@@ -46,24 +46,24 @@ public class eggParrotData : MonoBehaviour, itemData<SimpleJSON.JSONNode>
 
             // Default growth period is 86400 seconds; the quarters use integer division, so the
             // default gives 21600.
-            int pstage = data["pday"] == null ? 86400 : data["pday"].AsInt;
+            int period = data["pday"] == null ? 86400 : data["pday"].AsInt;
 
-            if (diff < pstage / 4)
+            if (diff < period / 4)
             {
                 SpawnIt("phase0");
                 current = "phase0";
             }
-            else if (diff < pstage * 2 / 4)
+            else if (diff < period * 2 / 4)
             {
                 SpawnIt("phase1");
                 current = "phase1";
             }
-            else if (diff < pstage * 3 / 4)
+            else if (diff < period * 3 / 4)
             {
                 SpawnIt("phase2");
                 current = "phase2";
             }
-            else if (diff < pstage)
+            else if (diff < period)
             {
                 SpawnIt("phase3");
                 current = "phase3";
@@ -76,7 +76,7 @@ public class eggParrotData : MonoBehaviour, itemData<SimpleJSON.JSONNode>
 
             // Seconds until the next quarter boundary; with diff 30000 and a quarter of 21600,
             // this is 21600 - 8400 = 13200.
-            int nexttime = (pstage / 4) - ((int)diff % (pstage / 4));
+            int nexttime = (period / 4) - ((int)diff % (period / 4));
             Debug.Log("checking next state in " + nexttime + " s");
             // The timer keeps rescheduling after the final stage as well, and SpawnIt ignores a
             // stage that is already shown.
@@ -93,15 +93,15 @@ public class eggParrotData : MonoBehaviour, itemData<SimpleJSON.JSONNode>
         foreach (Transform layer in inner.transform)
             Destroy(layer.gameObject);
 
-        var toDestroy = Instantiate(Library.LoadAsset("itemsData/" + eggType +"/" + stage, typeof(GameObject)), inner.transform) as GameObject;
+        var phase = Instantiate(Library.LoadAsset("itemsData/" + eggType +"/" + stage, typeof(GameObject)), inner.transform) as GameObject;
 
-        toDestroy.transform.localPosition = new Vector3(0, 0, 0);
-        toDestroy.transform.localRotation = new Quaternion();
-        toDestroy.transform.localScale = new Vector3(1, 1, 1);
+        phase.transform.localPosition = new Vector3(0, 0, 0);
+        phase.transform.localRotation = new Quaternion();
+        phase.transform.localScale = new Vector3(1, 1, 1);
 
-        MainFunctions.spawnEffect("DustDirtyPoof", toDestroy.transform.position);
+        MainFunctions.spawnEffect("DustDirtyPoof", phase.transform.position);
 
-        currentPhase = toDestroy;
+        currentPhase = phase;
     }
     
 
