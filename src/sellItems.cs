@@ -158,13 +158,13 @@ public class sellItems : MonoBehaviour {
 					// on spawn une fois un objet de cet nom la
 					GameObject ourSellItem = Instantiate(Library.LoadAsset("itemSell"),invParent);	
 
-					GameObject cpy = Library.LoadAsset<GameObject>("items/"+item["n"]);
-					Sprite itemIcon = findSprite(cpy);
+					GameObject prefab = Library.LoadAsset<GameObject>("items/"+item["n"]);
+					Sprite itemIcon = findSprite(prefab);
 
 					ourSellItem.GetComponent<itemSell>().icon.sprite = itemIcon;
 					ourSellItem.GetComponent<itemSell>().data = item;
 					ourSellItem.GetComponent<itemSell>().id = id;
-					ourSellItem.GetComponent<itemSell>().price = cpy.GetComponent<itemInfo>().sellPrice;
+					ourSellItem.GetComponent<itemSell>().price = prefab.GetComponent<itemInfo>().sellPrice;
 
 					ourSellItem.GetComponent<itemSell>().onClickCallback = transferToSell;
 
@@ -201,13 +201,13 @@ public class sellItems : MonoBehaviour {
 		{
 			GameObject ourSellItem = Instantiate(Library.LoadAsset("itemSell"),sellParent);	
 
-			GameObject cpy = Library.LoadAsset<GameObject>("items/"+item["n"]);
-			Sprite itemIcon = findSprite(cpy);
+			GameObject prefab = Library.LoadAsset<GameObject>("items/"+item["n"]);
+			Sprite itemIcon = findSprite(prefab);
 
 			ourSellItem.GetComponent<itemSell>().icon.sprite = itemIcon;
 			ourSellItem.GetComponent<itemSell>().data = item;
 			ourSellItem.GetComponent<itemSell>().id = obj.GetComponent<itemSell>().id;
-			ourSellItem.GetComponent<itemSell>().price = cpy.GetComponent<itemInfo>().sellPrice;
+			ourSellItem.GetComponent<itemSell>().price = prefab.GetComponent<itemInfo>().sellPrice;
 
 			ourSellItem.GetComponent<itemSell>().onClickCallback = transferToInv;
 
@@ -238,13 +238,13 @@ public class sellItems : MonoBehaviour {
 		if(!ItemsSpawned.ContainsKey((string) item["n"]))
 		{
 			GameObject ourSellItem = Instantiate(Library.LoadAsset("itemSell"),invParent);	
-			GameObject cpy = Library.LoadAsset<GameObject>("items/"+item["n"]);
-			Sprite itemIcon = findSprite(cpy);
+			GameObject prefab = Library.LoadAsset<GameObject>("items/"+item["n"]);
+			Sprite itemIcon = findSprite(prefab);
 
 			ourSellItem.GetComponent<itemSell>().icon.sprite = itemIcon;
 			ourSellItem.GetComponent<itemSell>().data = item;
 			ourSellItem.GetComponent<itemSell>().id = obj.GetComponent<itemSell>().id;
-			ourSellItem.GetComponent<itemSell>().price = cpy.GetComponent<itemInfo>().sellPrice;
+			ourSellItem.GetComponent<itemSell>().price = prefab.GetComponent<itemInfo>().sellPrice;
 			ourSellItem.GetComponent<itemSell>().onClickCallback = transferToSell;
 
 			ItemsSpawned[(string) item["n"]] = ourSellItem;
