@@ -19,28 +19,28 @@ public class openPopup : MonoBehaviour
     /// </summary>
     public void openSell(){
         if(sellItems.main == null){
-            GameObject k = Instantiate(Library.LoadAsset("popups/sellItems"),GameObject.Find("/Canvas").transform);
-            k.GetComponent<sellItems>().Open();
+            GameObject popup = Instantiate(Library.LoadAsset("popups/sellItems"),GameObject.Find("/Canvas").transform);
+            popup.GetComponent<sellItems>().Open();
         }
     }
 
 
     public void OpenCredits(){
-        GameObject k = Instantiate(Library.LoadAsset("popups/credits"),GameObject.Find("/Canvas").transform);
-        k.GetComponent<ClosePopup>().Open();
+        GameObject popup = Instantiate(Library.LoadAsset("popups/credits"),GameObject.Find("/Canvas").transform);
+        popup.GetComponent<ClosePopup>().Open();
     }
 
     public void openRoulette(){
         if(Roulette.main == null){
-        GameObject k = Instantiate(Library.LoadAsset("popups/roulette"),GameObject.Find("/Canvas").transform);
-            k.GetComponent<Roulette>().Open();
+        GameObject popup = Instantiate(Library.LoadAsset("popups/roulette"),GameObject.Find("/Canvas").transform);
+            popup.GetComponent<Roulette>().Open();
         }
     }
 
     public void openFriends(){
         if(FriendsPopup.main == null){
-        GameObject k = Instantiate(Library.LoadAsset("popups/friends"),GameObject.Find("/Canvas").transform);
-            k.GetComponent<FriendsPopup>().Open();
+        GameObject popup = Instantiate(Library.LoadAsset("popups/friends"),GameObject.Find("/Canvas").transform);
+            popup.GetComponent<FriendsPopup>().Open();
         }
     }
 
