@@ -53,8 +53,8 @@ public class OpenCheckOnClick : MonoBehaviour, IPointerDownHandler, IPointerUpHa
         }
         Debug.Log(NodeIOClient.db["inv"][GetComponent<itemInfo>().id]["pdata"]);
         Debug.Log(ii.pdata);
-        GameObject k = Instantiate(Library.LoadAsset("effects/PickupDiamond", typeof(GameObject))) as GameObject;
-       k.transform.position = new Vector3(this.transform.position.x,this.transform.position.y,k.transform.position.z);
+        GameObject effect = Instantiate(Library.LoadAsset("effects/PickupDiamond", typeof(GameObject))) as GameObject;
+       effect.transform.position = new Vector3(this.transform.position.x,this.transform.position.y,effect.transform.position.z);
     }
 
     

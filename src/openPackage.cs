@@ -40,8 +40,8 @@ public class openPackage : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     /// Spawns a PickupDiamond effect at the package's x and y, keeping the prefab's own z.
     /// </summary>
     public void OnOpen(){
-        GameObject k = Instantiate(Library.LoadAsset("effects/PickupDiamond", typeof(GameObject))) as GameObject;
-       k.transform.position = new Vector3(this.transform.position.x,this.transform.position.y,k.transform.position.z);
+        GameObject effect = Instantiate(Library.LoadAsset("effects/PickupDiamond", typeof(GameObject))) as GameObject;
+       effect.transform.position = new Vector3(this.transform.position.x,this.transform.position.y,effect.transform.position.z);
     }
 
     
