@@ -255,88 +255,87 @@ public class barScript : MonoBehaviour
             // shown category.
             destroyAll();
             current = name;
-            string text = name;
-            switch (text)
+            switch (name)
             {
                 case "head":
                     foreach (string head in Heads)
                     {
-                        GameObject gameObject = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
-                        gameObject.GetComponent<itemScript>().bar = base.gameObject;
+                        GameObject headItem = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        headItem.GetComponent<itemScript>().bar = gameObject;
                         // The third argument is true only for heads and ears; every other category
                         // passes false.
-                        gameObject.GetComponent<itemScript>().initItem("head", head, true);
-                        gameObject.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        headItem.GetComponent<itemScript>().initItem("head", head, true);
+                        headItem.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
                         // Throws KeyNotFoundException if a listed item has no price entry; lists
                         // and prices are filled together in parseShopData, so they stay in step.
-                        gameObject.GetComponent<itemScript>().setPrice(prices[name + "s"][head]);
-                        spawnedStuff.Add(gameObject);
+                        headItem.GetComponent<itemScript>().setPrice(prices[name + "s"][head]);
+                        spawnedStuff.Add(headItem);
                     }
                     break;
                 case "ear":
                     foreach (string ear in Ears)
                     {
-                        GameObject gameObject2 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
-                        gameObject2.GetComponent<itemScript>().bar = base.gameObject;
-                        gameObject2.GetComponent<itemScript>().initItem("ear", ear, true);
-                        gameObject2.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
-                        gameObject2.GetComponent<itemScript>().setPrice(prices[name + "s"][ear]);
-                        spawnedStuff.Add(gameObject2);
+                        GameObject earItem = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        earItem.GetComponent<itemScript>().bar = gameObject;
+                        earItem.GetComponent<itemScript>().initItem("ear", ear, true);
+                        earItem.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        earItem.GetComponent<itemScript>().setPrice(prices[name + "s"][ear]);
+                        spawnedStuff.Add(earItem);
                     }
                     break;
                 case "eye":
                     foreach (string eye in Eyes)
                     {
-                        GameObject gameObject3 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
-                        gameObject3.GetComponent<itemScript>().bar = base.gameObject;
-                        gameObject3.GetComponent<itemScript>().initItem("eye", eye, false);
-                        gameObject3.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
-                        gameObject3.GetComponent<itemScript>().setPrice(prices[name + "s"][eye]);
-                        spawnedStuff.Add(gameObject3);
+                        GameObject eyeItem = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        eyeItem.GetComponent<itemScript>().bar = gameObject;
+                        eyeItem.GetComponent<itemScript>().initItem("eye", eye, false);
+                        eyeItem.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        eyeItem.GetComponent<itemScript>().setPrice(prices[name + "s"][eye]);
+                        spawnedStuff.Add(eyeItem);
                     }
                     break;
                 case "nose":
                     foreach (string nose in Noses)
                     {
-                        GameObject gameObject4 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
-                        gameObject4.GetComponent<itemScript>().bar = base.gameObject;
-                        gameObject4.GetComponent<itemScript>().initItem("nose", nose, false);
-                        gameObject4.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
-                        gameObject4.GetComponent<itemScript>().setPrice(prices[name + "s"][nose]);
-                        spawnedStuff.Add(gameObject4);
+                        GameObject noseItem = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        noseItem.GetComponent<itemScript>().bar = gameObject;
+                        noseItem.GetComponent<itemScript>().initItem("nose", nose, false);
+                        noseItem.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        noseItem.GetComponent<itemScript>().setPrice(prices[name + "s"][nose]);
+                        spawnedStuff.Add(noseItem);
                     }
                     break;
                 case "mouth":
                     foreach (string mouth in Mouths)
                     {
-                        GameObject gameObject5 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
-                        gameObject5.GetComponent<itemScript>().bar = base.gameObject;
-                        gameObject5.GetComponent<itemScript>().initItem("mouth", mouth, false);
-                        gameObject5.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
-                        gameObject5.GetComponent<itemScript>().setPrice(prices[name + "s"][mouth]);
-                        spawnedStuff.Add(gameObject5);
+                        GameObject mouthItem = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        mouthItem.GetComponent<itemScript>().bar = gameObject;
+                        mouthItem.GetComponent<itemScript>().initItem("mouth", mouth, false);
+                        mouthItem.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        mouthItem.GetComponent<itemScript>().setPrice(prices[name + "s"][mouth]);
+                        spawnedStuff.Add(mouthItem);
                     }
                     break;
                 case "eyebrow":
                     foreach (string eyebrow in Eyebrows)
                     {
-                        GameObject gameObject6 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
-                        gameObject6.GetComponent<itemScript>().bar = base.gameObject;
-                        gameObject6.GetComponent<itemScript>().initItem("eyebrow", eyebrow, false);
-                        gameObject6.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
-                        gameObject6.GetComponent<itemScript>().setPrice(prices[name + "s"][eyebrow]);
-                        spawnedStuff.Add(gameObject6);
+                        GameObject eyebrowItem = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        eyebrowItem.GetComponent<itemScript>().bar = gameObject;
+                        eyebrowItem.GetComponent<itemScript>().initItem("eyebrow", eyebrow, false);
+                        eyebrowItem.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        eyebrowItem.GetComponent<itemScript>().setPrice(prices[name + "s"][eyebrow]);
+                        spawnedStuff.Add(eyebrowItem);
                     }
                     break;
                 case "facial":
                     foreach (string facial in Facials)
                     {
-                        GameObject gameObject7 = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
-                        gameObject7.GetComponent<itemScript>().bar = base.gameObject;
-                        gameObject7.GetComponent<itemScript>().initItem("facial", facial, false);
-                        gameObject7.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
-                        gameObject7.GetComponent<itemScript>().setPrice(prices[name + "s"][facial]);
-                        spawnedStuff.Add(gameObject7);
+                        GameObject facialItem = (Object.Instantiate(Library.LoadAsset("item", typeof(GameObject)), container.transform) as GameObject);
+                        facialItem.GetComponent<itemScript>().bar = gameObject;
+                        facialItem.GetComponent<itemScript>().initItem("facial", facial, false);
+                        facialItem.GetComponent<itemScript>().initcolor(pet.GetComponent<PetSetUp>().color);
+                        facialItem.GetComponent<itemScript>().setPrice(prices[name + "s"][facial]);
+                        spawnedStuff.Add(facialItem);
                     }
                     break;
             }
