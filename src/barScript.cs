@@ -221,17 +221,16 @@ public class barScript : MonoBehaviour
         dictionary.Add("mouths", Mouths);
         dictionary.Add("eyebrows", Eyebrows);
         dictionary.Add("facials", Facials);
-        Dictionary<string, List<string>> dictionary2 = dictionary;
-        foreach (string key in dictionary2.Keys)
+        foreach (string key in dictionary.Keys)
         {
             prices[key] = new Dictionary<string, SimpleJSON.JSONNode>();
             // Clearing in place keeps the same List instances that open() and RandomSet() read, so
             // the refill is visible to them.
-            dictionary2[key].Clear();
+            dictionary[key].Clear();
             foreach (KeyValuePair<string, SimpleJSON.JSONNode> item in jSONNode[key])
             {
                 Debug.Log(item.Key);
-                dictionary2[key].Add(item.Key);
+                dictionary[key].Add(item.Key);
                 prices[key][item.Key] = item.Value;
             }
         }
@@ -352,25 +351,25 @@ public class barScript : MonoBehaviour
     {
         if (!clothesRemoved)
         {
-            SimpleJSON.JSONObject jSONObject = new SimpleJSON.JSONObject();
+            SimpleJSON.JSONObject outfit = new SimpleJSON.JSONObject();
             foreach (string key in stylist.newOutfit.Keys)
             {
-                jSONObject[key] = stylist.newOutfit[key];
+                outfit[key] = stylist.newOutfit[key];
             }
-            jSONObject["color"] = pet.GetComponent<PetSetUp>().color;
-            stylist.Player.GetComponent<PetSetUp>().setOutfit(jSONObject);
+            outfit["color"] = pet.GetComponent<PetSetUp>().color;
+            stylist.Player.GetComponent<PetSetUp>().setOutfit(outfit);
         }
         else
         {
-            SimpleJSON.JSONObject jSONObject2 = new SimpleJSON.JSONObject();
+            SimpleJSON.JSONObject outfit = new SimpleJSON.JSONObject();
             // Saved clothes are copied first, so keys in newOutfit override matching saved keys.
-            MainFunctions.copyNode(jSONObject2, NodeIOClient.clothes);
-            foreach (string key2 in stylist.newOutfit.Keys)
+            MainFunctions.copyNode(outfit, NodeIOClient.clothes);
+            foreach (string key in stylist.newOutfit.Keys)
             {
-                jSONObject2[key2] = stylist.newOutfit[key2];
+                outfit[key] = stylist.newOutfit[key];
             }
-            jSONObject2["color"] = pet.GetComponent<PetSetUp>().color;
-            stylist.Player.GetComponent<PetSetUp>().setOutfit(jSONObject2);
+            outfit["color"] = pet.GetComponent<PetSetUp>().color;
+            stylist.Player.GetComponent<PetSetUp>().setOutfit(outfit);
         }
         // Flipped after applying, so the flag tells what the pet currently shows.
         clothesRemoved = !clothesRemoved;
@@ -394,42 +393,41 @@ public class barScript : MonoBehaviour
         dictionary.Add("mouth", Mouths);
         dictionary.Add("eyebrow", Eyebrows);
         dictionary.Add("facial", Facials);
-        Dictionary<string, List<string>> dictionary2 = dictionary;
-        SimpleJSON.JSONObject jSONObject = new SimpleJSON.JSONObject();
+        SimpleJSON.JSONObject outfit = new SimpleJSON.JSONObject();
         if (!clothesRemoved)
         {
-            MainFunctions.copyNode(jSONObject, NodeIOClient.clothes);
+            MainFunctions.copyNode(outfit, NodeIOClient.clothes);
         }
         // Random.Range with ints excludes the upper bound, so the colour is 0..0xFFFFFE; 0xFFFFFF
         // itself is never drawn.
-        jSONObject["color"] = Random.Range(0, 16777215);
-        pet.GetComponent<PlayerCustom>().setColor(jSONObject["color"]);
+        outfit["color"] = Random.Range(0, 16777215);
+        pet.GetComponent<PlayerCustom>().setColor(outfit["color"]);
         MainFunctions.spawnEffect("MagicPoof", pet.transform.position);
         foreach (string key in stylist.newOutfit.Keys)
         {
-            jSONObject[key] = stylist.newOutfit[key];
+            outfit[key] = stylist.newOutfit[key];
         }
-        foreach (string key2 in dictionary2.Keys)
+        foreach (string category in dictionary.Keys)
         {
             // The open category is left out here because it is set through the itemClicked call at
             // the end.
             // An empty category list (none in the shop data) is skipped and keeps what it has.
-            if (key2 != current && dictionary2[key2].Count > 0)
+            if (category != current && dictionary[category].Count > 0)
             {
-                string text = dictionary2[key2][Random.Range(0, dictionary2[key2].Count)];
+                string part = dictionary[category][Random.Range(0, dictionary[category].Count)];
                 // Only categories already in newOutfit are changed; others keep what was copied
                 // in.
-                if (stylist.newOutfit.ContainsKey(key2))
+                if (stylist.newOutfit.ContainsKey(category))
                 {
-                    stylist.newOutfit[key2] = text;
-                    jSONObject[key2] = text;
+                    stylist.newOutfit[category] = part;
+                    outfit[category] = part;
                 }
             }
         }
-        stylist.Player.GetComponent<PetSetUp>().setOutfit(jSONObject);
+        stylist.Player.GetComponent<PetSetUp>().setOutfit(outfit);
         // Needs at least one child in the container; with none, GetChild throws.
-        itemScript component = container.transform.GetChild(Random.Range(0, container.transform.childCount)).GetComponent<itemScript>();
-        itemClicked(component.gameObject, component.type, component.item);
+        itemScript randomItem = container.transform.GetChild(Random.Range(0, container.transform.childCount)).GetComponent<itemScript>();
+        itemClicked(randomItem.gameObject, randomItem.type, randomItem.item);
     }
 
     /// <summary>
