@@ -55,11 +55,11 @@ public class PlotRealScript : MonoBehaviour, plot, itemData<JSONNode>
 		if (data["pdate"] != null)
 		{
 			// Age in seconds: the current Unix time minus pdate.
-			double num = DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds / 1000.0 - (double)data["pdate"];
-			int num2 = ((data["pday"] == null) ? 86400 : data["pday"].AsInt);
+			double age = DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds / 1000.0 - (double)data["pdate"];
+			int cycleLength = ((data["pday"] == null) ? 86400 : data["pday"].AsInt);
 			// With the default pday, the plant is a seedling under 43200 s, a young adult under
 			// 86400 s, and a tree after that.
-			if (num < (double)(num2 / 2))
+			if (age < cycleLength / 2)
 			{
 				// Rebuilds the plant only when the stage changes, since PlantIt destroys and
 				// respawns it.
@@ -69,7 +69,7 @@ public class PlotRealScript : MonoBehaviour, plot, itemData<JSONNode>
 					current = "seedling";
 				}
 			}
-			else if (num < (double)num2)
+			else if (age < cycleLength)
 			{
 				if (current != "youngAdult")
 				{
@@ -86,17 +86,17 @@ public class PlotRealScript : MonoBehaviour, plot, itemData<JSONNode>
 				}
 				// One fruit for each third of pday past maturity, capped at 5. With pday 86400,
 				// 57600 s past maturity gives 2.
-				int num3 = Math.Min(((int)num - num2) / (num2 / 3), 5);
-				Debug.Log("apple num is " + num3);
-				currentPlant.GetComponent<TreesScript>().setFruit(data["fruit"], num3);
+				int fruitCount = Math.Min(((int)age - cycleLength) / (cycleLength / 3), 5);
+				Debug.Log("apple num is " + fruitCount);
+				currentPlant.GetComponent<TreesScript>().setFruit(data["fruit"], fruitCount);
 			}
 			// Seconds until the next stage boundary: halves of pday while growing, thirds (fruit)
 			// once a tree. With pday 86400 and an age of 30000 s, that is 43200 - 30000 = 13200 s.
-			int num5 = (num < (double)num2) ? (num2 / 2) : (num2 / 3);
-			int num4 = num5 - (int)num % num5;
-			Debug.Log("checking next state in " + num4 + " s");
-			nextChange = DateTime.UtcNow.AddSeconds(num4);
-			Invoke("checkState", num4);
+			int stageLength = (age < cycleLength) ? (cycleLength / 2) : (cycleLength / 3);
+			int secondsLeft = stageLength - (int)age % stageLength;
+			Debug.Log("checking next state in " + secondsLeft + " s");
+			nextChange = DateTime.UtcNow.AddSeconds(secondsLeft);
+			Invoke("checkState", secondsLeft);
 		}
 	}
 
@@ -107,22 +107,22 @@ public class PlotRealScript : MonoBehaviour, plot, itemData<JSONNode>
 		{
 			UnityEngine.Object.Destroy(item.gameObject);
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate(Library.LoadAsset("plants/" + seed + "/" + stage, typeof(GameObject)), inner.transform) as GameObject;
-		gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		gameObject.transform.localRotation = default(Quaternion);
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		TreesScript component = gameObject.GetComponent<TreesScript>();
-		if (component != null)
+		GameObject plant = UnityEngine.Object.Instantiate(Library.LoadAsset("plants/" + seed + "/" + stage, typeof(GameObject)), inner.transform) as GameObject;
+		plant.transform.localPosition = new Vector3(0f, 0f, 0f);
+		plant.transform.localRotation = default(Quaternion);
+		plant.transform.localScale = new Vector3(1f, 1f, 1f);
+		TreesScript tree = plant.GetComponent<TreesScript>();
+		if (tree != null)
 		{
-			component.setPlot(this);
+			tree.setPlot(this);
 		}
-		EffectNameGrabber component2 = gameObject.GetComponent<EffectNameGrabber>();
-		if (component2 != null)
+		EffectNameGrabber effectName = plant.GetComponent<EffectNameGrabber>();
+		if (effectName != null)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(Library.LoadAsset("effects/" + component2.getEffect(), typeof(GameObject))) as GameObject;
-			gameObject2.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, gameObject2.transform.position.z);
+			GameObject effect = UnityEngine.Object.Instantiate(Library.LoadAsset("effects/" + effectName.getEffect(), typeof(GameObject))) as GameObject;
+			effect.transform.position = new Vector3(transform.position.x, transform.position.y, effect.transform.position.z);
 		}
-		currentPlant = gameObject;
+		currentPlant = plant;
 	}
 
 	public bool canPlant()
