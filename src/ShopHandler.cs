@@ -53,8 +53,8 @@ public class ShopHandler : MonoBehaviour, msgHandler<Message>
 
     public void handleRoomMessage(NodeRoom room, Message msg)
     {
-        string @string = msg.GetString();
-        Debug.Log("got msg : " + @string);
+        string type = msg.GetString();
+        Debug.Log("got msg : " + type);
     }
 
     /// <summary>
@@ -82,20 +82,20 @@ public class ShopHandler : MonoBehaviour, msgHandler<Message>
     /// </summary>
     private void onRoomMsg(Message msg)
     {
-        string @string = msg.GetString();
-        Debug.Log("got room msg xd : " + @string);
-        switch (@string)
+        string opcode = msg.GetString();
+        Debug.Log("got room msg xd : " + opcode);
+        switch (opcode)
         {
             case "c":
                 {
-                    uint uInt = msg.GetUInt();
+                    uint playerId = msg.GetUInt();
                     string text = msg.GetString();
-                    Debug.Log("got chat msg : [" + uInt + "] : " + text);
-                    if (players.ContainsKey(uInt))
+                    Debug.Log("got chat msg : [" + playerId + "] : " + text);
+                    if (players.ContainsKey(playerId))
                     {
-                        if (players[uInt] != null)
+                        if (players[playerId] != null)
                         {
-                            players[uInt].GetComponent<PetHome>().addChat(text);
+                            players[playerId].GetComponent<PetHome>().addChat(text);
                         }
                     }
                     break;
@@ -103,13 +103,13 @@ public class ShopHandler : MonoBehaviour, msgHandler<Message>
             case "pm":
                 {
                     Debug.Log("pmoved");
-                    uint uInt4 = msg.GetUInt();
-                    if (players.ContainsKey(uInt4))
+                    uint playerId = msg.GetUInt();
+                    if (players.ContainsKey(playerId))
                     {
-                        if (players[uInt4] != null)
+                        if (players[playerId] != null)
                         {
                             // Positions arrive in hundredths of a unit, so 450 means x = 4.5.
-                            players[uInt4].GetComponent<PetHome>().goTo(msg.GetInt() / 100f);
+                            players[playerId].GetComponent<PetHome>().goTo(msg.GetInt() / 100f);
                         }
                     }
                     break;
@@ -117,22 +117,22 @@ public class ShopHandler : MonoBehaviour, msgHandler<Message>
             case "a":
                 {
                     Debug.Log("paction");
-                    uint uInt2 = msg.GetUInt();
+                    uint playerId = msg.GetUInt();
                     GameObject go = null;
-                    string @string2 = msg.GetString();
+                    string itemKey = msg.GetString();
                     // Item key is looked up in the shop's furniture; if unknown, go stays null and
                     // the action runs without a target.
-                    if (house.roomItems.ContainsKey(@string2))
+                    if (house.roomItems.ContainsKey(itemKey))
                     {
-                        go = house.roomItems[@string2];
+                        go = house.roomItems[itemKey];
                     }
-                    if (players.ContainsKey(uInt2))
+                    if (players.ContainsKey(playerId))
                     {
-                        if (players[uInt2] != null)
+                        if (players[playerId] != null)
                         {
                             // Arguments are read left to right in this order, matching the order
                             // the sender writes them.
-                            players[uInt2].GetComponent<PetHome>().action(go, msg.GetString(), msg.GetInt() / 100f, msg.GetString());
+                            players[playerId].GetComponent<PetHome>().action(go, msg.GetString(), msg.GetInt() / 100f, msg.GetString());
                         }
                     }
                     break;
@@ -143,53 +143,53 @@ public class ShopHandler : MonoBehaviour, msgHandler<Message>
                 {
                     myId = msg.GetUInt();
                     players[myId] = Player;
-                    short @short = msg.GetShort();
-                    for (short num = 0; num < @short; num++)
+                    short count = msg.GetShort();
+                    for (short i = 0; i < count; i++)
                     {
-                        uint uInt3 = msg.GetUInt();
-                        string s = msg.GetString();
+                        uint playerId = msg.GetUInt();
+                        string name = msg.GetString();
                         // The second string in each player record is read only to skip it.
                         msg.GetString();
-                        string s2 = msg.GetString();
-                        int @int = msg.GetInt();
-                        GameObject gameObject = Object.Instantiate(Library.LoadAsset("basics/PlayerShop"), playersParent.transform);
-                        gameObject.transform.position = new Vector3((float)@int / 100f, gameObject.transform.position.y, gameObject.transform.position.z);
-                        gameObject.GetComponent<PetSetUp>().setOutfit(SimpleJSON.JSON.Parse(s2));
-                        gameObject.GetComponent<PetSetUp>().setName(s);
-                        gameObject.GetComponent<PetSetUp>().DecideLight();
-                        players[uInt3] = gameObject;
-                        MainFunctions.spawnEffect("MagicBuffPink", gameObject.transform.position);
+                        string outfit = msg.GetString();
+                        int x = msg.GetInt();
+                        GameObject pet = Object.Instantiate(Library.LoadAsset("basics/PlayerShop"), playersParent.transform);
+                        pet.transform.position = new Vector3(x / 100f, pet.transform.position.y, pet.transform.position.z);
+                        pet.GetComponent<PetSetUp>().setOutfit(SimpleJSON.JSON.Parse(outfit));
+                        pet.GetComponent<PetSetUp>().setName(name);
+                        pet.GetComponent<PetSetUp>().DecideLight();
+                        players[playerId] = pet;
+                        MainFunctions.spawnEffect("MagicBuffPink", pet.transform.position);
                     }
                     break;
                 }
             case "ap":
                 {
-                    uint uInt6 = msg.GetUInt();
-                    string text2 = msg.GetString();
+                    uint playerId = msg.GetUInt();
+                    string name = msg.GetString();
                     // Skipped field, same layout as each record in "aps".
                     msg.GetString();
-                    string text3 = msg.GetString();
-                    int int2 = msg.GetInt();
-                    GameObject gameObject2 = Object.Instantiate(Library.LoadAsset("basics/PlayerShop"), playersParent.transform);
-                    gameObject2.transform.position = new Vector3((float)int2 / 100f, gameObject2.transform.position.y, gameObject2.transform.position.z);
-                    gameObject2.GetComponent<PetSetUp>().setOutfit(SimpleJSON.JSON.Parse(text3));
-                    gameObject2.GetComponent<PetSetUp>().setName(text2);
-                    gameObject2.GetComponent<PetSetUp>().DecideLight();
-                    players[uInt6] = gameObject2;
-                    MainFunctions.spawnEffect("MagicBuffPink", gameObject2.transform.position);
+                    string outfit = msg.GetString();
+                    int x = msg.GetInt();
+                    GameObject pet = Object.Instantiate(Library.LoadAsset("basics/PlayerShop"), playersParent.transform);
+                    pet.transform.position = new Vector3(x / 100f, pet.transform.position.y, pet.transform.position.z);
+                    pet.GetComponent<PetSetUp>().setOutfit(SimpleJSON.JSON.Parse(outfit));
+                    pet.GetComponent<PetSetUp>().setName(name);
+                    pet.GetComponent<PetSetUp>().DecideLight();
+                    players[playerId] = pet;
+                    MainFunctions.spawnEffect("MagicBuffPink", pet.transform.position);
                     break;
                 }
             // A null entry stays in the dictionary; only live objects are destroyed and removed.
             case "rp":
                 {
-                    uint uInt5 = msg.GetUInt();
-                    if (players.ContainsKey(uInt5))
+                    uint playerId = msg.GetUInt();
+                    if (players.ContainsKey(playerId))
                     {
-                        if (players[uInt5] != null)
+                        if (players[playerId] != null)
                         {
-                            MainFunctions.spawnEffect("MagicPoof", players[uInt5].transform.position);
-                            Object.Destroy(players[uInt5]);
-                            players.Remove(uInt5);
+                            MainFunctions.spawnEffect("MagicPoof", players[playerId].transform.position);
+                            Object.Destroy(players[playerId]);
+                            players.Remove(playerId);
                         }
                     }
                     break;
