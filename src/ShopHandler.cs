@@ -211,9 +211,8 @@ public class ShopHandler : MonoBehaviour, msgHandler<Message>
     /// </summary>
     public void sendChatMsg(string txt)
     {
-        NodeRoom nodeRoom = cRoom;
         int estimatedMessageSize = 100 + txt.Length;
-        nodeRoom.createMsg((uint)estimatedMessageSize).SetString("c").SetString(txt).Send();
+        cRoom.createMsg((uint)estimatedMessageSize).SetString("c").SetString(txt).Send();
     }
 
     /// <summary>
@@ -225,15 +224,15 @@ public class ShopHandler : MonoBehaviour, msgHandler<Message>
         house.currentDB = ServerManager.ShopsData[ServerManager.currentShop]["items"];
         house.itemsList = ServerManager.ShopsData[ServerManager.currentShop]["itemsList"];
         house.Rooms.Clear();
-        foreach (KeyValuePair<string, SimpleJSON.JSONNode> item2 in ServerManager.ShopsData[ServerManager.currentShop]["items"])
+        foreach (KeyValuePair<string, SimpleJSON.JSONNode> entry in ServerManager.ShopsData[ServerManager.currentShop]["items"])
         {
-            string key = item2.Key;
-            SimpleJSON.JSONNode value = item2.Value;
+            string key = entry.Key;
+            SimpleJSON.JSONNode value = entry.Value;
             Debug.Log("item is " + (string)value["n"] + " and room is " + (string)value["r"]);
             // Throws if the asset is missing, because GetComponent runs on the loaded object
             // before the null check.
-            itemInfo component = Library.LoadAsset<GameObject>("items/" + (string)value["n"]).GetComponent<itemInfo>();
-            if (component != null && component.type == "wallpaper")
+            itemInfo info = Library.LoadAsset<GameObject>("items/" + (string)value["n"]).GetComponent<itemInfo>();
+            if (info != null && info.type == "wallpaper")
             {
                 house.wallpaper = key;
                 if (!house.Rooms.ContainsKey(value["r"]))
@@ -242,7 +241,7 @@ public class ShopHandler : MonoBehaviour, msgHandler<Message>
                 }
                 house.Rooms[value["r"]].Add(key);
             }
-            else if (component != null && component.type == "tile")
+            else if (info != null && info.type == "tile")
             {
                 house.tile = key;
                 Debug.Log("niggggger");
