@@ -290,7 +290,7 @@ public class ShopHandler : MonoBehaviour, msgHandler<Message>
         msg.index = 0;
         Debug.Log("msg " + msg);
         byte type = msg.GetByte();
-        if (type != 2)
+        if (type != Message.HEADER_SESSION)
         {
             return;
         }
