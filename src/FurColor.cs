@@ -94,19 +94,19 @@ using SimpleJSON;
                 for (int i=0; i<Colors.Count; i++)
                 {
                         GameObject b = (Instantiate(Library.LoadAsset("c1", typeof (GameObject)), transform) as GameObject);
-                        int qq = Colors[i];
+                        int color = Colors[i];
                         // Only the first exact int match with the pet's colour gets the enlarged
                         // start state, as only one button is tracked.
-                        if (set == null && qq == pet.GetComponent<PetSetUp>().color)
+                        if (set == null && color == pet.GetComponent<PetSetUp>().color)
                         {
                                 set = b;
                                 set.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.5f).SetEase(Ease.InOutBack);
                         }
-                        b.GetComponent<colorButtonScript>().color = qq;
+                        b.GetComponent<colorButtonScript>().color = color;
                         // Splits 0xRRGGBB: 0xff8a00 gives r 255, g 138, b 0.
-                        byte r = (byte)((qq >> 16) & 0xFF);
-                        byte g = (byte)((qq >> 8) & 0xFF);
-                        byte bl = (byte)((qq) & 0xFF);
+                        byte r = (byte)((color >> 16) & 0xFF);
+                        byte g = (byte)((color >> 8) & 0xFF);
+                        byte bl = (byte)((color) & 0xFF);
                         b.GetComponent<Image>().color = new Color32(r, g, bl, 255);
                 }
         }
@@ -114,12 +114,12 @@ using SimpleJSON;
                 /// <summary>
                 /// Enlarges the chosen button to 1.3 after shrinking the previous one back to 1.
                 /// </summary>
-                public void setColor(int color,GameObject lol)
+                public void setColor(int color,GameObject button)
                 {
                         pet.GetComponent<PlayerCustom>().setColor(color);
                         if (set != null)
                                 set.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
-                        set = lol;
+                        set = button;
                         set.transform.DOScale(new Vector3(1.3f, 1.3f, 1.3f), 0.5f).SetEase(Ease.InOutBack);
                 }
 
