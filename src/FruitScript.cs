@@ -31,25 +31,25 @@ public class FruitScript : MonoBehaviour, FruitsScript
         /// </summary>
         public void Held() //this is inventory held
         {
-                itemInfo b = GetComponent<itemInfo>();
+                itemInfo info = GetComponent<itemInfo>();
                 gameObject.transform.parent = plotsc.getGameObject().transform.parent;
                 // A fresh id is taken for the item, so it is not the plot's id.
-                b.id = NodeIOClient.getitemId(); //gets the id
-                NodeIOClient.db["inv"][b.id] = new SimpleJSON.JSONObject(); //creates the json tree thing
-                NodeIOClient.db["inv"][b.id]["n"] = b.itemName; //enters name
-                NodeIOClient.db["inv"][b.id]["r"] = 0;
+                info.id = NodeIOClient.getitemId(); //gets the id
+                NodeIOClient.db["inv"][info.id] = new SimpleJSON.JSONObject(); //creates the json tree thing
+                NodeIOClient.db["inv"][info.id]["n"] = info.itemName; //enters name
+                NodeIOClient.db["inv"][info.id]["r"] = 0;
                 // Sorting id 999 with zero position and rotation are the new item's starting
                 // values.
-                NodeIOClient.db["inv"][b.id]["sortingId"] = 999;
-                NodeIOClient.db["inv"][b.id]["x"] = 0;
-                NodeIOClient.db["inv"][b.id]["y"] = 0;
-                NodeIOClient.db["inv"][b.id]["rot"] = 0;
+                NodeIOClient.db["inv"][info.id]["sortingId"] = 999;
+                NodeIOClient.db["inv"][info.id]["x"] = 0;
+                NodeIOClient.db["inv"][info.id]["y"] = 0;
+                NodeIOClient.db["inv"][info.id]["rot"] = 0;
                 // The buffer is 30 bytes plus both id lengths, to hold the header, the "hfruit"
                 // command and both ids.
-                Message m = new Message(new byte[30 + b.id.Length + plotsc.getGameObject().GetComponent<itemInfo>().id.Length]);
+                Message m = new Message(new byte[30 + info.id.Length + plotsc.getGameObject().GetComponent<itemInfo>().id.Length]);
                 m.bytes[0] = Message.HEADER_SESSION;
                 // Sends the plot's id and then the new item's id.
-                m.SetString("hfruit").SetString(plotsc.getGameObject().GetComponent<itemInfo>().id).SetString(b.id);
+                m.SetString("hfruit").SetString(plotsc.getGameObject().GetComponent<itemInfo>().id).SetString(info.id);
                 NodeIOClient.Socket.Send(m.GetBuffer());
                 // Removes one fruit from the tree after the message is sent.
                 treesc.substractNum(1);
