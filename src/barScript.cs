@@ -212,7 +212,7 @@ public class barScript : MonoBehaviour
     private void parseShopData()
     {
         Debug.Log("parsing shop data");
-        SimpleJSON.JSONNode jSONNode = ServerManager.ShopsData["stylist"]["itemsList"];
+        SimpleJSON.JSONNode itemsList = ServerManager.ShopsData["stylist"]["itemsList"];
         Dictionary<string, List<string>> dictionary = new Dictionary<string, List<string>>();
         dictionary.Add("heads", Heads);
         dictionary.Add("ears", Ears);
@@ -227,7 +227,7 @@ public class barScript : MonoBehaviour
             // Clearing in place keeps the same List instances that open() and RandomSet() read, so
             // the refill is visible to them.
             dictionary[key].Clear();
-            foreach (KeyValuePair<string, SimpleJSON.JSONNode> item in jSONNode[key])
+            foreach (KeyValuePair<string, SimpleJSON.JSONNode> item in itemsList[key])
             {
                 Debug.Log(item.Key);
                 dictionary[key].Add(item.Key);
