@@ -34,8 +34,7 @@ public class buyPopup : MonoBehaviour
     public void Open()
     {
         base.gameObject.SetActive(true);
-        Sprite icon = findSprite(Library.LoadAsset<GameObject>("items/" + itemToBuy));
-        this.icon.sprite = icon;
+        icon.sprite = findSprite(Library.LoadAsset<GameObject>("items/" + itemToBuy));
         titletxt.text = itemToBuy;
         // Total shown is unit price times amount, e.g. 25 × 4 shows "100".
         pricetxt.text = (price * amount).ToString("n0");

@@ -37,8 +37,7 @@ public class itemScript : MonoBehaviour, IPointerClickHandler {
 		}
 		// The icon is the first object named "color1" or "icon", checked depth-first through the
 		// outfit prefab. If none is found, overrideSprite is null and the base sprite shows.
-		Sprite icon = findSprite(Library.LoadAsset<GameObject>("outfit/"+typ+"/"+item));
-		container.GetComponent<Image>().overrideSprite = icon;
+		container.GetComponent<Image>().overrideSprite = findSprite(Library.LoadAsset<GameObject>("outfit/"+typ+"/"+item));
 	}
 
 	public void setPrice(JSONNode data){
