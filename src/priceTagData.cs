@@ -50,9 +50,9 @@ public class priceTagData : MonoBehaviour, itemData<JSONNode>
 		// Without "p", the tag is left as it was.
 		if (data["p"] != null)
 		{
-			int num = (int)data["p"];
-			priceint = num;
-			price.text = num.ToString("n0");
+			int amount = (int)data["p"];
+			priceint = amount;
+			price.text = amount.ToString("n0");
 			currency = data["c"];
 			// Only "g" means coins; any other currency, or a missing one, shows tokens.
 			if (data["c"] == "g")
