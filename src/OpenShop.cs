@@ -25,7 +25,7 @@ public class OpenShop : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, i
     }
 
 
-    public void processData(JSONNode datalol){
+    public void processData(JSONNode newData){
     }
 
     /// <summary>

@@ -31,11 +31,11 @@ public class PlotRealScript : MonoBehaviour, plot, itemData<JSONNode>
 		return base.gameObject;
 	}
 
-	public void processData(JSONNode datalol)
+	public void processData(JSONNode newData)
 	{
 		Debug.Log("processed data");
 		// A plot with no "pdate" is free for planting.
-		if (datalol["pdate"] == null)
+		if (newData["pdate"] == null)
 		{
 			can = true;
 		}
@@ -43,7 +43,7 @@ public class PlotRealScript : MonoBehaviour, plot, itemData<JSONNode>
 		{
 			can = false;
 		}
-		data = datalol;
+		data = newData;
 		// Drops any checkState timer already scheduled, so new data never leaves two timers
 		// running.
 		CancelInvoke();

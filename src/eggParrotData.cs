@@ -24,10 +24,10 @@ public class eggParrotData : MonoBehaviour, itemData<SimpleJSON.JSONNode>
     }
 
 
-    public void processData(SimpleJSON.JSONNode datalol)
+    public void processData(SimpleJSON.JSONNode newData)
     {
         Debug.Log("processed data");
-        data = datalol;
+        data = newData;
 
 
         // Cancels any pending check so that new data does not leave two timers running.

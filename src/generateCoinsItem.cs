@@ -21,11 +21,11 @@ public class generateCoinsItem : MonoBehaviour, IPointerDownHandler, IPointerUpH
 
         }
 
-                public void processData(JSONNode datalol)
+                public void processData(JSONNode newData)
                 {
-                        data = datalol;
+                        data = newData;
                         // Only data with "itembuy" sets the price text.
-                        if (datalol["itembuy"] != null)
+                        if (newData["itembuy"] != null)
                         {
                                 Field.text = (string)data["p"];
                                 settedup = true;

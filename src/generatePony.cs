@@ -24,9 +24,9 @@ public class generatePony : MonoBehaviour, IPointerDownHandler, itemData<JSONNod
     /// <summary>
     /// Keeps the whole node; settedup only records whether an "itembuy" key was present.
     /// </summary>
-    public void processData(JSONNode datalol) {
-        data = datalol;
-        if (datalol["itembuy"] != null) {
+    public void processData(JSONNode newData) {
+        data = newData;
+        if (newData["itembuy"] != null) {
             settedup = true;
         }
     }
