@@ -164,7 +164,7 @@ public class ShopJobsTests
         Assert.Empty(Host.Errors);
     }
 
-    /// <summary>GAPS: savePet refused a price equal to the coins, and sent colour -1 when no colour was picked.</summary>
+    /// <summary>savePet refused a price equal to the coins, and sent colour -1 when no colour was picked.</summary>
     [Fact]
     public void StylistTakesAPriceEqualToTheCoinsAndKeepsTheFurWhenNoColourIsPicked()
     {
